@@ -11,7 +11,7 @@ namespace BuildPaper_PA1
     /// Keeps the main and sub-question lists in step with additions, edits and deletions, and
     /// rebuilds the matching layout in the Word document.
     /// </summary>
-    public class RefreshTitInfo:BaseModule
+    public partial class RefreshTitInfo:BaseModule
     {
         /*刷新信息字典
         * is_use 用于刷新今天保存的UseInfoDict
