@@ -215,7 +215,8 @@ namespace BuildPaper_PA1
         {
             sub.tit1seri = tit1seri;
             sub.tit2seri = tit2seri;
-            sub.tit1tit2seri = tit1seri + "." + tit2seri;
+            // 大题行的键是 "0." + 大题号
+            sub.tit1tit2seri = sub.tit1tit2seri != null && sub.tit1tit2seri.StartsWith("0.") ? "0." + tit1seri : tit1seri + "." + tit2seri;
         }
 
         /// <summary>
@@ -224,7 +225,7 @@ namespace BuildPaper_PA1
         public static void InitSubTitInfo(SubTitInfo sub, TitInfo tit)
         {
             sub.tit1seri = tit.tit1seri;
-            sub.tit2seri = "0";
+            sub.tit2seri = "";
             sub.tit1tit2seri = "0." + tit.tit1seri;
             sub.type = tit.tit1type;
             sub.oritype = tit.tit1type;

@@ -1022,7 +1022,7 @@ namespace BuildPaper_PA1
         /// 单击编辑事件
         /// </summary>
         /// <param name="ctl"></param>
-        public void DisposedUCEvent(object sender, bool is_Save, string tit1tit2seri, int ctl, int titSty, int oldSty = 0)
+        public void DisposedUCEvent(object sender, bool is_Save, string tit1tit2seri, int ctl, int titSty = 0, int oldSty = 0)
         {
             if (ctl != 0 && sender != null)
             {

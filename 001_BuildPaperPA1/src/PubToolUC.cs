@@ -7,7 +7,7 @@ namespace BuildPaper_PA1
     /// <summary>
     /// titOld is 0 when the caller omits it.
     /// </summary>
-    public delegate void DisposedUCEventHandler(object sender, Boolean is_Save, string tit1tit2seri, int ctl, int titSty, int titOld = 0);
+    public delegate void DisposedUCEventHandler(object sender, Boolean is_Save, string tit1tit2seri, int ctl, int titSty = 0, int titOld = 0);
     public delegate bool EnabledOpZone(bool is_Enable, bool is_Add, bool is_dataVis);
     public enum MessageType { Error, Info, Pass, Remind }
     public enum MainControl{ BlankSco, AddSubTit, InitPaper, ManagePaper,MangeTitInfo}
