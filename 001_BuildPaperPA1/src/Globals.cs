@@ -77,7 +77,7 @@ namespace BuildPaper_PA1
 {
     [GeneratedCode("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "15.0.0.0")]
     [DebuggerNonUserCode]
-    internal sealed class ThisRibbonCollection : Microsoft.Office.Tools.Ribbon.RibbonCollectionBase
+    internal sealed partial class ThisRibbonCollection : Microsoft.Office.Tools.Ribbon.RibbonCollectionBase
     {
         internal RibbonX Ribbon1
         {

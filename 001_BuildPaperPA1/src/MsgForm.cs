@@ -40,6 +40,8 @@ namespace BuildPaper_PA1
         public static int type = 0;     //模式0-正常测试 1-练习 4-阅卷模板
         public static string token = "";//本地令牌
         public static string paper_size = "";//纸张尺寸
+        public static string addrMsg = "5ABFD50D_31BC_4654_9542_7D7A5C22146E";//本窗体标题：主程序按此查找并回复
+        public static string addrFrmTpl = "FrmTpl";//主程序接收出卷请求的窗体标题
 
         public static bool extra_tag = false;
         /// <summary>
