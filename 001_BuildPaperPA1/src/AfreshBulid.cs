@@ -528,7 +528,7 @@ namespace BuildPaper_PA1
                 //关闭文档保护
                 if (wddoc.ProtectionType == WdProtectionType.wdAllowOnlyReading)
                 {
-                    object pwd = "<DOC_PROTECT_PASSWORD>";
+                    object pwd = BaseModule.DocPassword;
                     // Only read-only protection is removed; other protection types stay in place.
                     wddoc.Unprotect(ref pwd);
                 }
@@ -644,7 +644,7 @@ namespace BuildPaper_PA1
                 //关闭文档保护
                 if (wddoc.ProtectionType == WdProtectionType.wdAllowOnlyReading)
                 {
-                    object pwd = "<DOC_PROTECT_PASSWORD>";
+                    object pwd = BaseModule.DocPassword;
                     wddoc.Unprotect(ref pwd);
                 }
                 //注释:InsertScoreCell的构造既需要StaticPara.PaperNum和pgsIdx,又改变他们的值.

@@ -4,7 +4,6 @@ using System;
 using System.Windows.Forms;
 
 using Microsoft.Office.Interop.Word;
-using BuildPaper_PA1.Common.Log;
 
 namespace BuildPaper_PA1 {
     public class JudCreateNxtPaper : BaseModule {        
@@ -106,7 +105,7 @@ namespace BuildPaper_PA1 {
             // The document must be unprotected before it is edited. ProtectPartialDoc at the end
             // protects it again.
             if (wddoc.ProtectionType==WdProtectionType.wdAllowOnlyReading) {
-                wddoc.Unprotect("DOC_PROTECTION_PASSWORD");
+                wddoc.Unprotect(BaseModule.DocPassword);
                 wddoc.DeleteAllEditableRanges(WdEditorType.wdEditorEveryone);
             }
             
@@ -205,7 +204,7 @@ namespace BuildPaper_PA1 {
             
             if (wddoc.ProtectionType==WdProtectionType.wdAllowOnlyReading) {
                 isprotected = true;
-                wddoc.Unprotect("DOC_PROTECTION_PASSWORD");
+                wddoc.Unprotect(BaseModule.DocPassword);
                 wddoc.DeleteAllEditableRanges(WdEditorType.wdEditorEveryone);
             }
 

@@ -411,7 +411,7 @@ namespace BuildPaper_PA1
             if (BaseModule.wdapp.ActiveDocument.ProtectionType != WdProtectionType.wdAllowOnlyReading)
             {
                 BaseModule.wdapp.Selection.Editors.Add(WdEditorType.wdEditorEveryone);
-                BaseModule.wdapp.ActiveDocument.Protect(WdProtectionType.wdAllowOnlyReading, Missing.Value, "<DOCUMENT_PROTECTION_PASSWORD>");
+                BaseModule.wdapp.ActiveDocument.Protect(WdProtectionType.wdAllowOnlyReading, Missing.Value, BaseModule.DocPassword);
                 BaseModule.wdapp.ActiveWindow.View.ShadeEditableRanges = 0;
             }
         }
@@ -690,7 +690,7 @@ namespace BuildPaper_PA1
             bool is_Protect = false;
             if (BaseModule.wddoc.ProtectionType == WdProtectionType.wdAllowOnlyReading)
             {
-                BaseModule.wddoc.Unprotect("<DOCUMENT_PROTECTION_PASSWORD>");
+                BaseModule.wddoc.Unprotect(BaseModule.DocPassword);
                 is_Protect = true;
             }
             if (newName != null && newName != "")
@@ -747,7 +747,7 @@ namespace BuildPaper_PA1
             this.EnabledOperationalZone(true, true, true, true);
             if (is_Protect)
             {
-                BaseModule.wddoc.Protect(WdProtectionType.wdAllowOnlyReading, Type.Missing, "<DOCUMENT_PROTECTION_PASSWORD>", Type.Missing, Type.Missing);
+                BaseModule.wddoc.Protect(WdProtectionType.wdAllowOnlyReading, Type.Missing, BaseModule.DocPassword, Type.Missing, Type.Missing);
                 BaseModule.wdapp.ActiveWindow.View.ShadeEditableRanges = 0;
             }
         }
@@ -3055,7 +3055,7 @@ namespace BuildPaper_PA1
                         BaseModule.RefreshWord();
                         if (BaseModule.wddoc.ProtectionType != WdProtectionType.wdNoProtection)
                         {
-                            BaseModule.wddoc.Unprotect("<DOCUMENT_PROTECTION_PASSWORD>");
+                            BaseModule.wddoc.Unprotect(BaseModule.DocPassword);
                             BaseModule.wddoc.DeleteAllEditableRanges(WdEditorType.wdEditorEveryone);
                         }
                     }
@@ -3117,7 +3117,7 @@ namespace BuildPaper_PA1
                     }
                     if (BaseModule.wddoc.ProtectionType == WdProtectionType.wdNoProtection)
                     {
-                        BaseModule.wddoc.Protect(WdProtectionType.wdAllowOnlyReading, Type.Missing, "<DOCUMENT_PROTECTION_PASSWORD>");
+                        BaseModule.wddoc.Protect(WdProtectionType.wdAllowOnlyReading, Type.Missing, BaseModule.DocPassword);
                     }
 
 
@@ -3199,7 +3199,7 @@ namespace BuildPaper_PA1
 
                     if (BaseModule.wddoc.ProtectionType == WdProtectionType.wdAllowOnlyReading)
                     {
-                        BaseModule.wddoc.Unprotect("<DOCUMENT_PROTECTION_PASSWORD>");
+                        BaseModule.wddoc.Unprotect(BaseModule.DocPassword);
                         BaseModule.wddoc.DeleteAllEditableRanges(WdEditorType.wdEditorEveryone);
                     }
                     BaseModule.RefreshWord();

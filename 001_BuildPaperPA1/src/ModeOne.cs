@@ -10,7 +10,6 @@ using ZXing.QrCode;
 using ZXing.QrCode.Internal;
 using ZXing.Common;
 using ZXing;
-using qrCode;
 using O2S.Components.PDFRender4NET;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
@@ -152,7 +151,7 @@ namespace BuildPaper_PA1
                             BaseModule.removeHightLight();
                             // The read-only protection must be lifted before highlights and other
                             // marks can be cleared. The document is protected again further down.
-                            if (BaseModule.wddoc.ProtectionType == Word.WdProtectionType.wdAllowOnlyReading) BaseModule.wddoc.Unprotect("<document-protection-password>");
+                            if (BaseModule.wddoc.ProtectionType == Word.WdProtectionType.wdAllowOnlyReading) BaseModule.wddoc.Unprotect(BaseModule.DocPassword);
 
                             BaseModule.DelAllLook();
 
@@ -171,7 +170,7 @@ namespace BuildPaper_PA1
                             // Editable ranges are deleted before protecting, so no region stays
                             // writable for everyone in the read-only paper.
                             BaseModule.wddoc.DeleteAllEditableRanges(Word.WdEditorType.wdEditorEveryone);
-                            BaseModule.wddoc.Protect(Word.WdProtectionType.wdAllowOnlyReading, Type.Missing, "<document-protection-password>", Type.Missing, Type.Missing);
+                            BaseModule.wddoc.Protect(Word.WdProtectionType.wdAllowOnlyReading, Type.Missing, BaseModule.DocPassword, Type.Missing, Type.Missing);
 
                             // Hides the shading Word draws over editable ranges so the paper is
                             // reviewed as it will print.
@@ -308,7 +307,7 @@ namespace BuildPaper_PA1
                                 this.btn_back.Text = "重新扫描";
                             }
                             else
-                            { if (this.uc_MsgTit.msg != "")
+                            { if (this.uc_MsgTit.warni.Text != "")
                                     uc_MsgTit.writeMsg(MessageType.Error, "文档中未设置答案。样式为：【答案】。", Color.Black);
                                 this.btn_nxt.Text = "下一步";
                             }
@@ -414,7 +413,7 @@ namespace BuildPaper_PA1
                             BaseModule.DelAllLook();
                             BaseModule.removeHightLight();
                             if (BaseModule.wddoc.ProtectionType == Word.WdProtectionType.wdAllowOnlyReading)
-                                BaseModule.wddoc.Unprotect("<document-protection-password>");
+                                BaseModule.wddoc.Unprotect(BaseModule.DocPassword);
 
                             BaseModule.wdapp.Selection.WholeStory();
                             BaseModule.wdapp.Options.DefaultHighlightColorIndex = Word.WdColorIndex.wdAuto;
@@ -422,7 +421,7 @@ namespace BuildPaper_PA1
                             BaseModule.wddoc.Range().HighlightColorIndex = Word.WdColorIndex.wdAuto;
                             BaseModule.wddoc.Range().HighlightColorIndex = Word.WdColorIndex.wdAuto;
                             BaseModule.wddoc.DeleteAllEditableRanges(Word.WdEditorType.wdEditorEveryone);
-                            BaseModule.wddoc.Protect(Word.WdProtectionType.wdAllowOnlyReading, Type.Missing, "<document-protection-password>", Type.Missing, Type.Missing);
+                            BaseModule.wddoc.Protect(Word.WdProtectionType.wdAllowOnlyReading, Type.Missing, BaseModule.DocPassword, Type.Missing, Type.Missing);
 
                             BaseModule.wdapp.ActiveWindow.View.ShadeEditableRanges = 0;
 
@@ -943,7 +942,7 @@ namespace BuildPaper_PA1
 
                             BaseModule.removeHightLight();
                             if (BaseModule.wddoc.ProtectionType == Word.WdProtectionType.wdAllowOnlyReading)
-                                BaseModule.wddoc.Unprotect("<document-protection-password>");
+                                BaseModule.wddoc.Unprotect(BaseModule.DocPassword);
                             BaseModule.DelAllLook();
 
                             BaseModule.removeHightLight();
@@ -959,7 +958,7 @@ namespace BuildPaper_PA1
                             { }
                             BaseModule.wdapp.Selection.HomeKey();
                             BaseModule.wddoc.DeleteAllEditableRanges(Word.WdEditorType.wdEditorEveryone);
-                            BaseModule.wddoc.Protect(Word.WdProtectionType.wdAllowOnlyReading, Type.Missing, "<document-protection-password>", Type.Missing, Type.Missing);
+                            BaseModule.wddoc.Protect(Word.WdProtectionType.wdAllowOnlyReading, Type.Missing, BaseModule.DocPassword, Type.Missing, Type.Missing);
 
                             BaseModule.wdapp.ActiveWindow.View.ShadeEditableRanges = 0;
                            
@@ -1023,7 +1022,7 @@ namespace BuildPaper_PA1
 
                 // The rename button is shown only in the general flow and only when a message is
                 // on display.
-                if(StaticPara.SpecialTest == 0 && uc_MsgTit.msg != "")
+                if(StaticPara.SpecialTest == 0 && uc_MsgTit.warni.Text != "")
                 {
                     btn_changeName.Enabled = true;
                     btn_changeName.Visible = true;

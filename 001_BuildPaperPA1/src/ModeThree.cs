@@ -5,7 +5,6 @@ using Microsoft.Office.Interop.Word;
 using Newtonsoft.Json;
 using System.Reflection;
 using Gma.QrCodeNet.Encoding;
-using PRGlobCfg;
 
 namespace BuildPaper_PA1
 {

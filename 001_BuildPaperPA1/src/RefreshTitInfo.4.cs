@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Word = Microsoft.Office.Interop.Word;
 using Newtonsoft.Json;
 using System.IO;
-using WordTools;
 using System.Reflection;
 
 namespace BuildPaper_PA1
@@ -225,7 +224,7 @@ namespace BuildPaper_PA1
         /// <summary>
         /// 添加单元格
         /// </summary>
-        private void InsertArticle(string bkmk, int words = 1000)
+        public void InsertArticle(string bkmk, int aiChars, int words = 1000)
         {
             // The empty paragraph before the table is set to an exact 5 pt line so it works as a
             // thin spacer.

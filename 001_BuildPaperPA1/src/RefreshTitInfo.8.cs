@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Interop.Word;
-using Microsoft.Office.Tools.Word;
 using System.Reflection;
 namespace BuildPaper_PA1
 {
@@ -292,7 +290,7 @@ namespace BuildPaper_PA1
                     // and the document is not protected again at the end.
                     if (wddoc.ProtectionType == Microsoft.Office.Interop.Word.WdProtectionType.wdAllowOnlyReading)
                     {
-                        object dummyObject = "DOCUMENT_PASSWORD_PLACEHOLDER";
+                        object dummyObject = BaseModule.DocPassword;
                         wddoc.Unprotect(ref dummyObject);
                         need2Protect = true;
                     }
@@ -439,7 +437,7 @@ namespace BuildPaper_PA1
                     // editable ranges.
                     if (need2Protect)
                     {
-                        wddoc.Protect(WdProtectionType.wdAllowOnlyReading, Type.Missing, "DOCUMENT_PASSWORD_PLACEHOLDER", Type.Missing, Type.Missing);
+                        wddoc.Protect(WdProtectionType.wdAllowOnlyReading, Type.Missing, BaseModule.DocPassword, Type.Missing, Type.Missing);
                         wdapp.ActiveWindow.View.ShadeEditableRanges = 0;
                     }
                     #endregion                    
@@ -566,7 +564,7 @@ namespace BuildPaper_PA1
                 {
                     if (wddoc.ProtectionType == Microsoft.Office.Interop.Word.WdProtectionType.wdAllowOnlyReading)
                     {
-                        object dummyObject = "DOCUMENT_PASSWORD_PLACEHOLDER";
+                        object dummyObject = BaseModule.DocPassword;
                         wddoc.Unprotect(ref dummyObject);
                         protectFlag = true;
                     }
@@ -581,7 +579,7 @@ namespace BuildPaper_PA1
                 // Protects again only when this method removed the protection.
                 if (protectFlag)
                 {
-                    wddoc.Protect(Microsoft.Office.Interop.Word.WdProtectionType.wdAllowOnlyReading, missing1, "DOCUMENT_PASSWORD_PLACEHOLDER", missing1, missing1);
+                    wddoc.Protect(Microsoft.Office.Interop.Word.WdProtectionType.wdAllowOnlyReading, missing1, BaseModule.DocPassword, missing1, missing1);
                     wdapp.ActiveWindow.View.ShadeEditableRanges = 0;
                     {
                         object missa = Type.Missing, missb = Type.Missing;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Reflection;
-using BuildPaper.Util;
-using BuildPaper.Json;
 using Microsoft.Office.Interop.Word;
 
 using Word = Microsoft.Office.Interop.Word;

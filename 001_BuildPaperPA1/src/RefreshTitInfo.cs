@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Drawing;
-using World.Excel.Apps;
-using World.Excel.RW;
 using office = Microsoft.Office.Core;
 using Microsoft.Office.Interop.Word;
 namespace BuildPaper_PA1

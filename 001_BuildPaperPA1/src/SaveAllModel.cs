@@ -1675,7 +1675,7 @@ namespace BuildPaper_PA1
                                 }
                                 else
                                 {
-                                    int[] papidx = scanDoc.GetPaperIndex(questionWhole);
+                                    List<int> papidx = scanDoc.GetPaperIndex(questionWhole);
                                     if (i.type == 1101)
                                     {
                                         // For type 1101 each folded blank adds an AI answer box
@@ -2153,7 +2153,7 @@ namespace BuildPaper_PA1
                         }
                         #endregion
 
-                        int[] paperIdx = scanDoc.GetPaperIndex(questionWhole);
+                        List<int> paperIdx = scanDoc.GetPaperIndex(questionWhole);
 
                         // One copy is made per paper the question spans. Only the lowest paper
                         // keeps the cell coordinates; the others get empty lists.

@@ -9,12 +9,9 @@ using O2S.Components.PDFRender4NET;
 using System.Diagnostics;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using uc_Style2;
 using ZXing;
 using System.Drawing.Imaging;
-using FormXMLScanner;
 using Gma.QrCodeNet.Encoding;
-using BuildPaper_PA1.Entity_uc;
 
 namespace BuildPaper_PA1
 {
@@ -664,7 +661,7 @@ namespace BuildPaper_PA1
                 if (tps.Count() == 0)
                 {
                    
-                    RibbonX.uc_Main.uc_MsgTit.writeMsg(BuildPaperCore.MessageType.Error, slicInfo.titseri + "小题选项" + BaseModule.SelAns[k] + "未找到请点击“重新编辑”，右击该小题重新识别。", Color.Black);
+                    RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Error, slicInfo.titseri + "小题选项" + BaseModule.SelAns[k] + "未找到请点击“重新编辑”，右击该小题重新识别。", Color.Black);
                     return false;
                 }
                 TextPoint resultTP;
@@ -714,7 +711,7 @@ namespace BuildPaper_PA1
                 // A left edge of 0 is treated as not found.
                 if (useButLoc[1] == 0)
                 {
-                    RibbonX.uc_Main.uc_MsgTit.writeMsg(BuildPaperCore.MessageType.Error, slicInfo.titseri + "小题选项" + BaseModule.SelAns[k] + "未找到请点击“重新编辑”，右击该小题重新识别。", Color.Black);
+                    RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Error, slicInfo.titseri + "小题选项" + BaseModule.SelAns[k] + "未找到请点击“重新编辑”，右击该小题重新识别。", Color.Black);
                     return false;
                 }
 
@@ -794,7 +791,7 @@ namespace BuildPaper_PA1
                         titt = subtit.tit1tit2seri;
                         if (!BaseModule.wddoc.Bookmarks.Exists(("tblAI_" + titt).Replace('.', 'd')))
                         {
-                            RibbonX.uc_Main.uc_MsgTit.writeMsg(BuildPaperCore.MessageType.Error, "获取人工智能识别框格出错，请重试。", Color.Black);
+                            RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Error, "获取人工智能识别框格出错，请重试。", Color.Black);
                         }
                     }
                     float butx = 0f;
@@ -1044,7 +1041,7 @@ namespace BuildPaper_PA1
             catch(Exception ex)
             {
                 // Exceptions are logged and turn into a false result.
-                ThisAddIn.log.WirteLog(BuildPaperCore.MessageType.Pass, "M1切图异常：" + ex.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ThisAddIn.log.WirteLog(MessageType.Pass, "M1切图异常：" + ex.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 return false;
             }
           
@@ -1361,7 +1358,7 @@ namespace BuildPaper_PA1
             catch (Exception ex)
             {
                 ThisAddIn.log.WirteLog(MessageType.Error, "SAT坐标获取出错" + ex.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
-                RibbonX.uc_Main.uc_MsgTit.writeMsg(BuildPaperCore.MessageType.Error, "第" + tit1Info.tit1seri + "大题，坐标获取出错，请重试。", Color.Black);
+                RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Error, "第" + tit1Info.tit1seri + "大题，坐标获取出错，请重试。", Color.Black);
                 return false;
             }
             return true;

@@ -641,7 +641,7 @@ namespace BuildPaper_PA1
                 if (wddoc.ProtectionType == Word.WdProtectionType.wdAllowOnlyReading)
                 {
                     //关闭编辑限制
-                    wddoc.Unprotect("YOUR_PROTECTION_PASSWORD");
+                    wddoc.Unprotect(BaseModule.DocPassword);
                     ifUnProtect = true;
                 }
                 foreach (Word.Bookmark xy in wddoc.Bookmarks)
@@ -664,7 +664,7 @@ namespace BuildPaper_PA1
                 }
                 if (ifUnProtect)
                 {
-                    wddoc.Protect(Word.WdProtectionType.wdAllowOnlyReading, Missing.Value, "YOUR_PROTECTION_PASSWORD", Missing.Value, Missing.Value);
+                    wddoc.Protect(Word.WdProtectionType.wdAllowOnlyReading, Missing.Value, BaseModule.DocPassword, Missing.Value, Missing.Value);
                     // Hides the shading of editable ranges once protection is back on.
                     wdapp.ActiveWindow.View.ShadeEditableRanges = 0;
                 }

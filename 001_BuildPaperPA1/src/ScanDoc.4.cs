@@ -1,10 +1,5 @@
-using BuildPaper_PA1.AIcal.BusStruct;
-using BuildPaper_PA1.AIExchange;
-using BuildPaper_PA1.OmrMarker;
-using BuildPaper_PA1.Property;
 using Microsoft.Office.Interop.Word;
 using Microsoft.Office.Tools.Ribbon;
-using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -313,7 +308,7 @@ namespace BuildPaper_PA1
             ifFind = wdapp.Selection.Find.Execute(@"[(（]" + ix + "[)）]", true, true, true);
             // A match inside an inline picture, an equation, a field or a table is rejected.
             // Because this returns false, it also ends the SearchTit3 loop at that number.
-            if (ifFind && (wdapp.Selection.InlineShapes.Count > 0 || wdapp.Selection.OMaths.Count > 0 || wdapp.Selection.Fields.Count > 0 || wdapp.Selection[WdInformation.wdWithInTable]))
+            if (ifFind && (wdapp.Selection.InlineShapes.Count > 0 || wdapp.Selection.OMaths.Count > 0 || wdapp.Selection.Fields.Count > 0 || wdapp.Selection.Information[WdInformation.wdWithInTable]))
             {
                 return false;
             }

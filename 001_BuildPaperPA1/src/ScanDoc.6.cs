@@ -35,7 +35,7 @@ namespace BuildPaper_PA1
             StaticPara.subTitLst.Clear();
             StaticPara.TitInfoDict.Clear();
             RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Remind, "扫描试卷 ...", Color.Black);
-            wdapp.Selection.HomeKey(Unit: WdUnitType.wdStory);
+            wdapp.Selection.HomeKey(Unit: WdUnits.wdStory);
             ifOutline = false; eachBlk = true;
             int itit1seri = 0; int typcode = 0; string typename = ""; int typtmp = 0; int tit2num = 0;
             float totscores = 0f; float score = 1; float totscorestmp = 0f;
@@ -91,7 +91,7 @@ namespace BuildPaper_PA1
                                 // them as plain text in front of the field. The field's own
                                 // characters are then made white and squeezed to 0.1 cm, so the
                                 // number reads as ordinary text while the field stays in place.
-                                wdapp.Selection.MoveLeft(); wdapp.Selection.MoveRight(Count: 2, Unit: WdUnitType.wdCharacter, Extend: WdMovementType.wdMove);
+                                wdapp.Selection.MoveLeft(); wdapp.Selection.MoveRight(Count: 2, Unit: WdUnits.wdCharacter, Extend: WdMovementType.wdMove);
                                 wdapp.Selection.Copy();
                                 rg.Fields[1].Select();
                                 wdapp.Selection.MoveLeft();
@@ -99,7 +99,7 @@ namespace BuildPaper_PA1
 
                                 rg.Fields[1].Select();
                                 wdapp.Selection.MoveLeft();
-                                wdapp.Selection.MoveRight(Count: 2, Unit: WdUnitType.wdCharacter, Extend: WdMovementType.wdMove);
+                                wdapp.Selection.MoveRight(Count: 2, Unit: WdUnits.wdCharacter, Extend: WdMovementType.wdMove);
                                 wdapp.Selection.Font.Color = WdColor.wdColorWhite;
                                 wdapp.Selection.FitTextWidth = wdapp.CentimetersToPoints(0.1f);
                                 // The paste changed the paragraph, so the text is read again from
@@ -496,7 +496,7 @@ namespace BuildPaper_PA1
                             if (rg.Text.Substring(index.ToString().Length + 1, 1) == " ")
                             {
                                 rg.Select(); wdapp.Selection.HomeKey(); wdapp.Selection.MoveRight(Count: index.ToString().Length + 1);
-                                wdapp.Selection.MoveRight(Count: 1, Unit: WdUnitType.wdCharacter, Extend: WdMovementType.wdExtend);
+                                wdapp.Selection.MoveRight(Count: 1, Unit: WdUnits.wdCharacter, Extend: WdMovementType.wdExtend);
                                 if (wdapp.Selection.Font.Underline == WdUnderline.wdUnderlineSingle)
                                 {
                                     wdapp.Selection.MoveLeft(); wdapp.Selection.TypeText(" ");
@@ -874,7 +874,7 @@ namespace BuildPaper_PA1
                 }
                 StaticPara.TitInfoDict.Add(itit1seri, titOneInfo);
                 // An "end" bookmark marks the end of the document after the last question.
-                wdapp.Selection.EndKey(WdUnitType.wdStory); InsertBkMk("end");
+                wdapp.Selection.EndKey(WdUnits.wdStory); InsertBkMk("end");
                 StaticPara.ifSel = ifSel;
                 StaticPara.ifJud = ifJud;
                 StaticPara.ifAI = ifAI;

@@ -546,7 +546,7 @@ namespace BuildPaper_PA1
                                     oritype = sub.type,
                                     tit1seri = sub.tit1seri,
                                     blankstyle = new int[] { 2, 1 },
-                                    AIchars = StaticPara.BlankAI ? sub.AIchars : null,
+                                    AIchars = StaticPara.BlankAI ? sub.AIchars : 0,
                                     AIblanks = StaticPara.BlankAI ? sub.AIblanks : 0,
                                     AIanswer = StaticPara.BlankAI ? sub.AIanswer : null,
                                     AImatch = StaticPara.BlankAI ? sub.AImatch : 0,

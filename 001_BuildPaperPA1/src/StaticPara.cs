@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using RibbonX;
+using static BuildPaper_PA1.RibbonX;
 using Word = Microsoft.Office.Interop.Word;
 namespace BuildPaper_PA1
 {

@@ -9,8 +9,6 @@ using DocumentFormat.OpenXml;
 using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Drawing;
-using BuildPaper;
-using XmlDocInsertHelper;
 using System.Xml.Linq;
 using System.Drawing.Imaging;
 
@@ -299,7 +297,7 @@ namespace BuildPaper_PA1
                 }
                 // Protection comes last, after the final save, because it makes the document
                 // read-only.
-                wddoc.Protect(WdProtectionType.wdAllowOnlyReading, ref Nothing, "PROTECT_PASSWORD", ref Nothing, ref Nothing);
+                wddoc.Protect(WdProtectionType.wdAllowOnlyReading, ref Nothing, BaseModule.DocPassword, ref Nothing, ref Nothing);
                 wdapp.ActiveWindow.View.ShadeEditableRanges = 0;
             }
             catch (Exception ex) { ThisAddIn.log.WirteLog(MessageType.Error, ex.ToString(), MethodBase.GetCurrentMethod().Name); }

@@ -2,8 +2,6 @@ using BuildPaper_PA1.Properties;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using Microsoft.Office.Interop.Word;
-using Microsoft.Office.Tools.Word;
-using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -11,8 +9,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Word;
-using TMPFMReplace = BuildPaper_PA1.TMPFMReplace;
 
 namespace BuildPaper_PA1
 {
