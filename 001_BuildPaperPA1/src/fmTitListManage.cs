@@ -1,5 +1,3 @@
-using BuildSubject;
-using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,8 +28,8 @@ namespace BuildPaper_PA1
         /// Each editor is created once and reused for every pick. It is detached and reattached,
         /// never recreated.
         /// </summary>
-        private ucSubManange uc_subManage = new ucSubManange();
-        private ucTitManage uc_titManage = new ucTitManage(0, 0);
+        private ucChangeTit2Sty uc_subManage = new ucChangeTit2Sty();
+        private ucReplaceTitle uc_titManage = new ucReplaceTitle(0, 0);
 
         public fmTitListManage()
         {

@@ -1,0 +1,78 @@
+using System;
+using System.Windows.Forms;
+
+namespace BuildPaper_PA1
+{
+    /// <summary>
+    /// 小题（或 "0.N" 大题）题型修改。确定时把新题型写入该题，并以 ctl 3、新题型、原题型通知；取消以 ctl 5 通知。
+    /// </summary>
+    public partial class ucChangeTit2Sty : UserControl
+    {
+        public event DisposedUCEventHandler onDisposedChangeSubSty;
+        public SubTitInfo thisSub;
+        private int newSty = 0;
+
+        public ucChangeTit2Sty()
+        {
+            InitializeComponent();
+            ucSelStyle1.changeStyEvent += ChangeSty;
+        }
+
+        /// <summary>
+        /// 按题号从 StaticPara.SubTitInfoDict 取题
+        /// </summary>
+        public void InitiaTit2Sty(string tit1tit2seri)
+        {
+            InitiaTit2Sty(StaticPara.SubTitInfoDict[tit1tit2seri], 0);
+        }
+
+        public void InitiaTit2Sty(SubTitInfo in_sub, int ctl)
+        {
+            thisSub = in_sub;
+            newSty = in_sub.type;
+            label1.Text = in_sub.tit1tit2seri.StartsWith("0.") ?
+                "第" + in_sub.tit1seri + "大题题型修改" : "第" + in_sub.tit1tit2seri + "题题型修改";
+            ucSelStyle1.initStyle(in_sub.type);
+        }
+
+        public void ChangeSty(int in_style)
+        {
+            newSty = in_style;
+        }
+
+        private void btnSave_Click(object sender, EventArgs e)
+        {
+            int oldSty = thisSub.type;
+            if (newSty == 0 || newSty == oldSty)
+            {
+                btnCancel_Click(sender, e);
+                return;
+            }
+            if (thisSub.tit1tit2seri.StartsWith("0."))
+            {
+                // 整个大题改题型：先检查各小题能否改成该题型
+                TitInfo titInfo = StaticPara.TitInfoDict[thisSub.tit1seri];
+                if (RibbonX.ppmode == 0 && !RibbonX.uc_Main.IfM1Refresh(thisSub.tit1seri, newSty, titInfo))
+                {
+                    return;
+                }
+                titInfo.tit1type = newSty;
+            }
+            thisSub.type = newSty;
+            if (onDisposedChangeSubSty != null)
+            {
+                onDisposedChangeSubSty(this, true, thisSub.tit1tit2seri, 3, newSty, oldSty);
+            }
+            this.Dispose();
+        }
+
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            if (onDisposedChangeSubSty != null)
+            {
+                onDisposedChangeSubSty(this, false, thisSub.tit1tit2seri, 5, thisSub.type);
+            }
+            this.Dispose();
+        }
+    }
+}
