@@ -28,12 +28,14 @@ namespace Microsoft.Office.Interop.Word
     {
         internal readonly Document Document;
         internal string Text = "\r";
+        /// <summary>The format of each character of Text (same length); a '\r' also carries its paragraph's format.</summary>
+        internal readonly List<Fmt> Formats = new List<Fmt> { new Fmt() };
         /// <summary>Spans kept alive by the story (bookmarks, tables, content controls, ...).</summary>
         internal readonly List<TextSpan> Spans = new List<TextSpan>();
         /// <summary>Spans that follow edits only while someone holds them (Range objects).</summary>
         readonly List<WeakReference<TextSpan>> weakSpans = new List<WeakReference<TextSpan>>();
 
-        internal Story(Document document) { Document = document; }
+        internal Story(Document document) { Document = document; document.StoryList.Add(this); }
 
         internal int Length { get { return Text.Length; } }
 
@@ -66,7 +68,16 @@ namespace Microsoft.Office.Interop.Word
             if (end > Text.Length) end = Text.Length;
             if (end < start) end = start;
             string newText = Text.Substring(0, start) + text + Text.Substring(end);
-            if (!newText.EndsWith("\r")) newText += "\r";
+            // new characters take the format of the character before them (or after, at the story's start);
+            // a new paragraph mark takes the paragraph format of the paragraph it splits
+            Fmt before = start > 0 ? Formats[start - 1] : Formats[Math.Min(end, Formats.Count - 1)];
+            int nextMark = Text.IndexOf('\r', end);
+            Fmt para = Formats[nextMark < 0 ? Formats.Count - 1 : nextMark];
+            var added = new Fmt[text.Length];
+            for (int i = 0; i < text.Length; i++) added[i] = text[i] == '\r' ? before.WithParagraph(para) : before;
+            Formats.RemoveRange(start, end - start);
+            Formats.InsertRange(start, added);
+            if (!newText.EndsWith("\r")) { newText += "\r"; Formats.Add(para); }
             int delta = text.Length - (end - start);
             Text = newText;
             foreach (var s in Spans) Shift(s, start, end, delta);
@@ -77,6 +88,33 @@ namespace Microsoft.Office.Interop.Word
                 else weakSpans.RemoveAt(i);
             }
             Document.Saved = false;
+        }
+
+        /// <summary>Sets the format of the characters [start, end) through change, sharing the results.</summary>
+        internal void SetFormat(int start, int end, Action<Fmt> change)
+        {
+            var done = new Dictionary<Fmt, Fmt>();
+            for (int i = start; i < end && i < Formats.Count; i++)
+            {
+                Fmt f;
+                if (!done.TryGetValue(Formats[i], out f)) { f = Formats[i].Clone(); change(f); done[Formats[i]] = f; }
+                Formats[i] = f;
+            }
+        }
+
+        /// <summary>Start of the paragraph holding pos.</summary>
+        internal int ParagraphStart(int pos)
+        {
+            if (pos <= 0) return 0;
+            int i = Text.LastIndexOf('\r', Math.Min(pos, Text.Length) - 1);
+            return i + 1;
+        }
+
+        /// <summary>End (after its '\r') of the paragraph holding pos.</summary>
+        internal int ParagraphEnd(int pos)
+        {
+            int i = Text.IndexOf('\r', Math.Min(Math.Max(pos, 0), Text.Length - 1));
+            return i < 0 ? Text.Length : i + 1;
         }
 
         static void Shift(TextSpan s, int start, int end, int delta)
@@ -101,8 +139,54 @@ namespace Microsoft.Office.Interop.Word
         }
     }
 
+    /// <summary>The format of one character (and, on a paragraph mark, of its paragraph).</summary>
+    internal sealed partial class Fmt
+    {
+        // character
+        internal string Name = "宋体", NameFarEast = "宋体";
+        internal float Size = 10.5f;
+        internal int Bold, Italic, Superscript, Position, Scaling = 100;
+        internal WdUnderline Underline = WdUnderline.wdUnderlineNone;
+        internal WdColor Color = WdColor.wdColorAutomatic;
+        internal WdColorIndex ColorIndex = WdColorIndex.wdAuto, Highlight = WdColorIndex.wdAuto;
+        internal WdLigatures Ligatures = WdLigatures.wdLigaturesNone;
+        internal float FitTextWidth;
+        // paragraph
+        internal WdParagraphAlignment Alignment = WdParagraphAlignment.wdAlignParagraphLeft;
+        internal WdLineSpacing LineSpacingRule = WdLineSpacing.wdLineSpaceSingle;
+        internal float LineSpacing = 12f, SpaceBefore, SpaceAfter, LeftIndent, FirstLineIndent;
+        internal float LineUnitBefore, LineUnitAfter, CharacterUnitLeftIndent, CharacterUnitFirstLineIndent;
+        internal int SpaceBeforeAuto, SpaceAfterAuto, DisableLineHeightGrid, WordWrap = -1, HangingPunctuation = -1;
+        internal int AutoAdjustRightIndent = -1;
+        internal WdBaselineAlignment BaseLineAlignment = WdBaselineAlignment.wdBaselineAlignAuto;
+        internal TabPos[] TabStops = new TabPos[0];
+        /// <summary>The automatic list number shown before the paragraph (with the character after it), if any.</summary>
+        internal string ListString;
+
+        internal Fmt Clone() { return (Fmt)MemberwiseClone(); }
+
+        /// <summary>This character format with the paragraph format of p.</summary>
+        internal Fmt WithParagraph(Fmt p)
+        {
+            var f = Clone();
+            f.Alignment = p.Alignment; f.LineSpacingRule = p.LineSpacingRule; f.LineSpacing = p.LineSpacing;
+            f.SpaceBefore = p.SpaceBefore; f.SpaceAfter = p.SpaceAfter; f.LeftIndent = p.LeftIndent;
+            f.FirstLineIndent = p.FirstLineIndent; f.LineUnitBefore = p.LineUnitBefore; f.LineUnitAfter = p.LineUnitAfter;
+            f.CharacterUnitLeftIndent = p.CharacterUnitLeftIndent;
+            f.CharacterUnitFirstLineIndent = p.CharacterUnitFirstLineIndent; f.SpaceBeforeAuto = p.SpaceBeforeAuto;
+            f.SpaceAfterAuto = p.SpaceAfterAuto; f.DisableLineHeightGrid = p.DisableLineHeightGrid;
+            f.WordWrap = p.WordWrap; f.HangingPunctuation = p.HangingPunctuation;
+            f.AutoAdjustRightIndent = p.AutoAdjustRightIndent; f.BaseLineAlignment = p.BaseLineAlignment;
+            f.TabStops = p.TabStops; f.ListString = p.ListString;
+            return f;
+        }
+    }
+
     public partial class Document
     {
+        /// <summary>Every story of the document: the main text, headers and footers, text frames, comments.</summary>
+        internal readonly List<Story> StoryList = new List<Story>();
+
         /// <summary>The main text story.</summary>
         internal readonly Story Main;
 
