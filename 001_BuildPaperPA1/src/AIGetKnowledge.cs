@@ -146,11 +146,11 @@ namespace BuildPaper_PA1
 			//非影响全局
 			if (StaticPara.saveFolder.Contains("Alpha版") || StaticPara.saveFolder.Contains("OneDriveTemp"))
 			{
-				url = "https://test.api.peltavan.example/";
+				url = Properties.Settings.Default.PictureServerTest;
 			}
 			else
 			{
-				url = "https://api.peltavan.example/";
+				url = Properties.Settings.Default.PictureServer;
 			}
 
 			// A subject of 0 on the question falls back to the paper's course.
@@ -248,6 +248,6 @@ namespace BuildPaper_PA1
 		}
 
 
-		private string url = "https://api.peltavan.example/";
+		private string url = Properties.Settings.Default.PictureServer;
 	}
 }

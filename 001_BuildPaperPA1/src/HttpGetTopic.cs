@@ -8,7 +8,7 @@ namespace BuildPaper_PA1
 {
     class HttpGetTopic
     {
-        string url = "https://api.synomexai.example/";
+        string url = Properties.Settings.Default.TopicServer;
         /// <summary>
         /// The host is chosen once per instance from saveFolder, so saveFolder must be set before
         /// construction, and a null saveFolder throws here. A folder path containing "Alpha版" or
@@ -17,9 +17,9 @@ namespace BuildPaper_PA1
         public HttpGetTopic()
         {
             if (StaticPara.saveFolder.Contains("Alpha版") || StaticPara.saveFolder.Contains("OneDriveTemp"))
-                url = "https://test.api.synomexai.example/";
+                url = Properties.Settings.Default.TopicServerTest;
             else
-                url = "https://api.synomexai.example/";
+                url = Properties.Settings.Default.TopicServer;
         }
         public string GetPrimaryEdition(string versionCtrl, string toKen)
         {
@@ -61,6 +61,7 @@ namespace BuildPaper_PA1
             Stream myResponseStream = myResponse.GetResponseStream();
             StreamReader myStreamReader = new StreamReader(myResponseStream);
             string retString = myStreamReader.ReadToEnd();
+            myResponse.Close(); // the connection goes back to the pool only once the response is closed
             return retString;
 
         }

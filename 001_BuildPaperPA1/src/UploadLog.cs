@@ -1,4 +1,3 @@
-using BuildPaper_PA2;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
@@ -28,11 +27,11 @@ namespace BuildPaper_PA1
             // uses the live server.
             if (StaticPara.saveFolder.Contains("Alpha版") || StaticPara.saveFolder.Contains("OneDriveTemp"))
             {
-                addr = $"https://testwin.logservice.example/logossaddr?";
+                addr = $"{Properties.Settings.Default.LogServerTest}logossaddr?";
             }
             else
             {
-                addr = $"https://win.logservice.example/logossaddr?";
+                addr = $"{Properties.Settings.Default.LogServer}logossaddr?";
             }
             string url = $"{addr}uuid={uuid}&tokenchar={StaticPara.token}";
             // The logged URL leaves out the tokenchar parameter.
@@ -47,6 +46,7 @@ namespace BuildPaper_PA1
             Stream jsonRes = resp.GetResponseStream();
             StreamReader transObject = new StreamReader(jsonRes);
             string jsonstr = transObject.ReadToEnd();
+            resp.Close(); // the connection goes back to the pool only once the response is closed
             ThisAddIn.log.WirteLog(MessageType.Pass, "\n oss上传地址"+ jsonstr, MethodBase.GetCurrentMethod().Name);
             // The raw response body is returned unparsed.
             return jsonstr;
@@ -129,6 +129,7 @@ namespace BuildPaper_PA1
             Stream stream1 = resq.GetResponseStream();
             var respStreamReader = new StreamReader(stream1, Encoding.UTF8);
             string resultRespString = respStreamReader.ReadToEnd();
+            resq.Close();
             // True only means no exception was thrown; an error status makes GetResponse throw to
             // the caller.
             return true;
