@@ -12,7 +12,7 @@ namespace BuildPaper_PA1
     /// Rebuilds the paper after edits. On entry StaticMedian holds the edited state and StaticPara
     /// the saved one; InvariantSave later moves the edited settings into StaticPara.
     /// </summary>
-    public class AfreshBulid : BaseModule
+    public partial class AfreshBulid : BaseModule
     {
         public event CloseChangeName changeName;
         public delegate void CloseChangeName(string newName, int tit1 = 0);

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Word;
 
 namespace BuildPaper_PA1 {
-    public class JudCreateNxtPaper : BaseModule {        
+    public partial class JudCreateNxtPaper : BaseModule {        
         RefreshTitInfo rfreshTitList = new RefreshTitInfo();
 
         /// <summary>

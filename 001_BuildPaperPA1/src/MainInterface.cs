@@ -2626,7 +2626,7 @@ namespace BuildPaper_PA1
                 StaticPara.saveFolder = MsgForm.saveFolder;
                 StaticPara.qrID = MsgForm.qrID;
                 StaticPara.schoolType = MsgForm.school_type;
-                RibbonX.ppmode = MsgForm.mode;
+                RibbonX.ppmode = MsgForm.mode - 2;
                 StaticPara.sCourse = MsgForm.subject_id;
                 if (MsgForm.special_test == 1)
                 {

@@ -27,7 +27,7 @@ namespace BuildPaper_PA1
     /// Word add-in panel for the paper-building steps. Each click of btn_nxt runs the step named by
     /// the button's current text, then sets the text to the next step.
     /// </summary>
-    public class ModeOne : MainInterface
+    public partial class ModeOne : MainInterface
     {
         /// <summary>
         /// Page count from the most recent check. The "确认修改" step compares against it without

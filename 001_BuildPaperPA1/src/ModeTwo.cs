@@ -11,7 +11,7 @@ namespace BuildPaper_PA1
     /// <summary>
     /// 模式二 <返回父类/>
     /// </summary>
-    public class ModeTwo : MainInterface
+    public partial class ModeTwo : MainInterface
     {
         private int oldCardrgStart;
         private int oldCardrgEnd;

@@ -46,7 +46,7 @@ namespace BuildPaper_PA1
         }
     }
 
-    public class ReCreatPaper:BaseModule
+    public partial class ReCreatPaper:BaseModule
     {
         public void setPaperMsgJson(PaperMsgJson paperJson,bool is_save)
         {

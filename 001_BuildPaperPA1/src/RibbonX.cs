@@ -1494,6 +1494,7 @@ namespace BuildPaper_PA1
                 // The host's mode is shifted down by two to get ppmode. Mode 2 gives 0 (M1 /
                 // button3), 3 gives 1 (M2 / button2) and 4 gives 2 (M3 / btn_config).
                 ppmode = MsgForm.mode - 2;
+                MBtn_Click(ppmode == 0 ? button3 : (ppmode == 1 ? button2 : btn_config), null);
             }
             else
             {

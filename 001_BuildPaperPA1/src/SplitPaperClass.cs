@@ -10,7 +10,7 @@ namespace BuildPaper_PA1
 {
     class SplitPaperClass : BaseModule
     {
-        public bool SplitPaperKL()
+        public bool SplitPaper()
         {
             try {
                 SaveAllModel sm = new SaveAllModel();

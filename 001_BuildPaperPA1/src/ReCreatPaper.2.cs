@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Linq;
+
+namespace BuildPaper_PA1
+{
+    public partial class ReCreatPaper
+    {
+        /// <summary>
+        /// 重新编辑：读取保存目录中的 JSON_History.txt，恢复试卷设置、大题和小题。
+        /// is_Resume 为真（暂存后继续制作）时还恢复暂存时的流程状态和待修改的小题。
+        /// 出错时在消息框写入错误。
+        /// </summary>
+        public void ReReadPaperMsg(string preSaveFolder, bool is_Resume = false)
+        {
+            try
+            {
+                PaperMsgJson paperJson = JsonHelper.FromJsonTo<PaperMsgJson>(File.ReadAllText(preSaveFolder.TrimEnd('\\') + "\\JSON_History.txt"));
+                StaticPara.subTitLst.Clear();
+                StaticPara.TitInfoDict.Clear();
+                StaticPara.TitScopeRng.Clear();
+                setPaperMsgJson(paperJson, is_Resume);
+                foreach (TitSaveJson titSave in paperJson.titlist)
+                {
+                    TitInfo ti = new TitInfo();
+                    setTitSaveJson(titSave, ti);
+                    StaticPara.TitInfoDict.Add(ti.tit1seri, ti);
+                }
+                StaticPara.SubTitInfoDict = StaticPara.subTitLst.ToDictionary(i => i.tit1tit2seri);
+                if (paperJson.stuName != null)
+                {
+                    StaticPara.stuName = paperJson.stuName;
+                }
+                if (is_Resume)
+                {
+                    if (paperJson.ToBeRevised != null)
+                    {
+                        StaticPara.ToBeRevised = paperJson.ToBeRevised;
+                    }
+                    if (paperJson.PaperStatus > 0)
+                    {
+                        RibbonX.uc_Main.btn_nxt.Text = GetDescription((PaperStyle)paperJson.PaperStatus);
+                    }
+                }
+                ThisAddIn.log.WirteLog(MessageType.Pass, "读取试卷信息完成：" + preSaveFolder, System.Reflection.MethodBase.GetCurrentMethod().Name);
+            }
+            catch (Exception ex)
+            {
+                ThisAddIn.log.WirteLog(MessageType.Error, ex.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Error, "读取试卷信息失败，请退出后重试。", System.Drawing.Color.Black);
+            }
+        }
+    }
+}
