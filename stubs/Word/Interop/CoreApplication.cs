@@ -76,6 +76,31 @@ namespace Microsoft.Office.Interop.Word
             if (active == doc) return;
             active = doc;
             Refresh();
+            var h = WindowActivate;
+            if (doc != null && h != null) h(doc, doc.ActiveWindow);
+        }
+
+        /// <summary>Raised when a document's window becomes the active one.</summary>
+        public event Action<Document, Window> WindowActivate;
+
+        /// <summary>Raised when Word quits (the host closes its window).</summary>
+        internal event Action Quitting;
+
+        /// <summary>Closes every document (saving them with wdSaveChanges) and ends Word.</summary>
+        public void Quit(object SaveChanges = null, object OriginalFormat = null, object RouteDocument = null)
+        {
+            foreach (Document d in Documents) d.Close(SaveChanges);
+            var q = Quitting;
+            if (q != null) q();
+        }
+
+        /// <summary>The printer PrintOut prints on; the stand-in's printer writes PDF files.</summary>
+        public string ActivePrinter { get; set; } = "Microsoft Print to PDF";
+
+        /// <summary>Prints the active document to the file OutputFileName (a PDF of its pages).</summary>
+        public void PrintOut(object Background = null, object Append = null, object Range = null, object OutputFileName = null)
+        {
+            ActiveDocument.ExportAsFixedFormat(Convert.ToString(OutputFileName), WdExportFormat.wdExportFormatPDF);
         }
 
         /// <summary>What Copy put on the clipboard.</summary>
@@ -117,7 +142,7 @@ namespace Microsoft.Office.Interop.Word
         internal void Remove(Document doc)
         {
             List.Remove(doc);
-            if (app.active == doc) { app.active = List.LastOrDefault(); app.Refresh(); }
+            if (app.active == doc) { app.active = null; app.Activate(List.LastOrDefault()); }
         }
 
         /// <summary>A new blank document (the template is not used: every new document is blank).</summary>

@@ -196,6 +196,25 @@ namespace Microsoft.Office.Interop.Word
         }
     }
 
+    /// <summary>The equations (spans owned by an OMath, as the .docx reader registers them) a range touches.</summary>
+    public partial class OMaths
+    {
+        readonly Range range;
+        internal OMaths(Range range) { this.range = range; }
+
+        public int Count
+        {
+            get
+            {
+                int s = range.Start, e = range.End;
+                return range.Story.Spans.Count(x => x.Owner is OMath && (s == e ? x.Start <= s && s < x.End : x.Start < e && x.End > s));
+            }
+        }
+    }
+
+    /// <summary>Owner of the span of an equation.</summary>
+    internal sealed class OMath { }
+
     public partial class Range
     {
         public ListFormat ListFormat { get { return new ListFormat(this); } }

@@ -197,6 +197,7 @@ namespace Microsoft.Office.Interop.Word
         }
 
         public int EndKey(ref object Unit, ref object Extend) { return EndKey(Unit, Extend); }
+        public int EndKey(object Unit, ref object Extend) { return EndKey(Unit, Extend); }
 
         /// <summary>Right arrow: a non-empty selection collapses to its end as the first step.</summary>
         public int MoveRight(object Unit = null, object Count = null, object Extend = null)
@@ -276,6 +277,13 @@ namespace Microsoft.Office.Interop.Word
             return moved;
         }
 
+        /// <summary>Collapses the selection to its start (or its end with wdCollapseEnd, 0).</summary>
+        public void Collapse(object Direction = null)
+        {
+            int p = Range.Given(Direction) && Convert.ToInt32(Direction) == 0 ? End : Start;
+            SetRange(p, p);
+        }
+
         /// <summary>Selects the whole story.</summary>
         public void WholeStory() { SetRange(0, Story.Length); }
 
@@ -308,6 +316,11 @@ namespace Microsoft.Office.Interop.Word
             SetRange(Rng.Start, Rng.Start);
             return r;
         }
+
+        public int Delete(ref object Unit, ref object Count) { return Delete(Unit, Count); }
+
+        /// <summary>The equations in the selection.</summary>
+        public OMaths OMaths { get { return new OMaths(Rng); } }
 
         /// <summary>Inserts text after the selection and extends the selection over it.</summary>
         public void InsertAfter(string Text)

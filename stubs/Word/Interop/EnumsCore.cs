@@ -35,5 +35,6 @@ namespace Microsoft.Office.Interop.Word
     public enum WdSeekView { wdSeekMainDocument = 0, wdSeekPrimaryHeader = 1, wdSeekCurrentPageFooter = 10 }
     public enum WdSpecialPane { wdPaneNone = 0 }
     public enum WdPageFit { wdPageFitNone = 0, wdPageFitBestFit = 2 }
+    public enum WdSaveOptions { wdDoNotSaveChanges = 0, wdSaveChanges = -1 }
     public enum WdEditorType { wdEditorEveryone = -1 }
 }
