@@ -53,7 +53,7 @@ namespace BuildPaper_PA1
             this.label_chars.Name = "label_chars";
             this.label_chars.Size = new System.Drawing.Size(65, 12);
             this.label_chars.TabIndex = 1;
-            this.label_chars.Text = "答题字数：";
+            this.label_chars.Text = "空长/字数：";
             // 
             // num_chars
             // 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace BuildPaper_PA1
 {
     /// <summary>
-    /// 小题（或 "0.N" 大题）题型修改。确定时把新题型写入该题，并以 ctl 3、新题型、原题型通知；取消以 ctl 5 通知。
+    /// 小题（或 "0.N" 大题）题型修改。确定时以 ctl 3、新题型、原题型通知（模式一由通知的接收方改题型，其他模式先把新题型写入该题）；取消以 ctl 5 通知。
     /// </summary>
     public partial class ucChangeTit2Sty : UserControl
     {
@@ -48,17 +48,24 @@ namespace BuildPaper_PA1
                 btnCancel_Click(sender, e);
                 return;
             }
-            if (thisSub.tit1tit2seri.StartsWith("0."))
+            if (RibbonX.ppmode == 0)
             {
-                // 整个大题改题型：先检查各小题能否改成该题型
-                TitInfo titInfo = StaticPara.TitInfoDict[thisSub.tit1seri];
-                if (RibbonX.ppmode == 0 && !RibbonX.uc_Main.IfM1Refresh(thisSub.tit1seri, newSty, titInfo))
+                // 模式一由 M1ChangeType / M1Refresh 改题型并重排判分格；整个大题改题型时先检查各小题能否改成该题型
+                if (thisSub.tit1tit2seri.StartsWith("0.") &&
+                    !RibbonX.uc_Main.IfM1Refresh(thisSub.tit1seri, newSty, StaticPara.TitInfoDict[thisSub.tit1seri]))
                 {
                     return;
                 }
-                titInfo.tit1type = newSty;
             }
-            thisSub.type = newSty;
+            else
+            {
+                // 其他模式按已改的题型重排（ReformatT2 / ReFormatWord）
+                if (thisSub.tit1tit2seri.StartsWith("0."))
+                {
+                    StaticPara.TitInfoDict[thisSub.tit1seri].tit1type = newSty;
+                }
+                thisSub.type = newSty;
+            }
             if (onDisposedChangeSubSty != null)
             {
                 onDisposedChangeSubSty(this, true, thisSub.tit1tit2seri, 3, newSty, oldSty);
