@@ -43,6 +43,7 @@ namespace BuildPaper_PA1
                 ctp1.Visible = true;
 
                 InitWordManage();
+                BaseModule.wdapp.WindowActivate -= Application_WindowActivate;
                 BaseModule.wdapp.WindowActivate += Application_WindowActivate;
             }
             catch (Exception ex)
@@ -91,7 +92,7 @@ namespace BuildPaper_PA1
             try
             {
                 ThisAddIn.log.WirteLog(MessageType.Pass, "关闭Word", System.Reflection.MethodBase.GetCurrentMethod().Name);
-                Globals.ThisAddIn.Application.Quit(Word.WdSaveOptions.wdDoNotSaveChanges);
+                Globals.ThisAddIn.Application.Quit(false);
             }
             catch (Exception ex)
             {
