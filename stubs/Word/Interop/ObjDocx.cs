@@ -1,0 +1,616 @@
+// Part of the stand-in for Microsoft Word (Microsoft.Office.Interop.Word): reading and writing .docx files with
+// DocumentFormat.OpenXml 2.x. Read: paragraphs and their text (tabs, breaks), alignment, bold/size/font/
+// underline of runs, tables (cell text, widths, row heights, borders), bookmarks, fields, content controls,
+// inline and floating pictures, the first header and footer, page size and margins, and document protection.
+// Written: the same.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using W = DocumentFormat.OpenXml.Wordprocessing;
+using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
+using A = DocumentFormat.OpenXml.Drawing;
+using PIC = DocumentFormat.OpenXml.Drawing.Pictures;
+
+namespace Microsoft.Office.Interop.Word
+{
+    public partial class Document
+    {
+        /// <summary>Reads a .docx into this (new, empty) document.</summary>
+        internal void LoadDocx(string path)
+        {
+            using (var pkg = WordprocessingDocument.Open(path, false))
+            {
+                var main = pkg.MainDocumentPart;
+                var reader = new DocxReader(this, Main, main);
+                reader.Read(main.Document.Body);
+                reader.Apply();
+                var sect = main.Document.Body.Elements<W.SectionProperties>().LastOrDefault();
+                if (sect != null)
+                {
+                    var size = sect.GetFirstChild<W.PageSize>();
+                    var mar = sect.GetFirstChild<W.PageMargin>();
+                    if (size != null && size.Width != null) { PageSetup.PageWidth = size.Width.Value / 20f; PageSetup.PageHeight = size.Height.Value / 20f; }
+                    if (mar != null)
+                    {
+                        if (mar.Top != null) PageSetup.TopMargin = Math.Abs(mar.Top.Value) / 20f;
+                        if (mar.Bottom != null) PageSetup.BottomMargin = Math.Abs(mar.Bottom.Value) / 20f;
+                        if (mar.Left != null) PageSetup.LeftMargin = mar.Left.Value / 20f;
+                        if (mar.Right != null) PageSetup.RightMargin = mar.Right.Value / 20f;
+                        if (mar.Header != null) PageSetup.HeaderDistance = mar.Header.Value / 20f;
+                        if (mar.Footer != null) PageSetup.FooterDistance = mar.Footer.Value / 20f;
+                    }
+                    var cols = sect.GetFirstChild<W.Columns>();
+                    if (cols != null && cols.ColumnCount != null) PageSetup.TextColumns.SetCount(cols.ColumnCount.Value);
+                }
+                var hp = main.HeaderParts.FirstOrDefault();
+                if (hp != null && hp.Header != null) { var r = new DocxReader(this, Header.Story, hp); r.Read(hp.Header); r.Apply(); }
+                var fp = main.FooterParts.FirstOrDefault();
+                if (fp != null && fp.Footer != null) { var r = new DocxReader(this, Footer.Story, fp); r.Read(fp.Footer); r.Apply(); }
+                var prot = main.DocumentSettingsPart?.Settings?.GetFirstChild<W.DocumentProtection>();
+                if (prot != null && prot.Enforcement != null && prot.Enforcement.Value && prot.Edit != null && prot.Edit.Value == W.DocumentProtectionValues.ReadOnly)
+                {
+                    protection = WdProtectionType.wdAllowOnlyReading;
+                    passwordHash = prot.HashValue?.Value;
+                    passwordSalt = prot.SaltValue?.Value;
+                }
+            }
+            Saved = true;
+        }
+
+        /// <summary>Writes the document as a .docx.</summary>
+        internal void SaveDocx(string path)
+        {
+            string dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path));
+            if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
+            using (var pkg = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
+            {
+                var main = pkg.AddMainDocumentPart();
+                var body = new W.Body();
+                main.Document = new W.Document(body);
+                new DocxWriter(this, Main, main).Write(body);
+                var sect = new W.SectionProperties();
+                if (header != null && header.Story.Text.Trim('\r').Length > 0)
+                {
+                    var hp = main.AddNewPart<HeaderPart>();
+                    hp.Header = new W.Header();
+                    new DocxWriter(this, header.Story, hp).Write(hp.Header);
+                    sect.Append(new W.HeaderReference { Type = W.HeaderFooterValues.Default, Id = main.GetIdOfPart(hp) });
+                }
+                if (footer != null && footer.Story.Text.Trim('\r').Length > 0)
+                {
+                    var fp = main.AddNewPart<FooterPart>();
+                    fp.Footer = new W.Footer();
+                    new DocxWriter(this, footer.Story, fp).Write(fp.Footer);
+                    sect.Append(new W.FooterReference { Type = W.HeaderFooterValues.Default, Id = main.GetIdOfPart(fp) });
+                }
+                var ps = PageSetup;
+                sect.Append(new W.PageSize { Width = (UInt32Value)(uint)Math.Round(ps.PageWidth * 20), Height = (UInt32Value)(uint)Math.Round(ps.PageHeight * 20) });
+                sect.Append(new W.PageMargin
+                {
+                    Top = (int)Math.Round(ps.TopMargin * 20), Bottom = (int)Math.Round(ps.BottomMargin * 20),
+                    Left = (UInt32Value)(uint)Math.Round(ps.LeftMargin * 20), Right = (UInt32Value)(uint)Math.Round(ps.RightMargin * 20),
+                    Header = (UInt32Value)(uint)Math.Round(ps.HeaderDistance * 20), Footer = (UInt32Value)(uint)Math.Round(ps.FooterDistance * 20),
+                    Gutter = 0U
+                });
+                if (ps.TextColumns.Count > 1) sect.Append(new W.Columns { ColumnCount = (Int16Value)(short)ps.TextColumns.Count });
+                body.Append(sect);
+                var settings = main.AddNewPart<DocumentSettingsPart>();
+                settings.Settings = new W.Settings();
+                if (protection != WdProtectionType.wdNoProtection)
+                {
+                    settings.Settings.Append(new W.DocumentProtection
+                    {
+                        Edit = protection == WdProtectionType.wdAllowOnlyReading ? W.DocumentProtectionValues.ReadOnly
+                             : protection == WdProtectionType.wdAllowOnlyComments ? W.DocumentProtectionValues.Comments
+                             : protection == WdProtectionType.wdAllowOnlyFormFields ? W.DocumentProtectionValues.Forms : W.DocumentProtectionValues.TrackedChanges,
+                        Enforcement = true,
+                        AlgorithmName = "SHA-512", HashValue = passwordHash, SaltValue = passwordSalt, SpinCount = SpinCount
+                    });
+                }
+                main.Document.Save();
+            }
+        }
+    }
+
+    /// <summary>Builds a story's text and its objects from Open XML body content.</summary>
+    sealed class DocxReader
+    {
+        readonly Document doc;
+        readonly Story story;
+        readonly OpenXmlPart part;
+        readonly StringBuilder sb = new StringBuilder();
+        readonly List<Action> after = new List<Action>();
+        readonly Dictionary<string, int> bookmarkStart = new Dictionary<string, int>();
+        readonly Dictionary<string, string> bookmarkName = new Dictionary<string, string>();
+        // complex field being read: its start, code and whether the result has begun
+        readonly Stack<Tuple<int, StringBuilder, bool>> fields = new Stack<Tuple<int, StringBuilder, bool>>();
+
+        internal DocxReader(Document doc, Story story, OpenXmlPart part) { this.doc = doc; this.story = story; this.part = part; }
+
+        int Pos { get { return sb.Length; } }
+
+        internal void Read(OpenXmlElement container)
+        {
+            foreach (var el in container.ChildElements) Element(el);
+        }
+
+        void Element(OpenXmlElement el)
+        {
+            if (el is W.Paragraph) Paragraph((W.Paragraph)el);
+            else if (el is W.Table) Table((W.Table)el);
+            else if (el is W.SdtBlock || el is W.SdtRun || el is W.SdtCell) Sdt((OpenXmlCompositeElement)el);
+            else if (el is W.BookmarkStart) { var b = (W.BookmarkStart)el; if (b.Id != null && b.Name != null && b.Name.Value != "_GoBack") { bookmarkStart[b.Id.Value] = Pos; bookmarkName[b.Id.Value] = b.Name.Value; } }
+            else if (el is W.BookmarkEnd) BookmarkEnd((W.BookmarkEnd)el);
+            else if (el is W.Run) Run((W.Run)el);
+            else if (el is W.SimpleField) SimpleField((W.SimpleField)el);
+            else if (el is W.SectionProperties || el is W.ParagraphProperties || el is W.SdtProperties || el is W.SdtEndCharProperties) { }
+            else if (el is OpenXmlCompositeElement) Read(el);
+        }
+
+        void BookmarkEnd(W.BookmarkEnd b)
+        {
+            int s; string name;
+            if (b.Id == null || !bookmarkStart.TryGetValue(b.Id.Value, out s)) return;
+            name = bookmarkName[b.Id.Value];
+            int e = Pos;
+            after.Add(() => doc.Bookmarks.Add(name, new Range(story, s, e)));
+        }
+
+        void Sdt(OpenXmlCompositeElement sdt)
+        {
+            var pr = sdt.GetFirstChild<W.SdtProperties>();
+            int s = Pos;
+            foreach (var c in sdt.ChildElements) if (!(c is W.SdtProperties)) Element(c);
+            int e = Pos;
+            var type = WdContentControlType.wdContentControlRichText;
+            if (pr != null)
+            {
+                if (pr.GetFirstChild<W.SdtContentPicture>() != null) type = WdContentControlType.wdContentControlPicture;
+                else if (pr.GetFirstChild<W.SdtContentText>() != null) type = WdContentControlType.wdContentControlText;
+                else if (pr.ChildElements.Any(x => x.LocalName == "group")) type = WdContentControlType.wdContentControlGroup;
+            }
+            string title = pr?.GetFirstChild<W.SdtAlias>()?.Val?.Value;
+            string tag = pr?.GetFirstChild<W.Tag>()?.Val?.Value;
+            bool locked = pr?.GetFirstChild<W.Lock>()?.Val?.Value == W.LockingValues.SdtLocked || pr?.GetFirstChild<W.Lock>()?.Val?.Value == W.LockingValues.SdtContentLocked;
+            after.Add(() =>
+            {
+                var cc = new ContentControl(story, type) { Title = title, Tag = tag, LockContentControl = locked };
+                cc.Span = story.AddSpan(s, e, cc);
+                story.ControlList.Add(cc);
+            });
+        }
+
+        void Paragraph(W.Paragraph p)
+        {
+            int s = Pos;
+            foreach (var c in p.ChildElements) if (!(c is W.ParagraphProperties)) Element(c);
+            sb.Append('\r');
+            var jc = p.ParagraphProperties?.Justification?.Val;
+            if (jc != null)
+            {
+                int e = Pos;
+                var v = jc.Value;
+                WdParagraphAlignment? a = v == W.JustificationValues.Center ? WdParagraphAlignment.wdAlignParagraphCenter
+                    : v == W.JustificationValues.Right ? WdParagraphAlignment.wdAlignParagraphRight
+                    : v == W.JustificationValues.Distribute ? WdParagraphAlignment.wdAlignParagraphDistribute : (WdParagraphAlignment?)null;
+                if (a != null) after.Add(() => new Range(story, s, e).ParagraphFormat.Alignment = a.Value);
+            }
+        }
+
+        void Run(W.Run r)
+        {
+            int s = Pos;
+            foreach (var c in r.ChildElements)
+            {
+                if (c is W.FieldChar)
+                {
+                    var fc = (W.FieldChar)c;
+                    var t = fc.FieldCharType?.Value;
+                    if (t == W.FieldCharValues.Begin) fields.Push(Tuple.Create(Pos, new StringBuilder(), false));
+                    else if (t == W.FieldCharValues.Separate && fields.Count > 0) { var f = fields.Pop(); fields.Push(Tuple.Create(Pos, f.Item2, true)); }
+                    else if (t == W.FieldCharValues.End && fields.Count > 0) AddField(fields.Pop(), Pos);
+                    continue;
+                }
+                if (c is W.FieldCode) { if (fields.Count > 0) fields.Peek().Item2.Append(((W.FieldCode)c).Text); continue; }
+                // the code part of a complex field shows nothing
+                if (fields.Count > 0 && !fields.Peek().Item3) continue;
+                if (c is W.Text) sb.Append(((W.Text)c).Text);
+                else if (c is W.TabChar) sb.Append('\t');
+                else if (c is W.Break) sb.Append(((W.Break)c).Type != null && ((W.Break)c).Type.Value == W.BreakValues.Page ? '\f' : '\v');
+                else if (c is W.CarriageReturn) sb.Append('\v');
+                else if (c is W.SymbolChar) { var sym = ((W.SymbolChar)c).Char?.Value; int code; if (sym != null && int.TryParse(sym, System.Globalization.NumberStyles.HexNumber, null, out code)) sb.Append((char)(code >= 0xF000 ? code - 0xF000 : code)); }
+                else if (c is W.Drawing) Drawing((W.Drawing)c);
+                else if (c is W.NoBreakHyphen) sb.Append('\u001e');
+            }
+            int e = Pos;
+            var rp = r.RunProperties;
+            if (rp != null && e > s)
+            {
+                bool bold = rp.Bold != null && (rp.Bold.Val == null || rp.Bold.Val.Value);
+                string size = rp.FontSize?.Val?.Value;
+                string font = rp.RunFonts?.EastAsia?.Value ?? rp.RunFonts?.Ascii?.Value;
+                bool under = rp.Underline?.Val != null && rp.Underline.Val.Value != W.UnderlineValues.None;
+                after.Add(() =>
+                {
+                    var f = new Range(story, s, e).Font;
+                    if (bold) f.Bold = -1;
+                    float sz; if (size != null && float.TryParse(size, out sz)) f.Size = sz / 2;
+                    if (font != null) { f.Name = font; f.NameFarEast = font; }
+                    if (under) f.Underline = WdUnderline.wdUnderlineSingle;
+                });
+            }
+        }
+
+        void AddField(Tuple<int, StringBuilder, bool> f, int end)
+        {
+            int s = f.Item1;
+            string code = f.Item2.ToString();
+            if (!f.Item3) s = end;
+            after.Add(() => AddFieldNow(s, end, code));
+        }
+
+        void AddFieldNow(int s, int e, string code)
+        {
+            var fld = new Field(story, Field.TypeOf(code), code);
+            fld.Span = story.AddSpan(s, e, fld);
+            story.FieldList.Add(fld);
+        }
+
+        void SimpleField(W.SimpleField f)
+        {
+            int s = Pos;
+            Read(f);
+            int e = Pos;
+            string code = f.Instruction?.Value ?? "";
+            after.Add(() => AddFieldNow(s, e, code));
+        }
+
+        void Drawing(W.Drawing d)
+        {
+            var inline = d.GetFirstChild<DW.Inline>();
+            var anchor = d.GetFirstChild<DW.Anchor>();
+            var extent = inline != null ? inline.Extent : anchor?.GetFirstChild<DW.Extent>();
+            float w = extent?.Cx != null ? extent.Cx.Value / 12700f : 72, h = extent?.Cy != null ? extent.Cy.Value / 12700f : 72;
+            var props = inline != null ? inline.DocProperties : anchor?.GetFirstChild<DW.DocProperties>();
+            string title = props?.Title?.Value ?? props?.Description?.Value;
+            byte[] data = null;
+            var blip = d.Descendants<A.Blip>().FirstOrDefault();
+            if (blip?.Embed != null)
+            {
+                try
+                {
+                    using (var st = part.GetPartById(blip.Embed.Value).GetStream())
+                    using (var ms = new MemoryStream()) { st.CopyTo(ms); data = ms.ToArray(); }
+                }
+                catch (ArgumentOutOfRangeException) { }
+            }
+            int pos = Pos;
+            if (inline != null || anchor == null)
+            {
+                sb.Append('/');
+                after.Add(() =>
+                {
+                    var s = new InlineShape(story, null) { Width = w, Height = h, Title = title, Image = data };
+                    s.Span = story.AddSpan(pos, pos + 1, s);
+                    story.InlineList.Add(s);
+                });
+            }
+            else
+            {
+                float left = (anchor.HorizontalPosition?.PositionOffset?.Text ?? "0") is string hx ? long.Parse(hx) / 12700f : 0;
+                float top = (anchor.VerticalPosition?.PositionOffset?.Text ?? "0") is string vy ? long.Parse(vy) / 12700f : 0;
+                after.Add(() =>
+                {
+                    var shp = new Shape(doc, story.AddSpan(pos, pos, null)) { Left = left, Top = top, Width = w, Height = h, Title = title, Name = props?.Name?.Value, Image = data };
+                    shp.Line.Visible = Microsoft.Office.Core.MsoTriState.msoFalse;
+                    doc.ShapeList.Add(shp);
+                });
+            }
+        }
+
+        void Table(W.Table t)
+        {
+            var rows = new List<Tuple<List<Tuple<int, int, float, WdCellVerticalAlignment>>, int, float, WdRowHeightRule>>();
+            foreach (var tr in t.Elements<W.TableRow>())
+            {
+                var cells = new List<Tuple<int, int, float, WdCellVerticalAlignment>>();
+                foreach (var tc in tr.Descendants<W.TableCell>().Where(x => x.Ancestors<W.TableRow>().First() == tr))
+                {
+                    int s = Pos;
+                    int before = sb.Length;
+                    foreach (var c in tc.ChildElements) if (!(c is W.TableCellProperties)) Element(c);
+                    // the cell's last paragraph mark is followed by the end-of-cell mark
+                    if (sb.Length == before || sb[sb.Length - 1] != '\r') sb.Append('\r');
+                    sb.Append('\a');
+                    float width = 0;
+                    var tcw = tc.TableCellProperties?.TableCellWidth;
+                    if (tcw?.Width != null && (tcw.Type == null || tcw.Type.Value == W.TableWidthUnitValues.Dxa)) float.TryParse(tcw.Width.Value, out width);
+                    var va = tc.TableCellProperties?.TableCellVerticalAlignment?.Val;
+                    var v = va == null ? WdCellVerticalAlignment.wdCellAlignVerticalTop
+                        : va.Value == W.TableVerticalAlignmentValues.Center ? WdCellVerticalAlignment.wdCellAlignVerticalCenter
+                        : va.Value == W.TableVerticalAlignmentValues.Bottom ? WdCellVerticalAlignment.wdCellAlignVerticalBottom : WdCellVerticalAlignment.wdCellAlignVerticalTop;
+                    cells.Add(Tuple.Create(s, Pos, width / 20f, v));
+                }
+                int mark = Pos;
+                sb.Append("\r\a");
+                var trh = tr.TableRowProperties?.GetFirstChild<W.TableRowHeight>();
+                float height = trh?.Val != null ? trh.Val.Value / 20f : 0;
+                var rule = trh == null ? WdRowHeightRule.wdRowHeightAuto
+                    : trh.HeightType != null && trh.HeightType.Value == W.HeightRuleValues.Exact ? WdRowHeightRule.wdRowHeightExactly : WdRowHeightRule.wdRowHeightAtLeast;
+                rows.Add(Tuple.Create(cells, mark, height, rule));
+            }
+            var tb = t.GetFirstChild<W.TableProperties>()?.TableBorders;
+            var ind = t.GetFirstChild<W.TableProperties>()?.TableIndentation;
+            float indent = ind?.Width != null ? ind.Width.Value / 20f : 0;
+            after.Add(() =>
+            {
+                if (rows.Count == 0) return;
+                var table = new Table(story);
+                if (tb != null)
+                {
+                    table.Borders.OutsideLineStyle = Style(tb.TopBorder);
+                    table.Borders.InsideLineStyle = Style(tb.InsideHorizontalBorder);
+                }
+                foreach (var r in rows)
+                {
+                    var row = new Row(table) { Height = r.Item3, HeightRule = r.Item4, LeftIndent = indent };
+                    foreach (var c in r.Item1)
+                    {
+                        var cell = new Cell(row) { Width = c.Item3 > 0 ? c.Item3 : doc.PageSetup.TextWidth / r.Item1.Count, VerticalAlignment = c.Item4 };
+                        cell.Span = story.AddSpan(c.Item1, c.Item2, cell);
+                        row.CellList.Add(cell);
+                    }
+                    row.EndMark = story.AddSpan(r.Item2, r.Item2 + 2, row);
+                    table.RowList.Add(row);
+                }
+                story.TableList.Add(table);
+            });
+        }
+
+        static WdLineStyle Style(W.BorderType b)
+        {
+            if (b == null || b.Val == null) return WdLineStyle.wdLineStyleNone;
+            var v = b.Val.Value;
+            if (v == W.BorderValues.None || v == W.BorderValues.Nil) return WdLineStyle.wdLineStyleNone;
+            if (v == W.BorderValues.Double) return WdLineStyle.wdLineStyleDouble;
+            if (v == W.BorderValues.Dashed || v == W.BorderValues.DashSmallGap) return WdLineStyle.wdLineStyleDashLargeGap;
+            if (v == W.BorderValues.Dotted) return WdLineStyle.wdLineStyleDot;
+            return WdLineStyle.wdLineStyleSingle;
+        }
+
+        /// <summary>Puts the text in the story, then the tables, marks and formats found in it.</summary>
+        internal void Apply()
+        {
+            if (fields.Count > 0) fields.Clear();
+            string text = sb.ToString();
+            if (text.Length == 0 || text[text.Length - 1] != '\r') text += "\r";
+            story.ReplaceText(0, story.Length, text);
+            foreach (var a in after) a();
+            story.TableList.Sort((x, y) => x.Start.CompareTo(y.Start));
+        }
+    }
+
+    /// <summary>Writes a story's text and its objects as Open XML body content.</summary>
+    sealed class DocxWriter
+    {
+        readonly Document doc;
+        readonly Story story;
+        readonly OpenXmlPart part;
+        readonly Dictionary<int, List<OpenXmlElement>> startsAt = new Dictionary<int, List<OpenXmlElement>>();
+        readonly Dictionary<int, List<OpenXmlElement>> endsAt = new Dictionary<int, List<OpenXmlElement>>();
+        readonly Dictionary<int, Field> fieldAt;
+        readonly Dictionary<int, InlineShape> inlineAt;
+        int bookmarkId, drawingId = 1;
+
+        internal DocxWriter(Document doc, Story story, OpenXmlPart part)
+        {
+            this.doc = doc; this.story = story; this.part = part;
+            fieldAt = story.FieldList.Where(f => f.Span.End >= f.Span.Start).GroupBy(f => f.Span.Start).ToDictionary(g => g.Key, g => g.First());
+            inlineAt = story.InlineList.Where(s => s.Span.End > s.Span.Start).GroupBy(s => s.Span.Start).ToDictionary(g => g.Key, g => g.First());
+            if (story == doc.Main)
+            {
+                foreach (Bookmark b in doc.Bookmarks)
+                {
+                    var r = b.Range;
+                    if (r.Story != story) continue;
+                    string id = (bookmarkId++).ToString();
+                    At(startsAt, r.Start).Add(new W.BookmarkStart { Id = id, Name = b.Name });
+                    At(endsAt, r.End).Add(new W.BookmarkEnd { Id = id });
+                }
+            }
+        }
+
+        static List<OpenXmlElement> At(Dictionary<int, List<OpenXmlElement>> d, int i)
+        {
+            List<OpenXmlElement> l;
+            if (!d.TryGetValue(i, out l)) d[i] = l = new List<OpenXmlElement>();
+            return l;
+        }
+
+        internal void Write(OpenXmlCompositeElement container)
+        {
+            Flow(container, 0, story.Length);
+        }
+
+        void Flow(OpenXmlCompositeElement container, int start, int end)
+        {
+            string text = story.Text;
+            int i = start;
+            while (i < end)
+            {
+                var table = story.TableList.FirstOrDefault(t => t.RowList.Count > 0 && t.Start == i);
+                if (table != null && table.End <= end) { container.Append(Table(table)); i = table.End; continue; }
+                if (text[i] == '\a') { i++; continue; }
+                int j = text.IndexOf('\r', i);
+                if (j < 0 || j >= end) j = end - 1;
+                container.Append(Paragraph(i, j));
+                i = j + 1;
+            }
+        }
+
+        W.Paragraph Paragraph(int s, int e)
+        {
+            var p = new W.Paragraph();
+            var f = e < story.Formats.Count ? story.Formats[e] : null;
+            if (f != null && f.Alignment != WdParagraphAlignment.wdAlignParagraphLeft)
+            {
+                var jc = f.Alignment == WdParagraphAlignment.wdAlignParagraphCenter ? W.JustificationValues.Center
+                    : f.Alignment == WdParagraphAlignment.wdAlignParagraphRight ? W.JustificationValues.Right
+                    : f.Alignment == WdParagraphAlignment.wdAlignParagraphDistribute ? W.JustificationValues.Distribute : W.JustificationValues.Both;
+                p.Append(new W.ParagraphProperties(new W.Justification { Val = jc }));
+            }
+            string text = story.Text;
+            var run = new StringBuilder();
+            int runStart = s;
+            Action flush = () =>
+            {
+                if (run.Length > 0) p.Append(Run(runStart, run.ToString()));
+                run.Clear();
+            };
+            for (int i = s; i <= e; i++)
+            {
+                List<OpenXmlElement> marks;
+                if (endsAt.TryGetValue(i, out marks)) { flush(); foreach (var m in marks) p.Append(m.CloneNode(true)); }
+                if (startsAt.TryGetValue(i, out marks)) { flush(); foreach (var m in marks) p.Append(m.CloneNode(true)); }
+                if (i == e) break;
+                Field fld;
+                if (fieldAt.TryGetValue(i, out fld) && fld.Span.End <= e)
+                {
+                    flush();
+                    var res = new W.Run(new W.Text(fld.Span.Text) { Space = SpaceProcessingModeValues.Preserve });
+                    p.Append(new W.SimpleField(res) { Instruction = fld.CodeStory.Text.TrimEnd('\r') });
+                    i = Math.Max(i, fld.Span.End - 1);
+                    runStart = i + 1;
+                    continue;
+                }
+                InlineShape ins;
+                if (inlineAt.TryGetValue(i, out ins))
+                {
+                    flush();
+                    var dr = Drawing(ins);
+                    if (dr != null) p.Append(new W.Run(dr));
+                    runStart = i + 1;
+                    continue;
+                }
+                char c = text[i];
+                if (run.Length > 0 && i < story.Formats.Count && runStart < story.Formats.Count && !SameFormat(story.Formats[runStart], story.Formats[i])) flush();
+                if (run.Length == 0) runStart = i;
+                if (c == '\a') continue;
+                run.Append(c);
+            }
+            flush();
+            return p;
+        }
+
+        static bool SameFormat(Fmt a, Fmt b)
+        {
+            return a.Bold == b.Bold && a.Size == b.Size && a.Name == b.Name && a.NameFarEast == b.NameFarEast && a.Underline == b.Underline;
+        }
+
+        W.Run Run(int at, string text)
+        {
+            var r = new W.Run();
+            var f = at < story.Formats.Count ? story.Formats[at] : null;
+            if (f != null)
+            {
+                var rp = new W.RunProperties();
+                rp.Append(new W.RunFonts { Ascii = f.Name, HighAnsi = f.Name, EastAsia = f.NameFarEast });
+                if (f.Bold != 0) rp.Append(new W.Bold());
+                if (f.Underline != WdUnderline.wdUnderlineNone) rp.Append(new W.Underline { Val = W.UnderlineValues.Single });
+                rp.Append(new W.FontSize { Val = ((int)Math.Round(f.Size * 2)).ToString() });
+                r.Append(rp);
+            }
+            var part0 = new StringBuilder();
+            Action flush = () => { if (part0.Length > 0) r.Append(new W.Text(part0.ToString()) { Space = SpaceProcessingModeValues.Preserve }); part0.Clear(); };
+            foreach (char c in text)
+            {
+                if (c == '\t') { flush(); r.Append(new W.TabChar()); }
+                else if (c == '\v') { flush(); r.Append(new W.Break()); }
+                else if (c == '\f') { flush(); r.Append(new W.Break { Type = W.BreakValues.Page }); }
+                else if (c >= ' ' || c == '\u001e') part0.Append(c);
+            }
+            flush();
+            return r;
+        }
+
+        W.Drawing Drawing(InlineShape s)
+        {
+            if (s.Image == null) return null;
+            var type = s.Image.Length > 3 && s.Image[0] == 0xFF ? ImagePartType.Jpeg : ImagePartType.Png;
+            var img = part is MainDocumentPart ? ((MainDocumentPart)part).AddImagePart(type)
+                    : part is HeaderPart ? ((HeaderPart)part).AddImagePart(type) : ((FooterPart)part).AddImagePart(type);
+            using (var ms = new MemoryStream(s.Image)) img.FeedData(ms);
+            string rid = part.GetIdOfPart(img);
+            long cx = (long)(s.Width * 12700), cy = (long)(s.Height * 12700);
+            uint id = (uint)drawingId++;
+            return new W.Drawing(new DW.Inline(
+                new DW.Extent { Cx = cx, Cy = cy },
+                new DW.DocProperties { Id = id, Name = "Picture " + id, Title = s.Title },
+                new A.Graphic(new A.GraphicData(new PIC.Picture(
+                    new PIC.NonVisualPictureProperties(new PIC.NonVisualDrawingProperties { Id = id, Name = "Picture " + id }, new PIC.NonVisualPictureDrawingProperties()),
+                    new PIC.BlipFill(new A.Blip { Embed = rid }, new A.Stretch(new A.FillRectangle())),
+                    new PIC.ShapeProperties(new A.Transform2D(new A.Offset { X = 0, Y = 0 }, new A.Extents { Cx = cx, Cy = cy }), new A.PresetGeometry { Preset = A.ShapeTypeValues.Rectangle })))
+                { Uri = "http://schemas.openxmlformats.org/drawingml/2006/picture" }))
+            { DistanceFromTop = 0U, DistanceFromBottom = 0U, DistanceFromLeft = 0U, DistanceFromRight = 0U });
+        }
+
+        W.Table Table(Table t)
+        {
+            var table = new W.Table();
+            var bs = t.Borders;
+            table.Append(new W.TableProperties(
+                new W.TableIndentation { Width = (int)Math.Round(t.RowList[0].LeftIndent * 20), Type = W.TableWidthUnitValues.Dxa },
+                new W.TableBorders(
+                    new W.TopBorder { Val = Val(bs.OutsideLineStyle), Size = 4 }, new W.LeftBorder { Val = Val(bs.OutsideLineStyle), Size = 4 },
+                    new W.BottomBorder { Val = Val(bs.OutsideLineStyle), Size = 4 }, new W.RightBorder { Val = Val(bs.OutsideLineStyle), Size = 4 },
+                    new W.InsideHorizontalBorder { Val = Val(bs.InsideLineStyle), Size = 4 }, new W.InsideVerticalBorder { Val = Val(bs.InsideLineStyle), Size = 4 })));
+            var grid = new W.TableGrid();
+            foreach (var c in t.RowList.OrderByDescending(r => r.CellList.Count).First().CellList)
+                grid.Append(new W.GridColumn { Width = ((int)Math.Round(c.Width * 20)).ToString() });
+            table.Append(grid);
+            foreach (var row in t.RowList)
+            {
+                var tr = new W.TableRow();
+                if (row.Height > 0)
+                    tr.Append(new W.TableRowProperties(new W.TableRowHeight
+                    {
+                        Val = (UInt32Value)(uint)Math.Round(row.Height * 20),
+                        HeightType = row.HeightRule == WdRowHeightRule.wdRowHeightExactly ? W.HeightRuleValues.Exact : W.HeightRuleValues.AtLeast
+                    }));
+                foreach (var cell in row.CellList)
+                {
+                    var tc = new W.TableCell();
+                    var pr = new W.TableCellProperties(new W.TableCellWidth { Width = ((int)Math.Round(cell.Width * 20)).ToString(), Type = W.TableWidthUnitValues.Dxa });
+                    if (cell.VerticalAlignment != WdCellVerticalAlignment.wdCellAlignVerticalTop)
+                        pr.Append(new W.TableCellVerticalAlignment
+                        {
+                            Val = cell.VerticalAlignment == WdCellVerticalAlignment.wdCellAlignVerticalCenter ? W.TableVerticalAlignmentValues.Center : W.TableVerticalAlignmentValues.Bottom
+                        });
+                    tc.Append(pr);
+                    Flow(tc, cell.Span.Start, cell.Span.End - 1);
+                    if (!tc.Elements<W.Paragraph>().Any() && !tc.Elements<W.Table>().Any()) tc.Append(new W.Paragraph());
+                    tr.Append(tc);
+                }
+                table.Append(tr);
+            }
+            return table;
+        }
+
+        static W.BorderValues Val(WdLineStyle s)
+        {
+            switch (s)
+            {
+                case WdLineStyle.wdLineStyleNone: return W.BorderValues.None;
+                case WdLineStyle.wdLineStyleDouble: return W.BorderValues.Double;
+                case WdLineStyle.wdLineStyleDot: return W.BorderValues.Dotted;
+                case WdLineStyle.wdLineStyleDashSmallGap:
+                case WdLineStyle.wdLineStyleDashLargeGap: return W.BorderValues.Dashed;
+                default: return W.BorderValues.Single;
+            }
+        }
+    }
+}
