@@ -54,6 +54,7 @@ namespace Microsoft.Office.Interop.Word
 
         IEnumerable<Bookmark> Items()
         {
+            foreach (var gone in all.Values.Where(b => b.Span.Removed).ToList()) all.Remove(gone.Name);
             var list = all.Values.AsEnumerable();
             if (within != null)
             {

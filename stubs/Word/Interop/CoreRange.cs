@@ -44,8 +44,9 @@ namespace Microsoft.Office.Interop.Word
             set
             {
                 int s = Start, e = End;
-                // Word keeps the story's final paragraph mark
+                // Word keeps the story's final paragraph mark and the end-of-cell mark
                 if (e == Story.Length && e > s && !(value ?? "").EndsWith("\r")) e--;
+                if (e - s >= 2 && Story.Text.Substring(e - 2, 2) == "\r\a") e -= 2;
                 value = (value ?? "").Replace("\r\n", "\r").Replace('\n', '\r');
                 Story.ReplaceText(s, e, value);
                 Span.Start = s; Span.End = s + value.Length;
@@ -54,7 +55,9 @@ namespace Microsoft.Office.Interop.Word
 
         public Font Font { get { return new Font(this); } set { Font.CopyFrom(value); } }
         public ParagraphFormat ParagraphFormat { get { return new ParagraphFormat(this); } }
-        public Find Find { get { return new Find(this); } }
+        Find find;
+        /// <summary>The range's Find (its settings stay with the range, as in Word).</summary>
+        public Find Find { get { return find ?? (find = new Find(this)); } }
         public Paragraphs Paragraphs { get { return new Paragraphs(Story, Start, End); } }
         public Bookmarks Bookmarks { get { return new Bookmarks(Story.Document, this); } }
 
@@ -89,6 +92,7 @@ namespace Microsoft.Office.Interop.Word
                 if (n < 0) { e = s; s = Math.Max(0, s + n); } else e = Math.Min(Story.Length - 1, s + n);
             }
             if (e == Story.Length) e--;
+            if (e - s >= 2 && Story.Text.Substring(e - 2, 2) == "\r\a") e -= 2;
             if (e <= s) return 0;
             Story.ReplaceText(s, e, "");
             Span.Start = s; Span.End = s;

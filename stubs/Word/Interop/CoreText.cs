@@ -4,6 +4,7 @@
 // edit that changes the text, and it moves or trims every registered span.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Microsoft.Office.Interop.Word
 {
@@ -14,6 +15,8 @@ namespace Microsoft.Office.Interop.Word
         internal int Start;
         internal int End;
         internal object Owner;
+        /// <summary>Set when an edit removed all of the span's text (the object it anchors is gone, as in Word).</summary>
+        internal bool Removed;
 
         internal TextSpan(Story story, int start, int end, object owner)
         {
@@ -59,7 +62,9 @@ namespace Microsoft.Office.Interop.Word
         /// The edit primitive: replaces Text[start, end) by text and moves every registered span.
         /// Positions before the edit stay, positions after it shift; positions inside the replaced stretch go to
         /// its start. A span that holds the whole replaced stretch holds the new text (a span starting at an
-        /// insertion point takes the insertion in, a span ending there does not). The story keeps its final '\r'.
+        /// insertion point takes the insertion in, a span ending there does not). A kept span whose text is all
+        /// replaced is removed (Removed is set), as Word deletes a bookmark whose text is deleted or retyped;
+        /// Range spans only shrink. The story keeps its final '\r'.
         /// </summary>
         internal void ReplaceText(int start, int end, string text)
         {
@@ -80,6 +85,8 @@ namespace Microsoft.Office.Interop.Word
             if (!newText.EndsWith("\r")) { newText += "\r"; Formats.Add(para); }
             int delta = text.Length - (end - start);
             Text = newText;
+            if (end > start)
+                foreach (var s in Spans.Where(x => Swallowed(x, start, end)).ToList()) { s.Removed = true; Spans.Remove(s); }
             foreach (var s in Spans) Shift(s, start, end, delta);
             for (int i = weakSpans.Count - 1; i >= 0; i--)
             {
@@ -115,6 +122,13 @@ namespace Microsoft.Office.Interop.Word
         {
             int i = Text.IndexOf('\r', Math.Min(Math.Max(pos, 0), Text.Length - 1));
             return i < 0 ? Text.Length : i + 1;
+        }
+
+        /// <summary>Does replacing [start, end) remove all of the span (an empty span on its edge stays)?</summary>
+        static bool Swallowed(TextSpan s, int start, int end)
+        {
+            if (s.Start < start || s.End > end) return false;
+            return s.Start < s.End || s.Start > start && s.Start < end;
         }
 
         static void Shift(TextSpan s, int start, int end, int delta)
