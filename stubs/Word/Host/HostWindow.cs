@@ -1,0 +1,158 @@
+// Stand-in for Microsoft Word's main window (class "OpusApp"): the active document's text, the add-in's ribbon
+// tabs with their groups and controls as buttons, menus and labels, and the add-in's task panes at the right.
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Office.Tools.Ribbon;
+using Word = Microsoft.Office.Interop.Word;
+
+namespace WordStandIn
+{
+    class HostWindow : Form
+    {
+        readonly Word.Application application;
+        readonly TabControl ribbon = new TabControl { Dock = DockStyle.Top, Height = 130 };
+        readonly TextBox documentView = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = true };
+        readonly Timer refresh = new Timer { Interval = 500 };
+        bool hadDocument;
+
+        /// <summary>The part of the window below the ribbon, where task panes dock beside the document.</summary>
+        internal readonly Panel TaskPaneArea = new Panel { Dock = DockStyle.Fill };
+
+        internal HostWindow(Word.Application application)
+        {
+            this.application = application;
+            Size = new Size(1200, 800);
+            TaskPaneArea.Controls.Add(documentView);
+            Controls.Add(TaskPaneArea);
+            Controls.Add(ribbon);
+            refresh.Tick += (s, e) => RefreshDocument();
+            refresh.Start();
+            RefreshDocument();
+        }
+
+        /// <summary>Shows the title and text of the active document; closes the window once the last document is closed.</summary>
+        internal void RefreshDocument()
+        {
+            if (application.Documents.Count == 0)
+            {
+                if (hadDocument) Close();
+                return;
+            }
+            hadDocument = true;
+            Word.Document document = application.ActiveDocument;
+            string title = document.Name + " - Microsoft Word";
+            if (Text != title) Text = title;
+            // Word ends paragraphs with '\r' and table cells with "\r\a".
+            string text = document.Content.Text.Replace("\r\a", "\t").Replace("\r", "\r\n");
+            if (documentView.Text != text) documentView.Text = text;
+        }
+
+        /// <summary>Adds the tabs of the add-in's ribbons and raises each ribbon's Load.</summary>
+        internal void ShowRibbons(RibbonBase[] ribbons)
+        {
+            foreach (RibbonBase r in ribbons)
+            {
+                foreach (RibbonTab tab in r.Tabs)
+                {
+                    TabPage page = new TabPage();
+                    Bind(tab, page, () => page.Text = tab.Label);
+                    FlowLayoutPanel groups = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
+                    foreach (RibbonGroup group in tab.Groups) groups.Controls.Add(GroupView(group));
+                    page.Controls.Add(groups);
+                    ribbon.TabPages.Add(page);
+                }
+                r.OnLoad();
+            }
+        }
+
+        Control GroupView(RibbonGroup group)
+        {
+            FlowLayoutPanel box = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoSize = true, BorderStyle = BorderStyle.FixedSingle };
+            FlowLayoutPanel items = new FlowLayoutPanel { AutoSize = true, WrapContents = false, MinimumSize = new Size(60, 70) };
+            foreach (RibbonControl item in group.Items) items.Controls.Add(ControlView(item));
+            Label caption = new Label { AutoSize = true, ForeColor = Color.DimGray };
+            box.Controls.Add(items);
+            box.Controls.Add(caption);
+            Bind(group, box, () => { caption.Text = group.Label; box.Visible = group.Visible; box.Enabled = group.Enabled; });
+            return box;
+        }
+
+        Control ControlView(RibbonControl item)
+        {
+            RibbonButton button = item as RibbonButton;
+            RibbonMenu menu = item as RibbonMenu;
+            if (button != null)
+            {
+                bool large = button.ControlSize == Microsoft.Office.Core.RibbonControlSize.RibbonControlSizeLarge;
+                Button view = new Button { AutoSize = true, TextImageRelation = large ? TextImageRelation.ImageAboveText : TextImageRelation.ImageBeforeText };
+                view.Click += (s, e) => PressRibbonButton(button);
+                Bind(button, view, () =>
+                {
+                    view.Text = button.Label;
+                    view.Image = button.ShowImage ? button.Image : null;
+                    view.Visible = button.Visible;
+                    view.Enabled = button.Enabled;
+                });
+                return view;
+            }
+            if (menu != null)
+            {
+                Button view = new Button { AutoSize = true };
+                ContextMenuStrip dropDown = new ContextMenuStrip();
+                foreach (RibbonButton entry in menu.Items.OfType<RibbonButton>())
+                {
+                    ToolStripMenuItem menuItem = new ToolStripMenuItem();
+                    menuItem.Click += (s, e) => PressRibbonButton(entry);
+                    Bind(entry, dropDown, () =>
+                    {
+                        menuItem.Text = entry.Label;
+                        menuItem.Image = entry.ShowImage ? entry.Image : null;
+                        menuItem.Visible = entry.Visible;
+                        menuItem.Enabled = entry.Enabled;
+                    });
+                    dropDown.Items.Add(menuItem);
+                }
+                view.Click += (s, e) => dropDown.Show(view, new Point(0, view.Height));
+                Bind(menu, view, () => { view.Text = menu.Label + " ▾"; view.Visible = menu.Visible; view.Enabled = menu.Enabled; });
+                return view;
+            }
+            if (item is RibbonSeparator)
+            {
+                Label line = new Label { Width = 2, Height = 80, BorderStyle = BorderStyle.Fixed3D };
+                Bind(item, line, () => line.Visible = item.Visible);
+                return line;
+            }
+            Label label = new Label { AutoSize = true };
+            Bind(item, label, () => { label.Text = item.Label; label.Visible = item.Visible; });
+            return label;
+        }
+
+        /// <summary>Shows the component's properties now and again whenever one changes (on the window's thread).</summary>
+        static void Bind(RibbonComponent component, Control view, Action show)
+        {
+            show();
+            component.Changed += (s, e) =>
+            {
+                if (view.InvokeRequired) view.BeginInvoke(show);
+                else show();
+            };
+        }
+
+        /// <summary>The user pressed a ribbon button: the add-in's handler runs, then the document view is refreshed.
+        /// As in Office, an exception of the handler does not reach the user; the host writes it to its error output.</summary>
+        void PressRibbonButton(RibbonButton button)
+        {
+            try
+            {
+                button.PerformClick();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("ribbon " + button.Name + ": " + e);
+            }
+            RefreshDocument();
+        }
+    }
+}
