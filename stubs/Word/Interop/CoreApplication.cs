@@ -117,17 +117,6 @@ namespace Microsoft.Office.Interop.Word
 
         public int Count { get { return List.Count; } }
 
-        /// <summary>By 1-based number or by name.</summary>
-        public Document this[object Index]
-        {
-            get
-            {
-                var name = Index as string;
-                if (name != null) return List.First(d => d.Name == name);
-                return List[Convert.ToInt32(Index) - 1];
-            }
-        }
-
         public IEnumerator GetEnumerator() { return List.ToList().GetEnumerator(); }
 
         /// <summary>Creates an empty document, named as Word names new ones, and makes it the active one.</summary>
@@ -167,8 +156,8 @@ namespace Microsoft.Office.Interop.Word
             Selection = new Selection(this);
         }
 
-        public Document Document { get; private set; }
-        public Selection Selection { get; private set; }
+        internal Document Document { get; private set; }
+        internal Selection Selection { get; private set; }
         public View View { get; private set; }
         public Pane ActivePane { get; private set; }
     }

@@ -38,6 +38,25 @@ namespace Microsoft.Office.Interop.Word
         public Range Range { get { return new Range(range.Story, range.Start, range.End); } }
     }
 
+    /// <summary>The words of a range, each a Range.</summary>
+    public partial class Words : IEnumerable
+    {
+        readonly List<Range> words = new List<Range>();
+
+        internal Words(Range range)
+        {
+            var st = range.Story;
+            for (int p = range.Start; p < range.End; )
+            {
+                int e = Math.Min(st.WordEnd(p), range.End);
+                words.Add(new Range(st, p, e));
+                p = e;
+            }
+        }
+
+        public IEnumerator GetEnumerator() { return words.GetEnumerator(); }
+    }
+
     /// <summary>The bookmarks of a document, or those a range touches (sorted by name, as Word lists them).</summary>
     public partial class Bookmarks : IEnumerable
     {
@@ -72,7 +91,7 @@ namespace Microsoft.Office.Interop.Word
         public bool Exists(string Name) { return Items().Any(b => string.Equals(b.Name, Name, StringComparison.OrdinalIgnoreCase)); }
 
         /// <summary>By name or by 1-based number.</summary>
-        public Bookmark this[object Index]
+        internal Bookmark this[object Index]
         {
             get
             {
@@ -218,6 +237,8 @@ namespace Microsoft.Office.Interop.Word
 
     public partial class Range
     {
+        public Words Words { get { return new Words(this); } }
+
         public ListFormat ListFormat { get { return new ListFormat(this); } }
 
         public int Delete(ref object Unit, ref object Count) { return Delete(Unit, Count); }

@@ -38,7 +38,7 @@ namespace Microsoft.Office.Interop.Word
         public Window ActiveWindow { get; private set; }
 
         /// <summary>False once the text has changed since the last save.</summary>
-        public bool Saved { get; set; }
+        internal bool Saved { get; set; }
 
         public Range Range(object Start = null, object End = null)
         {

@@ -111,20 +111,6 @@ namespace Microsoft.Office.Interop.Word
             for (int i = r.Start; i < r.End && i < st.Formats.Count; i++) yield return st.Formats[i];
         }
 
-        /// <summary>Setting Range.Font: takes every character format of the other font's first character.</summary>
-        internal void CopyFrom(Font other)
-        {
-            var o = other.Core;
-            Fmt src = o.Range != null ? o.Range.Story.Formats[o.Range.Start] : null;
-            if (src == null) { var f = new Fmt(); foreach (var a in o.Wanted.Values) a(f); src = f; }
-            Core.Apply(f =>
-            {
-                f.Name = src.Name; f.NameFarEast = src.NameFarEast; f.Size = src.Size; f.Bold = src.Bold; f.Italic = src.Italic;
-                f.Underline = src.Underline; f.Color = src.Color; f.ColorIndex = src.ColorIndex; f.Superscript = src.Superscript;
-                f.Position = src.Position; f.Scaling = src.Scaling;
-            });
-        }
-
         public string Name { get { return Core.Get("Name", f => f.Name, ""); } set { Core.Set("Name", f => f.Name, f => f.Name = value); } }
         public string NameFarEast { get { return Core.Get("NameFarEast", f => f.NameFarEast, ""); } set { Core.Set("NameFarEast", f => f.NameFarEast, f => f.NameFarEast = value); } }
         public float Size { get { return Core.Get("Size", f => f.Size, 9999999f); } set { Core.Set("Size", f => f.Size, f => f.Size = value); } }

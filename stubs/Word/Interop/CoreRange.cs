@@ -23,7 +23,7 @@ namespace Microsoft.Office.Interop.Word
         internal static bool Given(object o) { return o != null && !(o is Missing); }
 
         public Document Document { get { return Story.Document; } }
-        public Application Application { get { return Story.Document.Application; } }
+        internal Application Application { get { return Story.Document.Application; } }
 
         public int Start
         {
@@ -53,7 +53,7 @@ namespace Microsoft.Office.Interop.Word
             }
         }
 
-        public Font Font { get { return new Font(this); } set { Font.CopyFrom(value); } }
+        public Font Font { get { return new Font(this); } }
         public ParagraphFormat ParagraphFormat { get { return new ParagraphFormat(this); } }
         Find find;
         /// <summary>The range's Find (its settings stay with the range, as in Word).</summary>
@@ -105,15 +105,6 @@ namespace Microsoft.Office.Interop.Word
             int s = Start, e = End;
             Text = (Text ?? "").Replace("\r\n", "\r").Replace('\n', '\r');
             Story.ReplaceText(e, e, Text);
-            Span.Start = s; Span.End = e + Text.Length;
-        }
-
-        /// <summary>Inserts text before the range and extends the range over it.</summary>
-        public void InsertBefore(string Text)
-        {
-            int s = Start, e = End;
-            Text = (Text ?? "").Replace("\r\n", "\r").Replace('\n', '\r');
-            Story.ReplaceText(s, s, Text);
             Span.Start = s; Span.End = e + Text.Length;
         }
     }

@@ -59,8 +59,8 @@ namespace Microsoft.Office.Interop.Word
         static WdUnits UnitOf(object unit, WdUnits otherwise) { return Range.Given(unit) ? (WdUnits)Convert.ToInt32(unit) : otherwise; }
         static int CountOf(object count) { return Range.Given(count) ? Convert.ToInt32(count) : 1; }
 
-        public Document Document { get { return Window.Document; } }
-        public Application Application { get { return Window.Document.Application; } }
+        internal Document Document { get { return Window.Document; } }
+        internal Application Application { get { return Window.Document.Application; } }
 
         public int Start
         {
@@ -118,13 +118,7 @@ namespace Microsoft.Office.Interop.Word
             var st = Story; string t = st.Text;
             switch (unit)
             {
-                case WdUnits.wdWord:
-                    if (pos >= t.Length) return pos;
-                    if (char.IsLetterOrDigit(t[pos]) && t[pos] < 0x2E80)
-                        while (pos < t.Length && char.IsLetterOrDigit(t[pos]) && t[pos] < 0x2E80) pos++;
-                    else pos++;
-                    while (pos < t.Length && t[pos] == ' ') pos++;
-                    return pos;
+                case WdUnits.wdWord: return st.WordEnd(pos);
                 case WdUnits.wdParagraph: return Math.Min(st.ParagraphEnd(pos), st.Length);
                 case WdUnits.wdLine: int s, e; LineBounds(pos, out s, out e); return e;
                 case WdUnits.wdStory: return st.Length;

@@ -117,6 +117,19 @@ namespace Microsoft.Office.Interop.Word
             return i + 1;
         }
 
+        /// <summary>End of the word at pos as Word counts words: a run of letters or digits, or one other
+        /// character (each CJK character is a word), with the spaces after it.</summary>
+        internal int WordEnd(int pos)
+        {
+            string t = Text;
+            if (pos >= t.Length) return pos;
+            if (char.IsLetterOrDigit(t[pos]) && t[pos] < 0x2E80)
+                while (pos < t.Length && char.IsLetterOrDigit(t[pos]) && t[pos] < 0x2E80) pos++;
+            else pos++;
+            while (pos < t.Length && t[pos] == ' ') pos++;
+            return pos;
+        }
+
         /// <summary>End (after its '\r') of the paragraph holding pos.</summary>
         internal int ParagraphEnd(int pos)
         {
