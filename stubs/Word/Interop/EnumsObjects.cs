@@ -93,3 +93,9 @@ namespace Microsoft.Office.Interop.Word
     public enum WdTrueFalse { wdFalse = 0, wdTrue = -1 }
     public enum WdHeaderFooterIndex { wdHeaderFooterPrimary = 1, wdHeaderFooterFirstPage = 2, wdHeaderFooterEvenPages = 3 }
 }
+
+namespace Microsoft.Office.Core
+{
+    /// <summary>Office's shape types (part of the Word stand-in's shapes; Office's numeric values).</summary>
+    public enum MsoShapeType { msoGroup = 6, msoPicture = 13, msoTextBox = 17 }
+}

@@ -114,7 +114,7 @@ namespace Microsoft.Office.Interop.Word
             passwordHash = Hash(pwd, salt);
         }
 
-        public void Protect(WdProtectionType Type, ref object NoReset, ref object Password, ref object UseIRM, ref object EnforceStyleLock)
+        public void Protect(WdProtectionType Type, ref object NoReset, object Password, ref object UseIRM, ref object EnforceStyleLock)
         {
             Protect(Type, NoReset, Password, UseIRM, EnforceStyleLock);
         }

@@ -67,52 +67,66 @@ namespace Microsoft.Office.Interop.Word
             string dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path));
             if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
             using (var pkg = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
+                Fill(pkg, Main, 0, Main.Length, true);
+        }
+
+        /// <summary>The Flat OPC XML of a .docx holding story[start, end) (Word's WordOpenXML).</summary>
+        internal string FlatOpc(Story story, int start, int end)
+        {
+            using (var ms = new MemoryStream())
+            using (var pkg = WordprocessingDocument.Create(ms, WordprocessingDocumentType.Document))
             {
-                var main = pkg.AddMainDocumentPart();
-                var body = new W.Body();
-                main.Document = new W.Document(body);
-                new DocxWriter(this, Main, main).Write(body);
-                var sect = new W.SectionProperties();
-                if (header != null && header.Story.Text.Trim('\r').Length > 0)
-                {
-                    var hp = main.AddNewPart<HeaderPart>();
-                    hp.Header = new W.Header();
-                    new DocxWriter(this, header.Story, hp).Write(hp.Header);
-                    sect.Append(new W.HeaderReference { Type = W.HeaderFooterValues.Default, Id = main.GetIdOfPart(hp) });
-                }
-                if (footer != null && footer.Story.Text.Trim('\r').Length > 0)
-                {
-                    var fp = main.AddNewPart<FooterPart>();
-                    fp.Footer = new W.Footer();
-                    new DocxWriter(this, footer.Story, fp).Write(fp.Footer);
-                    sect.Append(new W.FooterReference { Type = W.HeaderFooterValues.Default, Id = main.GetIdOfPart(fp) });
-                }
-                var ps = PageSetup;
-                sect.Append(new W.PageSize { Width = (UInt32Value)(uint)Math.Round(ps.PageWidth * 20), Height = (UInt32Value)(uint)Math.Round(ps.PageHeight * 20) });
-                sect.Append(new W.PageMargin
-                {
-                    Top = (int)Math.Round(ps.TopMargin * 20), Bottom = (int)Math.Round(ps.BottomMargin * 20),
-                    Left = (UInt32Value)(uint)Math.Round(ps.LeftMargin * 20), Right = (UInt32Value)(uint)Math.Round(ps.RightMargin * 20),
-                    Header = (UInt32Value)(uint)Math.Round(ps.HeaderDistance * 20), Footer = (UInt32Value)(uint)Math.Round(ps.FooterDistance * 20),
-                    Gutter = 0U
-                });
-                if (ps.TextColumns.Count > 1) sect.Append(new W.Columns { ColumnCount = (Int16Value)(short)ps.TextColumns.Count });
-                body.Append(sect);
-                var settings = main.AddNewPart<DocumentSettingsPart>();
-                settings.Settings = new W.Settings();
-                if (protection != WdProtectionType.wdNoProtection)
-                {
-                    settings.Settings.Append(new W.DocumentProtection
-                    {
-                        Edit = protection == WdProtectionType.wdAllowOnlyReading ? W.DocumentProtectionValues.ReadOnly
-                             : protection == WdProtectionType.wdAllowOnlyComments ? W.DocumentProtectionValues.Comments
-                             : protection == WdProtectionType.wdAllowOnlyFormFields ? W.DocumentProtectionValues.Forms : W.DocumentProtectionValues.TrackedChanges,
-                        Enforcement = true,
-                        AlgorithmName = "SHA-512", HashValue = passwordHash, SaltValue = passwordSalt, SpinCount = SpinCount
-                    });
-                }
-                main.Document.Save();
+                Fill(pkg, story, start, end, false);
+                return pkg.ToFlatOpcString();
             }
+        }
+
+        void Fill(WordprocessingDocument pkg, Story story, int start, int end, bool whole)
+        {
+            var main = pkg.AddMainDocumentPart();
+            var body = new W.Body();
+            main.Document = new W.Document(body);
+            new DocxWriter(this, story, main).Write(body, start, end);
+            var sect = new W.SectionProperties();
+            if (whole && header != null && header.Story.Text.Trim('\r').Length > 0)
+            {
+                var hp = main.AddNewPart<HeaderPart>();
+                hp.Header = new W.Header();
+                new DocxWriter(this, header.Story, hp).Write(hp.Header, 0, header.Story.Length);
+                sect.Append(new W.HeaderReference { Type = W.HeaderFooterValues.Default, Id = main.GetIdOfPart(hp) });
+            }
+            if (whole && footer != null && footer.Story.Text.Trim('\r').Length > 0)
+            {
+                var fp = main.AddNewPart<FooterPart>();
+                fp.Footer = new W.Footer();
+                new DocxWriter(this, footer.Story, fp).Write(fp.Footer, 0, footer.Story.Length);
+                sect.Append(new W.FooterReference { Type = W.HeaderFooterValues.Default, Id = main.GetIdOfPart(fp) });
+            }
+            var ps = PageSetup;
+            sect.Append(new W.PageSize { Width = (UInt32Value)(uint)Math.Round(ps.PageWidth * 20), Height = (UInt32Value)(uint)Math.Round(ps.PageHeight * 20) });
+            sect.Append(new W.PageMargin
+            {
+                Top = (int)Math.Round(ps.TopMargin * 20), Bottom = (int)Math.Round(ps.BottomMargin * 20),
+                Left = (UInt32Value)(uint)Math.Round(ps.LeftMargin * 20), Right = (UInt32Value)(uint)Math.Round(ps.RightMargin * 20),
+                Header = (UInt32Value)(uint)Math.Round(ps.HeaderDistance * 20), Footer = (UInt32Value)(uint)Math.Round(ps.FooterDistance * 20),
+                Gutter = 0U
+            });
+            if (ps.TextColumns.Count > 1) sect.Append(new W.Columns { ColumnCount = (Int16Value)(short)ps.TextColumns.Count });
+            body.Append(sect);
+            var settings = main.AddNewPart<DocumentSettingsPart>();
+            settings.Settings = new W.Settings();
+            if (whole && protection != WdProtectionType.wdNoProtection)
+            {
+                settings.Settings.Append(new W.DocumentProtection
+                {
+                    Edit = protection == WdProtectionType.wdAllowOnlyReading ? W.DocumentProtectionValues.ReadOnly
+                         : protection == WdProtectionType.wdAllowOnlyComments ? W.DocumentProtectionValues.Comments
+                         : protection == WdProtectionType.wdAllowOnlyFormFields ? W.DocumentProtectionValues.Forms : W.DocumentProtectionValues.TrackedChanges,
+                    Enforcement = true,
+                    AlgorithmName = "SHA-512", HashValue = passwordHash, SaltValue = passwordSalt, SpinCount = SpinCount
+                });
+            }
+            main.Document.Save();
         }
     }
 
@@ -128,6 +142,9 @@ namespace Microsoft.Office.Interop.Word
         readonly Dictionary<string, string> bookmarkName = new Dictionary<string, string>();
         // complex field being read: its start, code and whether the result has begun
         readonly Stack<Tuple<int, StringBuilder, bool>> fields = new Stack<Tuple<int, StringBuilder, bool>>();
+
+        /// <summary>Where in the story the text read goes (0: it replaces the whole story).</summary>
+        int origin;
 
         internal DocxReader(Document doc, Story story, OpenXmlPart part) { this.doc = doc; this.story = story; this.part = part; }
 
@@ -157,7 +174,7 @@ namespace Microsoft.Office.Interop.Word
             if (b.Id == null || !bookmarkStart.TryGetValue(b.Id.Value, out s)) return;
             name = bookmarkName[b.Id.Value];
             int e = Pos;
-            after.Add(() => doc.Bookmarks.Add(name, new Range(story, s, e)));
+            after.Add(() => doc.Bookmarks.Add(name, new Range(story, origin + s, origin + e)));
         }
 
         void Sdt(OpenXmlCompositeElement sdt)
@@ -179,7 +196,7 @@ namespace Microsoft.Office.Interop.Word
             after.Add(() =>
             {
                 var cc = new ContentControl(story, type) { Title = title, Tag = tag, LockContentControl = locked };
-                cc.Span = story.AddSpan(s, e, cc);
+                cc.Span = story.AddSpan(origin + s, origin + e, cc);
                 story.ControlList.Add(cc);
             });
         }
@@ -197,7 +214,7 @@ namespace Microsoft.Office.Interop.Word
                 WdParagraphAlignment? a = v == W.JustificationValues.Center ? WdParagraphAlignment.wdAlignParagraphCenter
                     : v == W.JustificationValues.Right ? WdParagraphAlignment.wdAlignParagraphRight
                     : v == W.JustificationValues.Distribute ? WdParagraphAlignment.wdAlignParagraphDistribute : (WdParagraphAlignment?)null;
-                if (a != null) after.Add(() => new Range(story, s, e).ParagraphFormat.Alignment = a.Value);
+                if (a != null) after.Add(() => new Range(story, origin + s, origin + e).ParagraphFormat.Alignment = a.Value);
             }
         }
 
@@ -236,7 +253,7 @@ namespace Microsoft.Office.Interop.Word
                 bool under = rp.Underline?.Val != null && rp.Underline.Val.Value != W.UnderlineValues.None;
                 after.Add(() =>
                 {
-                    var f = new Range(story, s, e).Font;
+                    var f = new Range(story, origin + s, origin + e).Font;
                     if (bold) f.Bold = -1;
                     float sz; if (size != null && float.TryParse(size, out sz)) f.Size = sz / 2;
                     if (font != null) { f.Name = font; f.NameFarEast = font; }
@@ -256,7 +273,7 @@ namespace Microsoft.Office.Interop.Word
         void AddFieldNow(int s, int e, string code)
         {
             var fld = new Field(story, Field.TypeOf(code), code);
-            fld.Span = story.AddSpan(s, e, fld);
+            fld.Span = story.AddSpan(origin + s, origin + e, fld);
             story.FieldList.Add(fld);
         }
 
@@ -295,7 +312,7 @@ namespace Microsoft.Office.Interop.Word
                 after.Add(() =>
                 {
                     var s = new InlineShape(story, null) { Width = w, Height = h, Title = title, Image = data };
-                    s.Span = story.AddSpan(pos, pos + 1, s);
+                    s.Span = story.AddSpan(origin + pos, origin + pos + 1, s);
                     story.InlineList.Add(s);
                 });
             }
@@ -305,7 +322,7 @@ namespace Microsoft.Office.Interop.Word
                 float top = (anchor.VerticalPosition?.PositionOffset?.Text ?? "0") is string vy ? long.Parse(vy) / 12700f : 0;
                 after.Add(() =>
                 {
-                    var shp = new Shape(doc, story.AddSpan(pos, pos, null)) { Left = left, Top = top, Width = w, Height = h, Title = title, Name = props?.Name?.Value, Image = data };
+                    var shp = new Shape(doc, story.AddSpan(origin + pos, origin + pos, null)) { Left = left, Top = top, Width = w, Height = h, Title = title, Name = props?.Name?.Value, Image = data };
                     shp.Line.Visible = Microsoft.Office.Core.MsoTriState.msoFalse;
                     doc.ShapeList.Add(shp);
                 });
@@ -361,10 +378,10 @@ namespace Microsoft.Office.Interop.Word
                     foreach (var c in r.Item1)
                     {
                         var cell = new Cell(row) { Width = c.Item3 > 0 ? c.Item3 : doc.PageSetup.TextWidth / r.Item1.Count, VerticalAlignment = c.Item4 };
-                        cell.Span = story.AddSpan(c.Item1, c.Item2, cell);
+                        cell.Span = story.AddSpan(origin + c.Item1, origin + c.Item2, cell);
                         row.CellList.Add(cell);
                     }
-                    row.EndMark = story.AddSpan(r.Item2, r.Item2 + 2, row);
+                    row.EndMark = story.AddSpan(origin + r.Item2, origin + r.Item2 + 2, row);
                     table.RowList.Add(row);
                 }
                 story.TableList.Add(table);
@@ -389,6 +406,17 @@ namespace Microsoft.Office.Interop.Word
             string text = sb.ToString();
             if (text.Length == 0 || text[text.Length - 1] != '\r') text += "\r";
             story.ReplaceText(0, story.Length, text);
+            origin = 0;
+            foreach (var a in after) a();
+            story.TableList.Sort((x, y) => x.Start.CompareTo(y.Start));
+        }
+
+        /// <summary>Puts the text read in place of story[start, end), then its tables, marks and formats.</summary>
+        internal void ApplyAt(int start, int end)
+        {
+            string text = sb.ToString();
+            story.ReplaceText(start, end, text);
+            origin = start;
             foreach (var a in after) a();
             story.TableList.Sort((x, y) => x.Start.CompareTo(y.Start));
         }
@@ -431,9 +459,9 @@ namespace Microsoft.Office.Interop.Word
             return l;
         }
 
-        internal void Write(OpenXmlCompositeElement container)
+        internal void Write(OpenXmlCompositeElement container, int start, int end)
         {
-            Flow(container, 0, story.Length);
+            Flow(container, start, end);
         }
 
         void Flow(OpenXmlCompositeElement container, int start, int end)
@@ -446,7 +474,7 @@ namespace Microsoft.Office.Interop.Word
                 if (table != null && table.End <= end) { container.Append(Table(table)); i = table.End; continue; }
                 if (text[i] == '\a') { i++; continue; }
                 int j = text.IndexOf('\r', i);
-                if (j < 0 || j >= end) j = end - 1;
+                if (j < 0 || j >= end) j = end;
                 container.Append(Paragraph(i, j));
                 i = j + 1;
             }

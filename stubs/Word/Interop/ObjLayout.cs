@@ -160,6 +160,7 @@ namespace Microsoft.Office.Interop.Word
             Pages = page;
             foreach (var shp in doc.ShapeList.Where(s => s.Inline == null).ToList()) PlaceBox(shp);
             HeadersAndFooters();
+            foreach (var st in at.Keys.ToList()) TextBorders(st);
         }
 
         internal static bool Wide(char c) { return c >= 0x2E80 && !(c >= 0xFF61 && c <= 0xFFDC) || c == '—' || c == '…' || c == '“' || c == '”' || c == '‘' || c == '’'; }
@@ -227,8 +228,8 @@ namespace Microsoft.Office.Interop.Word
             var shp = doc.ShapeList.FirstOrDefault(s => s.TextFrame.Story == story);
             if (shp != null)
             {
-                main = shp.Inline != null ? shp.Inline.Story : shp.Anchor.Story;
-                p = shp.Inline != null ? shp.Inline.Span.Start : shp.Anchor.Start;
+                main = shp.Inline != null ? shp.Inline.Story : shp.AnchorSpan.Story;
+                p = shp.Inline != null ? shp.Inline.Span.Start : shp.AnchorSpan.Start;
                 if (main != story) Anchor(main, p, out main, out p);
             }
         }
@@ -449,6 +450,26 @@ namespace Microsoft.Office.Interop.Word
             float ty = y + tf.MarginTop;
             int p0 = page;
             Flow(tf.Story, 0, tf.Story.Length, x + tf.MarginLeft, Math.Max(FontSize, shp.Width - tf.MarginLeft - tf.MarginRight), ref p0, ref ty, false, true);
+        }
+
+        /// <summary>Lines for the borders set on text (around it) and on paragraphs (the column's width).</summary>
+        void TextBorders(Story story)
+        {
+            Where w = at[story];
+            foreach (var kv in story.TextBorders)
+            {
+                int s = kv.Key.Start, e = Math.Max(s, kv.Key.End - 1);
+                if (kv.Key.End <= s || e >= w.Page.Length) continue;
+                var b = kv.Value;
+                int page = w.Page[s];
+                float x1 = w.X[s], y1 = w.Y[s], y2 = w.Y[e] + LineHeight;
+                float x2 = w.Y[e] == w.Y[s] ? w.X[e] + CharWidth(story.Text[e]) : ps.LeftMargin + ps.TextWidth;
+                if (b.Paragraph) { x1 = ps.LeftMargin; x2 = ps.LeftMargin + ps.TextWidth; }
+                Edge(page, x1, y1, x2, y1, b.SideOrNull(WdBorderType.wdBorderTop));
+                Edge(page, x1, y2, x2, y2, b.SideOrNull(WdBorderType.wdBorderBottom));
+                Edge(page, x1, y1, x1, y2, b.SideOrNull(WdBorderType.wdBorderLeft));
+                Edge(page, x2, y1, x2, y2, b.SideOrNull(WdBorderType.wdBorderRight));
+            }
         }
 
         /// <summary>The header and footer on every page, their PAGE and NUMPAGES fields showing that page's numbers.</summary>

@@ -70,6 +70,18 @@ namespace Microsoft.Office.Interop.Word
         public bool LockContentControl { get; set; }
         public bool LockContents { get; set; }
         public Range Range { get { return new Range(Story, Span.Start, Span.End); } }
+
+        /// <summary>Removes the control; with DeleteContents its text goes too.</summary>
+        public void Delete(bool DeleteContents = false)
+        {
+            int s = Span.Start, e = Span.End;
+            Story.RemoveSpan(Span);
+            Story.ControlList.Remove(this);
+            if (DeleteContents && e > s) Story.ReplaceText(s, e, "");
+        }
+
+        /// <summary>Ends a group control: its content stays as plain text.</summary>
+        public void Ungroup() { Delete(false); }
     }
 
     public partial class Comments : IEnumerable

@@ -21,15 +21,27 @@ namespace Microsoft.Office.Interop.Word
             {
                 var cells = Story.CellsIn(Start, End);
                 if (cells.Count == 1) return cells[0].Borders;
-                return textBorders ?? (textBorders = new Borders());
+                return Story.BordersOf(Start, End, false);
             }
         }
-        Borders textBorders;
 
         /// <summary>Word's Information property, read as Information[type].</summary>
         public RangeInformation Information { get { return new RangeInformation(Story, Start, End); } }
 
         public dynamic get_Information(WdInformation Type) { return Information[Type]; }
+
+        /// <summary>Puts the content of a Flat OPC .docx (as WordOpenXML gives) in place of the range.</summary>
+        public void InsertXML(string XML, object Transform = null)
+        {
+            using (var pkg = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.FromFlatOpcString(XML))
+            {
+                var main = pkg.MainDocumentPart;
+                var reader = new DocxReader(Document, Story, main);
+                reader.Read(main.Document.Body);
+                int s = Start;
+                reader.ApplyAt(s, End);
+            }
+        }
     }
 
     internal partial class Story

@@ -20,6 +20,9 @@ namespace Microsoft.Office.Interop.Word
 
         public dynamic get_Information(WdInformation Type) { return Range.Information[Type]; }
 
+        /// <summary>The selection as the Flat OPC XML of a .docx (Word's WordOpenXML).</summary>
+        public string WordOpenXML { get { var r = Range; return r.Document.FlatOpc(r.Story, r.Start, r.End); } }
+
         /// <summary>The innermost content control holding the selection, or null.</summary>
         public ContentControl ParentContentControl
         {
@@ -39,7 +42,7 @@ namespace Microsoft.Office.Interop.Word
                 var r = Range;
                 var list = r.Document.ShapeList.Where(s => s.Inline != null
                         ? s.Inline.Story == r.Story && s.Inline.Span.Start >= r.Start && s.Inline.Span.End <= Math.Max(r.End, r.Start + 1)
-                        : s.Anchor.Story == r.Story && s.Anchor.Start >= r.Start && s.Anchor.Start <= r.End).ToList();
+                        : s.AnchorSpan.Story == r.Story && s.AnchorSpan.Start >= r.Start && s.AnchorSpan.Start <= r.End).ToList();
                 return new ShapeRange(list);
             }
         }

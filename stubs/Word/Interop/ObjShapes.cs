@@ -40,7 +40,7 @@ namespace Microsoft.Office.Interop.Word
         readonly Document doc;
         internal Shapes(Document doc) { this.doc = doc; }
 
-        List<Shape> Items { get { return doc.ShapeList.Where(s => s.Inline == null && s.Anchor.Story.Document == doc).ToList(); } }
+        List<Shape> Items { get { return doc.ShapeList.Where(s => s.Inline == null && s.AnchorSpan.Story.Document == doc).ToList(); } }
 
         public int Count { get { return Items.Count; } }
         public Shape this[object Index]
@@ -77,7 +77,7 @@ namespace Microsoft.Office.Interop.Word
     {
         internal readonly Document Doc;
         /// <summary>The point the shape is anchored at (zero length).</summary>
-        internal readonly TextSpan Anchor;
+        internal readonly TextSpan AnchorSpan;
         /// <summary>The inline character standing for the shape once it is inline.</summary>
         internal InlineShape Inline;
         internal MsoTextOrientation Orientation;
@@ -87,7 +87,7 @@ namespace Microsoft.Office.Interop.Word
         internal Shape(Document doc, TextSpan anchor)
         {
             Doc = doc;
-            Anchor = anchor;
+            AnchorSpan = anchor;
             anchor.Owner = this;
             TextFrame = new TextFrame(new Story(doc));
             WrapFormat = new WrapFormat(this);
@@ -111,18 +111,24 @@ namespace Microsoft.Office.Interop.Word
         public FillFormat Fill { get; private set; }
         public LineFormat Line { get; private set; }
         public MsoShapeStyleIndex ShapeStyle { get; set; }
+        /// <summary>A text box, or a picture when the shape holds an image.</summary>
+        public MsoShapeType Type { get { return Image != null ? MsoShapeType.msoPicture : MsoShapeType.msoTextBox; } }
+        /// <summary>The point of the text the shape is anchored at.</summary>
+        public Range Anchor { get { return new Range(AnchorSpan.Story, AnchorSpan.Start, AnchorSpan.Start); } }
+
+        public void IncrementTop(float Increment) { Top += Increment; }
 
         /// <summary>Selects the shape: its inline character, or the point it is anchored at.</summary>
         public void Select(object Replace = null)
         {
             if (Inline != null) Inline.Select();
-            else new Range(Anchor.Story, Anchor.Start, Anchor.End).Select();
+            else new Range(AnchorSpan.Story, AnchorSpan.Start, AnchorSpan.End).Select();
         }
 
         public void Delete()
         {
             if (Inline != null) Inline.Delete();
-            Anchor.Story.RemoveSpan(Anchor);
+            AnchorSpan.Story.RemoveSpan(AnchorSpan);
             Doc.ShapeList.Remove(this);
         }
 
@@ -131,7 +137,7 @@ namespace Microsoft.Office.Interop.Word
         {
             if (Inline == null)
             {
-                Inline = Anchor.Story.InsertInline(Anchor.Start, Width, Height, this);
+                Inline = AnchorSpan.Story.InsertInline(AnchorSpan.Start, Width, Height, this);
                 Inline.Title = Title;
                 Inline.Image = Image;
             }
@@ -228,6 +234,40 @@ namespace Microsoft.Office.Interop.Word
         public int Count { get { return Items.Count; } }
         public InlineShape this[int Index] { get { return Items[Index - 1]; } }
         public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
+
+        /// <summary>
+        /// Puts the picture file in place of Range (at the selection for the document's collection, at the start
+        /// of this range otherwise), sized from its pixels at its resolution.
+        /// </summary>
+        public InlineShape AddPicture(string FileName, object LinkToFile = null, object SaveWithDocument = null, object Range = null)
+        {
+            byte[] data = System.IO.File.ReadAllBytes(FileName);
+            float w, h;
+            using (var ms = new System.IO.MemoryStream(data))
+            using (var img = System.Drawing.Image.FromStream(ms))
+            {
+                w = img.Width * 72f / (img.HorizontalResolution > 0 ? img.HorizontalResolution : 96f);
+                h = img.Height * 72f / (img.VerticalResolution > 0 ? img.VerticalResolution : 96f);
+            }
+            var r = Range as Range;
+            Story st = r != null ? r.Story : story;
+            int pos;
+            if (r != null)
+            {
+                pos = r.Start;
+                if (r.End > r.Start) st.ReplaceText(r.Start, r.End, "");
+            }
+            else if (start == 0 && end >= story.Length && story == story.Document.Main) pos = story.Document.Application.SelectionStartIn(story.Document);
+            else pos = start;
+            var s = st.InsertInline(pos, w, h, null);
+            s.Image = data;
+            return s;
+        }
+
+        public InlineShape AddPicture(string FileName, ref object LinkToFile, ref object SaveWithDocument, ref object Range)
+        {
+            return AddPicture(FileName, LinkToFile, SaveWithDocument, Range);
+        }
     }
 
     public partial class InlineShape
@@ -262,7 +302,7 @@ namespace Microsoft.Office.Interop.Word
 
         public void Select() { Range.Select(); }
 
-        internal void Delete()
+        public void Delete()
         {
             int s = Span.Start, e = Span.End;
             Story.RemoveSpan(Span);
