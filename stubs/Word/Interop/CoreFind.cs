@@ -181,7 +181,8 @@ namespace Microsoft.Office.Interop.Word
                 }
             }
             string p = sb.ToString();
-            return wholeWord && p.Length > 0 ? @"\b" + p + @"\b" : p;
+            // Word ignores MatchWholeWord with wildcards
+            return wholeWord && !wildcards && p.Length > 0 ? @"\b" + p + @"\b" : p;
         }
 
         /// <summary>Word's ^ codes: ^p and ^13 paragraph mark, ^t and ^9 tab, ^l and ^11 line break, ^^ a caret.</summary>
