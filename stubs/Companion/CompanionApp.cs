@@ -9,7 +9,7 @@
 //   <server>/upload/<uuid>/<file name> (--server URL or environment variable COMPANION_SERVER), then answers
 //   WM_APP+600 (w,0) on success, WM_COPYDATA type 3 {err,msg} when the server refuses an upload or JSON.txt is
 //   missing, WM_APP+600 (w,1) when the server can't be reached;
-// - WM_APP+600 (1,1) Word closing / (1,2) close the client: the companion closes its windows;
+// - WM_APP+600 (1,2) close the client: the companion closes its windows;
 // - a small visible window whose menu sends type 2 (token) and the lock / unlock / close-Word messages.
 using System;
 using System.IO;
@@ -122,7 +122,7 @@ namespace Companion
                 // The upload runs beside the add-in, which goes on; the answer comes back later on the window's thread.
                 Task.Run(() => Upload(module)).ContinueWith(t => window.BeginInvoke(t.Result));
             }
-            else if (module == 1)
+            else if (module == 1 && result == 2)
             {
                 window.BeginInvoke(new Action(() => { foreach (Form f in windows) f.Dispose(); }));
             }

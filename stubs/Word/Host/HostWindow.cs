@@ -4,6 +4,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Office.Core;
 using Microsoft.Office.Tools.Ribbon;
 using Word = Microsoft.Office.Interop.Word;
 
@@ -15,7 +16,6 @@ namespace WordStandIn
         readonly TabControl ribbon = new TabControl { Dock = DockStyle.Top, Height = 130 };
         readonly TextBox documentView = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = true };
         readonly Timer refresh = new Timer { Interval = 500 };
-        bool hadDocument;
 
         /// <summary>The part of the window below the ribbon, where task panes dock beside the document.</summary>
         internal readonly Panel TaskPaneArea = new Panel { Dock = DockStyle.Fill };
@@ -24,28 +24,35 @@ namespace WordStandIn
         {
             this.application = application;
             Size = new Size(1200, 800);
+            // Word's context menu of the text: the buttons of command bar "Text".
+            ContextMenuStrip textMenu = new ContextMenuStrip();
+            textMenu.Opening += (s, e) =>
+            {
+                textMenu.Items.Clear();
+                foreach (CommandBarButton button in application.CommandBars["Text"].Controls.OfType<CommandBarButton>())
+                    textMenu.Items.Add(button.Caption, null, (o, a) => button.PerformClick());
+                e.Cancel = textMenu.Items.Count == 0;
+            };
+            documentView.ContextMenuStrip = textMenu;
             TaskPaneArea.Controls.Add(documentView);
             Controls.Add(TaskPaneArea);
             Controls.Add(ribbon);
-            refresh.Tick += (s, e) => RefreshDocument();
+            // Word repaints when the add-in asks for it, and now and then while the screen is being updated.
+            refresh.Tick += (s, e) => { if (application.ScreenUpdating) RefreshDocument(); };
             refresh.Start();
+            application.Refreshed += () => BeginInvoke(new Action(RefreshDocument));
+            application.Quitting += () => BeginInvoke(new Action(Close));
             RefreshDocument();
         }
 
-        /// <summary>Shows the title and text of the active document; closes the window once the last document is closed.</summary>
+        /// <summary>Shows the title and text of the active document.</summary>
         internal void RefreshDocument()
         {
-            if (application.Documents.Count == 0)
-            {
-                if (hadDocument) Close();
-                return;
-            }
-            hadDocument = true;
-            Word.Document document = application.ActiveDocument;
-            string title = document.Name + " - Microsoft Word";
+            Word.Document document = application.Documents.Count == 0 ? null : application.ActiveDocument;
+            string title = document == null ? "Microsoft Word" : document.Name + " - Microsoft Word";
             if (Text != title) Text = title;
             // Word ends paragraphs with '\r' and table cells with "\r\a".
-            string text = document.Content.Text.Replace("\r\a", "\t").Replace("\r", "\r\n");
+            string text = document == null ? "" : document.Content.Text.Replace("\r\a", "\t").Replace("\r", "\r\n");
             if (documentView.Text != text) documentView.Text = text;
         }
 

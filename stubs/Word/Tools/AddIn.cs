@@ -113,6 +113,13 @@ namespace Microsoft.Office.Tools
             return pane;
         }
 
+        /// <summary>Takes the pane out of the collection and disposes it.</summary>
+        public bool Remove(CustomTaskPane customTaskPane)
+        {
+            customTaskPane.Dispose();
+            return panes.Remove(customTaskPane);
+        }
+
         public void Dispose()
         {
             foreach (CustomTaskPane pane in panes) pane.Dispose();
