@@ -502,8 +502,8 @@ namespace Microsoft.Office.Interop.Word
             for (int i = s; i <= e; i++)
             {
                 List<OpenXmlElement> marks;
-                if (endsAt.TryGetValue(i, out marks)) { flush(); foreach (var m in marks) p.Append(m.CloneNode(true)); }
                 if (startsAt.TryGetValue(i, out marks)) { flush(); foreach (var m in marks) p.Append(m.CloneNode(true)); }
+                if (endsAt.TryGetValue(i, out marks)) { flush(); foreach (var m in marks) p.Append(m.CloneNode(true)); }
                 if (i == e) break;
                 Field fld;
                 if (fieldAt.TryGetValue(i, out fld) && fld.Span.End <= e)
