@@ -126,7 +126,7 @@ namespace BuildPaper_PA1
         /// </summary>
         public static void InitSubTitInfo(SubTitInfo sub, params int[] blankstyle)
         {
-            sub.blankstyle = blankstyle;
+            sub.blankstyle = (int[])blankstyle.Clone();
             if (blankstyle.Length > 0 && blankstyle[0] == 2) sub.step = null;
             if (!string.IsNullOrEmpty(sub.score))
             {
@@ -179,7 +179,8 @@ namespace BuildPaper_PA1
         }
 
         /// <summary>
-        /// 题型限定的个数：选择题为选项数，作文为字数，其余（填空、人工智能批改题）为每空字数
+        /// 题型限定的个数：选择题为选项数，作文为字数，人工智能批改题为识别字数，
+        /// 其余填空题为每空所占的格数（blankstyle[0]，[1] 为行数）
         /// </summary>
         public static void RefreshCharnums(SubTitInfo sub, int charnums)
         {
@@ -187,9 +188,14 @@ namespace BuildPaper_PA1
             {
                 sub.selcount = charnums;
             }
-            else if (!s_Between(sub.type, 2000, 3000))
+            else if (sub.type == 1101 || sub.type == 1111 || sub.type == 4101 || sub.type == 4111)
             {
                 sub.AIchars = charnums;
+            }
+            else if (s_Between(sub.type, 1000, 2000))
+            {
+                if (sub.blankstyle == null || sub.blankstyle.Length < 2) sub.blankstyle = new int[] { charnums, 1 };
+                else sub.blankstyle[0] = charnums;
             }
         }
 

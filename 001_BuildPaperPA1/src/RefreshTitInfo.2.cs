@@ -310,7 +310,7 @@ namespace BuildPaper_PA1
                         // Same as sCourse == 1.
                         if (new[] { 1 }.Contains(StaticPara.sCourse) && theSub.type != 4101)
                         {
-                            CalcAddLine(newTable, rownum + 1, words: 5);
+                            CalcAddLine(newTable, rownum + 1, lineSum: 5);
                         }
                         else
                         {
@@ -383,7 +383,7 @@ namespace BuildPaper_PA1
                         newTable.Rows[rownum + 1].Select();
                         wdapp.Selection.Cells.Merge();
                         newTable.Rows[rownum + 1].Cells[1].Width = wdapp.CentimetersToPoints(StaticPara.PaperWidth);
-                        CalcAddLine(newTable, rownum + 1, words: words, ischange: true, bookmark: "Article_" + tit1 + "_" + tit2);
+                        CalcAddLine(newTable, rownum + 1, lineSum: words, isAtc: true, bkmk: "Article_" + tit1 + "_" + tit2);
                         //--空几行后插入标题
                         newTable.Rows[rownum + 1].Cells[1].Select();
                         wdapp.Selection.HomeKey(ref Nothing, ref Nothing);
