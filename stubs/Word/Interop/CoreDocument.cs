@@ -49,6 +49,21 @@ namespace Microsoft.Office.Interop.Word
 
         public Range Range(ref object Start, ref object End) { return Range(Start, End); }
 
+        /// <summary>The range of a bookmark (Name) or the start of a page of the plain layout (Count, or Name as
+        /// its number).</summary>
+        public Range GoTo(object What = null, object Which = null, object Count = null, object Name = null)
+        {
+            var what = Word.Range.Given(What) ? (WdGoToItem)Convert.ToInt32(What) : WdGoToItem.wdGoToPage;
+            if (what == WdGoToItem.wdGoToBookmark) return Bookmarks[Name].Range;
+            int page = Word.Range.Given(Count) ? Convert.ToInt32(Count) : Word.Range.Given(Name) ? Convert.ToInt32(Name) : 1;
+            var layout = Layout();
+            int pos = 0;
+            while (pos < Main.Length - 1 && layout.PageOf(Main, pos) < page) pos++;
+            return new Range(Main, pos, pos);
+        }
+
+        public Range GoTo(ref object What, ref object Which, ref object Count, ref object Name) { return GoTo(What, Which, Count, Name); }
+
         public Range Content { get { return new Range(Main, 0, Main.Length); } }
 
         public void Select() { Content.Select(); }

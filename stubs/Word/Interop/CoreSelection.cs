@@ -362,24 +362,11 @@ namespace Microsoft.Office.Interop.Word
 
         // ---- GoTo ----
 
-        /// <summary>Goes to a bookmark (Name) or to the start of a page (Count, or Name as its number).</summary>
+        /// <summary>Goes to a bookmark (Name, selected) or to the start of a page (Count, or Name as its number).</summary>
         public Range GoTo(object What = null, object Which = null, object Count = null, object Name = null)
         {
-            var what = Range.Given(What) ? (WdGoToItem)Convert.ToInt32(What) : WdGoToItem.wdGoToPage;
-            if (what == WdGoToItem.wdGoToBookmark)
-            {
-                var bm = Document.Bookmarks[Name];
-                SetRange(bm.Start, bm.End, bm.Span.Story);
-            }
-            else
-            {
-                int page = Range.Given(Count) ? Convert.ToInt32(Count) : Range.Given(Name) ? Convert.ToInt32(Name) : 1;
-                var layout = Document.Layout();
-                var main = Document.Main;
-                int pos = 0;
-                while (pos < main.Length - 1 && layout.PageOf(main, pos) < page) pos++;
-                SetRange(pos, pos, main);
-            }
+            var r = Document.GoTo(What, Which, Count, Name);
+            SetRange(r.Start, r.End, r.Story);
             return Range;
         }
     }

@@ -5,7 +5,7 @@ namespace Microsoft.Office.Interop.Word
     public enum WdUnits { wdCharacter = 1, wdWord = 2, wdSentence = 3, wdParagraph = 4, wdLine = 5, wdStory = 6 }
     public enum WdMovementType { wdMove = 0, wdExtend = 1 }
     public enum WdGoToItem { wdGoToBookmark = -1, wdGoToPage = 1 }
-    public enum WdGoToDirection { wdGoToFirst = 1 }
+    public enum WdGoToDirection { wdGoToFirst = 1, wdGoToAbsolute = 1 }
     public enum WdBreakType { wdColumnBreak = 8 }
     public enum WdFindWrap { wdFindStop = 0 }
     public enum WdReplace { wdReplaceNone = 0, wdReplaceOne = 1, wdReplaceAll = 2 }
@@ -17,7 +17,7 @@ namespace Microsoft.Office.Interop.Word
         wdColorAutomatic = -16777216, wdColorBlack = 0, wdColorGray90 = 1644825, wdColorGray35 = 5855577,
         wdColorGray40 = 6710886, wdColorWhite = 16777215
     }
-    public enum WdColorIndex { wdByAuthor = -1, wdAuto = 0, wdBlack = 1, wdYellow = 7, wdGray50 = 16 }
+    public enum WdColorIndex { wdByAuthor = -1, wdAuto = 0, wdBlack = 1, wdBrightGreen = 4, wdYellow = 7, wdGray50 = 16 }
     public enum WdUnderline { wdUnderlineNone = 0, wdUnderlineSingle = 1 }
     public enum WdLigatures { wdLigaturesNone = 0 }
     public enum WdBaselineAlignment { wdBaselineAlignCenter = 1, wdBaselineAlignAuto = 4 }
