@@ -78,7 +78,14 @@ namespace Microsoft.Office.Interop.Word
         public string Text
         {
             get { return Rng.Text; }
-            set { Rng.Text = value; int s = Rng.Start, e = Rng.End; SetRange(s, e); }
+            set
+            {
+                var pending = Pending.ToList();
+                Rng.Text = value;
+                int s = Rng.Start, e = Rng.End;
+                foreach (var f in pending) Story.SetFormat(s, e, f);
+                SetRange(s, e);
+            }
         }
 
         /// <summary>A new Range over the selection (moving it does not move the selection).</summary>
