@@ -86,7 +86,7 @@ namespace Companion
         {
             switch (what)
             {
-                case "token": SendCopyData(2, new JObject { ["token"] = ReadPaper()["token"] }.ToString()); break;
+                case "token": SendCopyData(2, new JObject { ["token"] = ReadPaper()["token"] }); break;
                 case "lock": SendMessage(FindWindow(null, AddInWindowTitle), WM_APP + 1001, 0, 0); break;
                 case "unlock": SendMessage(FindWindow(null, AddInWindowTitle), WM_APP + 1101, 0, 0); break;
                 case "close": SendMessage(FindWindow(null, AddInWindowTitle), WM_APP + 601, 1, 0); break;
@@ -98,8 +98,9 @@ namespace Companion
             return JObject.Parse(File.ReadAllText(paperFile));
         }
 
-        static void SendCopyData(int kind, string text)
+        static void SendCopyData(int kind, JObject content)
         {
+            string text = content.ToString(Newtonsoft.Json.Formatting.None);
             COPYDATASTRUCT data = new COPYDATASTRUCT { dwData = (IntPtr)kind, cbData = (text.Length + 1) * 2, lpData = text };
             SendMessage(FindWindow(null, AddInWindowTitle), WM_COPYDATA, 0, ref data);
         }
@@ -115,7 +116,7 @@ namespace Companion
                 Directory.CreateDirectory(saveFolder);
                 paper["save_folder"] = saveFolder;
                 uuid = (string)paper["uuid"];
-                SendCopyData(1, paper.ToString(Newtonsoft.Json.Formatting.None));
+                SendCopyData(1, paper);
             }
             else if ((module == 1 || module == 2) && result == 0)
             {
@@ -132,7 +133,7 @@ namespace Companion
         static Action Upload(int module)
         {
             if (module == 1 && !File.Exists(Path.Combine(saveFolder, "JSON.txt")))
-                return () => SendCopyData(3, new JObject { ["err"] = "1000", ["msg"] = "1000 JSON.txt not found" }.ToString());
+                return () => SendCopyData(3, new JObject { ["err"] = "1000", ["msg"] = "1000 JSON.txt not found" });
             string[] files = Directory.GetFiles(saveFolder).Where(f => Path.GetFileName(f) == "paper.zip"
                 || (Path.GetFileName(f).StartsWith("JSON") && f.EndsWith(".txt"))).ToArray();
             foreach (string file in files)
@@ -151,7 +152,7 @@ namespace Companion
                     // The client's codes: 1002 the JSON could not be submitted, 1007 the zip upload failed.
                     string code = file.EndsWith(".zip") ? "1007" : "1002";
                     string msg = code + " " + Path.GetFileName(file) + ": " + (int)((HttpWebResponse)e.Response).StatusCode;
-                    return () => SendCopyData(3, new JObject { ["err"] = code, ["msg"] = msg }.ToString());
+                    return () => SendCopyData(3, new JObject { ["err"] = code, ["msg"] = msg });
                 }
                 catch (Exception)
                 {
