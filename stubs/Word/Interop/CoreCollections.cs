@@ -57,7 +57,7 @@ namespace Microsoft.Office.Interop.Word
         public IEnumerator GetEnumerator() { return words.GetEnumerator(); }
     }
 
-    /// <summary>The bookmarks of a document, or those a range touches (sorted by name, as Word lists them).</summary>
+    /// <summary>The bookmarks of a document (by name, as Word lists them), or those a range touches (by place).</summary>
     public partial class Bookmarks : IEnumerable
     {
         readonly Document doc;
@@ -78,10 +78,12 @@ namespace Microsoft.Office.Interop.Word
             if (within != null)
             {
                 int s = within.Start, e = within.End;
-                list = list.Where(b => b.Span.Story == within.Story &&
-                    (s == e ? b.Start <= s && s <= b.End : b.Start < e && b.End > s || b.Start == b.End && b.Start >= s && b.Start <= e));
+                // a range's bookmarks come in the order of their place in the text
+                return list.Where(b => b.Span.Story == within.Story &&
+                    (s == e ? b.Start <= s && s <= b.End : b.Start < e && b.End > s || b.Start == b.End && b.Start >= s && b.Start <= e))
+                    .OrderBy(b => b.Start).ThenBy(b => b.End);
             }
-            return list.OrderBy(b => b.Name, StringComparer.Ordinal);
+            return list.OrderBy(b => b.Name, StringComparer.OrdinalIgnoreCase);
         }
 
         public int Count { get { return Items().Count(); } }
