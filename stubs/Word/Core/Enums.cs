@@ -21,7 +21,8 @@ namespace Microsoft.Office.Core
 
     public enum MsoLineDashStyle
     {
-        msoLineSolid = 1
+        msoLineSolid = 1,
+        msoLineDash = 4
     }
 
     public enum MsoShapeStyleIndex
