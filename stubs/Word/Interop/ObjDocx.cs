@@ -14,6 +14,7 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using A = DocumentFormat.OpenXml.Drawing;
 using PIC = DocumentFormat.OpenXml.Drawing.Pictures;
+using WPS = DocumentFormat.OpenXml.Office2010.Word.DrawingShape;
 
 namespace Microsoft.Office.Interop.Word
 {
@@ -134,7 +135,7 @@ namespace Microsoft.Office.Interop.Word
     sealed class DocxReader
     {
         readonly Document doc;
-        readonly Story story;
+        Story story;
         readonly OpenXmlPart part;
         readonly StringBuilder sb = new StringBuilder();
         readonly List<Action> after = new List<Action>();
@@ -192,10 +193,12 @@ namespace Microsoft.Office.Interop.Word
             }
             string title = pr?.GetFirstChild<W.SdtAlias>()?.Val?.Value;
             string tag = pr?.GetFirstChild<W.Tag>()?.Val?.Value;
-            bool locked = pr?.GetFirstChild<W.Lock>()?.Val?.Value == W.LockingValues.SdtLocked || pr?.GetFirstChild<W.Lock>()?.Val?.Value == W.LockingValues.SdtContentLocked;
+            var lk = pr?.GetFirstChild<W.Lock>()?.Val;
+            bool locked = lk != null && (lk.Value == W.LockingValues.SdtLocked || lk.Value == W.LockingValues.SdtContentLocked);
+            bool contentLocked = lk != null && (lk.Value == W.LockingValues.ContentLocked || lk.Value == W.LockingValues.SdtContentLocked);
             after.Add(() =>
             {
-                var cc = new ContentControl(story, type) { Title = title, Tag = tag, LockContentControl = locked };
+                var cc = new ContentControl(story, type) { Title = title, Tag = tag, LockContentControl = locked, LockContents = contentLocked };
                 cc.Span = story.AddSpan(origin + s, origin + e, cc);
                 story.ControlList.Add(cc);
             });
@@ -293,7 +296,7 @@ namespace Microsoft.Office.Interop.Word
             var extent = inline != null ? inline.Extent : anchor?.GetFirstChild<DW.Extent>();
             float w = extent?.Cx != null ? extent.Cx.Value / 12700f : 72, h = extent?.Cy != null ? extent.Cy.Value / 12700f : 72;
             var props = inline != null ? inline.DocProperties : anchor?.GetFirstChild<DW.DocProperties>();
-            string title = props?.Title?.Value ?? props?.Description?.Value;
+            string title = props?.Title?.Value ?? props?.Description?.Value, name = props?.Name?.Value;
             byte[] data = null;
             var blip = d.Descendants<A.Blip>().FirstOrDefault();
             if (blip?.Embed != null)
@@ -305,28 +308,78 @@ namespace Microsoft.Office.Interop.Word
                 }
                 catch (ArgumentOutOfRangeException) { }
             }
+            // a text box: its text read now, put in its own story once the shape exists
+            var wsp = d.Descendants<WPS.WordprocessingShape>().FirstOrDefault();
+            var content = wsp?.GetFirstChild<WPS.TextBoxInfo2>()?.TextBoxContent;
+            DocxReader inner = null;
+            if (content != null) { inner = new DocxReader(doc, null, part); inner.Read(content); }
             int pos = Pos;
-            if (inline != null || anchor == null)
+            bool isInline = inline != null || anchor == null;
+            if (isInline) sb.Append('/');
+            if (inner == null && isInline)
             {
-                sb.Append('/');
                 after.Add(() =>
                 {
                     var s = new InlineShape(story, null) { Width = w, Height = h, Title = title, Image = data };
                     s.Span = story.AddSpan(origin + pos, origin + pos + 1, s);
                     story.InlineList.Add(s);
                 });
+                return;
             }
-            else
+            float left = 0, top = 0;
+            var hrel = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+            var vrel = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+            if (anchor != null)
             {
-                float left = (anchor.HorizontalPosition?.PositionOffset?.Text ?? "0") is string hx ? long.Parse(hx) / 12700f : 0;
-                float top = (anchor.VerticalPosition?.PositionOffset?.Text ?? "0") is string vy ? long.Parse(vy) / 12700f : 0;
-                after.Add(() =>
-                {
-                    var shp = new Shape(doc, story.AddSpan(origin + pos, origin + pos, null)) { Left = left, Top = top, Width = w, Height = h, Title = title, Name = props?.Name?.Value, Image = data };
-                    shp.Line.Visible = Microsoft.Office.Core.MsoTriState.msoFalse;
-                    doc.ShapeList.Add(shp);
-                });
+                long v;
+                if (long.TryParse(anchor.HorizontalPosition?.PositionOffset?.Text, out v)) left = v / 12700f;
+                if (long.TryParse(anchor.VerticalPosition?.PositionOffset?.Text, out v)) top = v / 12700f;
+                var hf = anchor.HorizontalPosition?.RelativeFrom?.Value;
+                if (hf == DW.HorizontalRelativePositionValues.Margin) hrel = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionMargin;
+                else if (hf == DW.HorizontalRelativePositionValues.Column) hrel = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionColumn;
+                else if (hf == DW.HorizontalRelativePositionValues.Character) hrel = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionCharacter;
+                else if (hf == DW.HorizontalRelativePositionValues.LeftMargin) hrel = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionLeftMarginArea;
+                else if (hf == DW.HorizontalRelativePositionValues.RightMargin) hrel = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionRightMarginArea;
+                var vf = anchor.VerticalPosition?.RelativeFrom?.Value;
+                if (vf == DW.VerticalRelativePositionValues.Margin) vrel = WdRelativeVerticalPosition.wdRelativeVerticalPositionMargin;
+                else if (vf == DW.VerticalRelativePositionValues.Paragraph) vrel = WdRelativeVerticalPosition.wdRelativeVerticalPositionParagraph;
+                else if (vf == DW.VerticalRelativePositionValues.Line) vrel = WdRelativeVerticalPosition.wdRelativeVerticalPositionLine;
+                else if (vf == DW.VerticalRelativePositionValues.TopMargin) vrel = WdRelativeVerticalPosition.wdRelativeVerticalPositionTopMarginArea;
+                else if (vf == DW.VerticalRelativePositionValues.BottomMargin) vrel = WdRelativeVerticalPosition.wdRelativeVerticalPositionBottomMarginArea;
             }
+            var sp = wsp?.GetFirstChild<WPS.ShapeProperties>();
+            var body = wsp?.GetFirstChild<WPS.TextBodyProperties>();
+            bool noFill = sp != null && sp.GetFirstChild<A.NoFill>() != null;
+            string fill = sp?.GetFirstChild<A.SolidFill>()?.RgbColorModelHex?.Val?.Value;
+            var ln = sp?.GetFirstChild<A.Outline>();
+            bool noLine = wsp == null || ln != null && ln.GetFirstChild<A.NoFill>() != null;
+            after.Add(() =>
+            {
+                var shp = new Shape(doc, story.AddSpan(origin + pos, origin + pos, null))
+                {
+                    Left = left, Top = top, Width = w, Height = h, Title = title, Name = name, Image = data,
+                    RelativeHorizontalPosition = hrel, RelativeVerticalPosition = vrel
+                };
+                if (noLine) shp.Line.Visible = Microsoft.Office.Core.MsoTriState.msoFalse;
+                if (ln?.Width != null) shp.Line.Weight = ln.Width.Value / 12700f;
+                if (noFill) shp.Fill.Visible = Microsoft.Office.Core.MsoTriState.msoFalse;
+                if (fill != null) { int rgb = Convert.ToInt32(fill, 16); shp.Fill.ForeColor.RGB = ((rgb & 0xFF) << 16) | (rgb & 0xFF00) | (rgb >> 16); }
+                if (body != null)
+                {
+                    if (body.LeftInset != null) shp.TextFrame.MarginLeft = body.LeftInset.Value / 12700f;
+                    if (body.RightInset != null) shp.TextFrame.MarginRight = body.RightInset.Value / 12700f;
+                    if (body.TopInset != null) shp.TextFrame.MarginTop = body.TopInset.Value / 12700f;
+                    if (body.BottomInset != null) shp.TextFrame.MarginBottom = body.BottomInset.Value / 12700f;
+                }
+                doc.ShapeList.Add(shp);
+                if (isInline)
+                {
+                    shp.Inline = new InlineShape(story, shp) { Width = w, Height = h, Title = title };
+                    shp.Inline.Span = story.AddSpan(origin + pos, origin + pos + 1, shp.Inline);
+                    story.InlineList.Add(shp.Inline);
+                }
+                if (inner != null) inner.ApplyTo(shp.TextFrame.Story);
+            });
         }
 
         void Table(W.Table t)
@@ -411,6 +464,13 @@ namespace Microsoft.Office.Interop.Word
             story.TableList.Sort((x, y) => x.Start.CompareTo(y.Start));
         }
 
+        /// <summary>Puts the text read in a story made after reading (a text box's).</summary>
+        internal void ApplyTo(Story target)
+        {
+            story = target;
+            Apply();
+        }
+
         /// <summary>Puts the text read in place of story[start, end), then its tables, marks and formats.</summary>
         internal void ApplyAt(int start, int end)
         {
@@ -464,12 +524,33 @@ namespace Microsoft.Office.Interop.Word
             Flow(container, start, end);
         }
 
+        readonly HashSet<ContentControl> written = new HashSet<ContentControl>();
+
+        /// <summary>Whether a control ending at p closes whole paragraphs or a table.</summary>
+        bool BlockEnd(int p)
+        {
+            string t = story.Text;
+            return p == t.Length || p > 0 && (t[p - 1] == '\r' && t[p] != '\a' || t[p - 1] == '\a' && story.TableList.Any(x => x.RowList.Count > 0 && x.End == p));
+        }
+
         void Flow(OpenXmlCompositeElement container, int start, int end)
         {
             string text = story.Text;
             int i = start;
             while (i < end)
             {
+                // a content control over whole paragraphs or tables
+                var cc = story.ControlList.Where(c => c.Span.Start == i && c.Span.End > i && c.Span.End <= end && !written.Contains(c) && BlockEnd(c.Span.End))
+                    .OrderByDescending(c => c.Span.End).FirstOrDefault();
+                if (cc != null)
+                {
+                    written.Add(cc);
+                    var content = new W.SdtContentBlock();
+                    Flow(content, i, cc.Span.End);
+                    container.Append(new W.SdtBlock(Properties(cc), content));
+                    i = cc.Span.End;
+                    continue;
+                }
                 var table = story.TableList.FirstOrDefault(t => t.RowList.Count > 0 && t.Start == i);
                 if (table != null && table.End <= end) { container.Append(Table(table)); i = table.End; continue; }
                 if (text[i] == '\a') { i++; continue; }
@@ -478,6 +559,23 @@ namespace Microsoft.Office.Interop.Word
                 container.Append(Paragraph(i, j));
                 i = j + 1;
             }
+        }
+
+        static W.SdtProperties Properties(ContentControl cc)
+        {
+            var pr = new W.SdtProperties();
+            if (cc.Title != null) pr.Append(new W.SdtAlias { Val = cc.Title });
+            if (cc.Tag != null) pr.Append(new W.Tag { Val = cc.Tag });
+            if (cc.LockContentControl || cc.LockContents)
+                pr.Append(new W.Lock
+                {
+                    Val = cc.LockContentControl && cc.LockContents ? W.LockingValues.SdtContentLocked
+                        : cc.LockContentControl ? W.LockingValues.SdtLocked : W.LockingValues.ContentLocked
+                });
+            if (cc.Type == WdContentControlType.wdContentControlGroup) pr.Append(new W.SdtContentGroup());
+            else if (cc.Type == WdContentControlType.wdContentControlPicture) pr.Append(new W.SdtContentPicture());
+            else if (cc.Type == WdContentControlType.wdContentControlText) pr.Append(new W.SdtContentText());
+            return pr;
         }
 
         W.Paragraph Paragraph(int s, int e)
@@ -494,33 +592,55 @@ namespace Microsoft.Office.Interop.Word
             string text = story.Text;
             var run = new StringBuilder();
             int runStart = s;
+            // runs go into the paragraph or into the innermost open content control
+            var open = new Stack<Tuple<ContentControl, OpenXmlCompositeElement>>();
+            Func<OpenXmlCompositeElement> target = () => open.Count > 0 ? open.Peek().Item2 : p;
             Action flush = () =>
             {
-                if (run.Length > 0) p.Append(Run(runStart, run.ToString()));
+                if (run.Length > 0) target().Append(Run(runStart, run.ToString()));
                 run.Clear();
             };
+            var inside = story.ControlList.Where(c => c.Span.Start >= s && c.Span.End <= e && !written.Contains(c)).ToList();
             for (int i = s; i <= e; i++)
             {
+                while (open.Count > 0 && open.Peek().Item1.Span.End == i && open.Peek().Item1.Span.Start < i) { flush(); open.Pop(); }
+                foreach (var cc in inside.Where(c => c.Span.Start == i).OrderByDescending(c => c.Span.End).ToList())
+                {
+                    flush();
+                    written.Add(cc);
+                    var content = new W.SdtContentRun();
+                    target().Append(new W.SdtRun(Properties(cc), content));
+                    open.Push(Tuple.Create(cc, (OpenXmlCompositeElement)content));
+                    if (cc.Span.End == i) open.Pop();
+                }
                 List<OpenXmlElement> marks;
-                if (startsAt.TryGetValue(i, out marks)) { flush(); foreach (var m in marks) p.Append(m.CloneNode(true)); }
-                if (endsAt.TryGetValue(i, out marks)) { flush(); foreach (var m in marks) p.Append(m.CloneNode(true)); }
+                if (startsAt.TryGetValue(i, out marks)) { flush(); foreach (var m in marks) target().Append(m.CloneNode(true)); }
+                if (endsAt.TryGetValue(i, out marks)) { flush(); foreach (var m in marks) target().Append(m.CloneNode(true)); }
+                foreach (var shp in doc.ShapeList.Where(x => x.Inline == null && x.AnchorSpan.Story == story && x.AnchorSpan.Start == i))
+                {
+                    flush();
+                    target().Append(new W.Run(Box(shp, false)));
+                }
                 if (i == e) break;
                 Field fld;
                 if (fieldAt.TryGetValue(i, out fld) && fld.Span.End <= e)
                 {
                     flush();
                     var res = new W.Run(new W.Text(fld.Span.Text) { Space = SpaceProcessingModeValues.Preserve });
-                    p.Append(new W.SimpleField(res) { Instruction = fld.CodeStory.Text.TrimEnd('\r') });
-                    i = Math.Max(i, fld.Span.End - 1);
-                    runStart = i + 1;
-                    continue;
+                    target().Append(new W.SimpleField(res) { Instruction = fld.CodeStory.Text.TrimEnd('\r') });
+                    if (fld.Span.End > i)
+                    {
+                        i = fld.Span.End - 1;
+                        runStart = i + 1;
+                        continue;
+                    }
                 }
                 InlineShape ins;
                 if (inlineAt.TryGetValue(i, out ins))
                 {
                     flush();
-                    var dr = Drawing(ins);
-                    if (dr != null) p.Append(new W.Run(dr));
+                    var dr = ins.Box != null ? Box(ins.Box, true) : Drawing(ins);
+                    if (dr != null) target().Append(new W.Run(dr));
                     runStart = i + 1;
                     continue;
                 }
@@ -532,6 +652,66 @@ namespace Microsoft.Office.Interop.Word
             }
             flush();
             return p;
+        }
+
+        /// <summary>A text box as a DrawingML shape (wps), inline or anchored at its place on the page.</summary>
+        W.Drawing Box(Shape shp, bool inline)
+        {
+            long cx = (long)(shp.Width * 12700), cy = (long)(shp.Height * 12700);
+            uint id = (uint)drawingId++;
+            var content = new W.TextBoxContent();
+            new DocxWriter(doc, shp.TextFrame.Story, part).Write(content, 0, shp.TextFrame.Story.Length);
+            var tf = shp.TextFrame;
+            int bgr = shp.Fill.ForeColor.RGB;
+            string hex = ((bgr & 0xFF) << 16 | (bgr & 0xFF00) | (bgr >> 16 & 0xFF)).ToString("X6");
+            var wsp = new WPS.WordprocessingShape(
+                new WPS.NonVisualDrawingShapeProperties { TextBox = true },
+                new WPS.ShapeProperties(
+                    new A.Transform2D(new A.Offset { X = 0, Y = 0 }, new A.Extents { Cx = cx, Cy = cy }),
+                    new A.PresetGeometry(new A.AdjustValueList()) { Preset = A.ShapeTypeValues.Rectangle },
+                    shp.Fill.Visible == Microsoft.Office.Core.MsoTriState.msoFalse ? (OpenXmlElement)new A.NoFill() : new A.SolidFill(new A.RgbColorModelHex { Val = hex }),
+                    shp.Line.Visible == Microsoft.Office.Core.MsoTriState.msoFalse ? new A.Outline(new A.NoFill())
+                        : new A.Outline(new A.SolidFill(new A.RgbColorModelHex { Val = "000000" })) { Width = (int)(shp.Line.Weight * 12700) }),
+                new WPS.TextBoxInfo2(content),
+                new WPS.TextBodyProperties
+                {
+                    LeftInset = (int)(tf.MarginLeft * 12700), RightInset = (int)(tf.MarginRight * 12700),
+                    TopInset = (int)(tf.MarginTop * 12700), BottomInset = (int)(tf.MarginBottom * 12700)
+                });
+            var graphic = new A.Graphic(new A.GraphicData(wsp) { Uri = "http://schemas.microsoft.com/office/word/2010/wordprocessingShape" });
+            var docPr = new DW.DocProperties { Id = id, Name = shp.Name ?? "Text Box " + id, Title = shp.Title };
+            if (inline)
+                return new W.Drawing(new DW.Inline(new DW.Extent { Cx = cx, Cy = cy }, new DW.EffectExtent { LeftEdge = 0, TopEdge = 0, RightEdge = 0, BottomEdge = 0 },
+                    docPr, new DW.NonVisualGraphicFrameDrawingProperties(), graphic)
+                { DistanceFromTop = 0U, DistanceFromBottom = 0U, DistanceFromLeft = 0U, DistanceFromRight = 0U });
+            var h = shp.RelativeHorizontalPosition;
+            var v = shp.RelativeVerticalPosition;
+            return new W.Drawing(new DW.Anchor(
+                new DW.SimplePosition { X = 0, Y = 0 },
+                new DW.HorizontalPosition(new DW.PositionOffset(((long)(shp.Left * 12700)).ToString()))
+                {
+                    RelativeFrom = h == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionMargin ? DW.HorizontalRelativePositionValues.Margin
+                        : h == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionColumn ? DW.HorizontalRelativePositionValues.Column
+                        : h == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionCharacter ? DW.HorizontalRelativePositionValues.Character
+                        : h == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionLeftMarginArea ? DW.HorizontalRelativePositionValues.LeftMargin
+                        : h == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionRightMarginArea ? DW.HorizontalRelativePositionValues.RightMargin
+                        : DW.HorizontalRelativePositionValues.Page
+                },
+                new DW.VerticalPosition(new DW.PositionOffset(((long)(shp.Top * 12700)).ToString()))
+                {
+                    RelativeFrom = v == WdRelativeVerticalPosition.wdRelativeVerticalPositionMargin ? DW.VerticalRelativePositionValues.Margin
+                        : v == WdRelativeVerticalPosition.wdRelativeVerticalPositionParagraph ? DW.VerticalRelativePositionValues.Paragraph
+                        : v == WdRelativeVerticalPosition.wdRelativeVerticalPositionLine ? DW.VerticalRelativePositionValues.Line
+                        : v == WdRelativeVerticalPosition.wdRelativeVerticalPositionTopMarginArea ? DW.VerticalRelativePositionValues.TopMargin
+                        : v == WdRelativeVerticalPosition.wdRelativeVerticalPositionBottomMarginArea ? DW.VerticalRelativePositionValues.BottomMargin
+                        : DW.VerticalRelativePositionValues.Page
+                },
+                new DW.Extent { Cx = cx, Cy = cy }, new DW.EffectExtent { LeftEdge = 0, TopEdge = 0, RightEdge = 0, BottomEdge = 0 },
+                new DW.WrapNone(), docPr, new DW.NonVisualGraphicFrameDrawingProperties(), graphic)
+            {
+                DistanceFromTop = 0U, DistanceFromBottom = 0U, DistanceFromLeft = 0U, DistanceFromRight = 0U, SimplePos = false,
+                RelativeHeight = id, BehindDoc = false, Locked = false, LayoutInCell = true, AllowOverlap = true
+            });
         }
 
         static bool SameFormat(Fmt a, Fmt b)

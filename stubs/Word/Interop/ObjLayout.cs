@@ -300,7 +300,7 @@ namespace Microsoft.Office.Interop.Word
                 {
                     var run = new System.Text.StringBuilder();
                     float runX = -1;
-                    int pg = page; float ly = y;
+                    int pg = page; float ly = y + height - LineHeight;
                     Action flush = () =>
                     {
                         if (run.Length > 0) Texts.Add(new PlacedText { Page = pg, X = runX, Y = ly, Size = FontSize, Text = run.ToString() });
