@@ -108,11 +108,11 @@ namespace Microsoft.Office.Interop.Word
         public Bookmark get_Item(ref object Index) { return this[Index]; }
 
         /// <summary>Adds a bookmark over Range (over this collection's range, or the selection, when omitted);
-        /// a bookmark of the same name moves there. Names are Word's: a letter first, then letters, digits or
-        /// underscores, at most 40 characters.</summary>
+        /// a bookmark of the same name moves there. Names are Word's: 1 to 40 letters, digits or underscores,
+        /// not starting with a digit.</summary>
         public Bookmark Add(string Name, object Range = null)
         {
-            if (string.IsNullOrEmpty(Name) || Name.Length > 40 || !char.IsLetter(Name[0]) || !Name.All(c => char.IsLetterOrDigit(c) || c == '_'))
+            if (Name == null || !System.Text.RegularExpressions.Regex.IsMatch(Name, @"^(?!\d)\w{1,40}$"))
                 throw new COMException("Bad bookmark name.");
             var r = Range as Range ?? within ?? doc.ActiveWindow.Selection.Range;
             Bookmark old;
