@@ -413,7 +413,7 @@ namespace BuildPaper_PA1
                 // Cutting and pasting is what moves the box into the question text at rng.
                 wdapp.Selection.Cut();
 
-                DelayForClipboard();
+                StaticPara.DelayForClipboard();
                 rng.Select();
 
                 // This steps out of an equation at the insertion point so the box lands after it,

@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using wd = Microsoft.Office.Interop.Word;
+
+namespace BuildPaper_PA1
+{
+    partial class InsertScoreCell
+    {
+        /// <summary>
+        /// 判分格与选项标签的文字颜色
+        /// </summary>
+        wd.WdColor insertColor = wd.WdColor.wdColorBlack;
+
+        /// <summary>
+        /// 为全部小题插入判分格（跳过大题表头 "0.N"），进度条随之前进。
+        /// </summary>
+        public bool InsertCellsFlow()
+        {
+            bool ret = true;
+            wdapp.ScreenUpdating = false;
+            RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Remind, "插入判分格 . . .", System.Drawing.Color.Black);
+            foreach (string tit in StaticPara.SubTitInfoDict.Keys.ToList())
+            {
+                if (tit.StartsWith("0."))
+                {
+                    continue;
+                }
+                if (!InsertCellsAction(tit))
+                {
+                    ret = false;
+                }
+                StaticPara.UpdateProBar();
+            }
+            wdapp.ScreenUpdating = true;
+            return ret;
+        }
+
+        /// <summary>
+        /// 为一个小题插入判分格。"0.N" 表示整个大题：对该大题的每个小题插入。
+        /// 自动识别的选择题只整理选项标签；有判分标记的题在题号处插入判分格（Insert4Blank）；
+        /// 无判分格的解答题只按需加AI框。
+        /// </summary>
+        public bool InsertCellsAction(string tit)
+        {
+            if (tit.StartsWith("0."))
+            {
+                bool all = true;
+                foreach (string sub in reftit.FindSubTitList(int.Parse(tit.Split('.')[1]), false).Keys)
+                {
+                    all = InsertCellsAction(sub) && all;
+                }
+                return all;
+            }
+            if (!StaticPara.SubTitInfoDict.ContainsKey(tit))
+            {
+                return false;
+            }
+            SubTitInfo temptit = StaticPara.SubTitInfoDict[tit];
+            TitInfo titinfo = StaticPara.TitInfoDict[temptit.tit1seri];
+            string[] t2 = temptit.tit2seri.Split('.');
+            // 题号书签：二级 tit2_1_3，三级 tit3_1_3d1；判分格书签 j_1_3 / j_1_3d1
+            string oriBkmk = t2.Length > 1 ? "tit3_" + temptit.tit1seri + "_" + t2[0] + "d" + t2[1] : "tit2_" + temptit.tit1seri + "_" + t2[0];
+            string bkmk = "j_" + temptit.tit1seri + "_" + temptit.tit2seri.Replace('.', 'd');
+            try
+            {
+                if (s_Between(temptit.type, 3000, 4000) && StaticPara.SelectionMode == "auto")
+                {
+                    if (StaticPara.TitScopeRng.ContainsKey(tit))
+                    {
+                        StaticPara.TitScopeRng[tit].Select();
+                        wdapp.Selection.Collapse();
+                    }
+                    return Insert4Sel(bkmk, new float[0]);
+                }
+                if (StaticPara.MarkingStyle == "Online")
+                {
+                    return true;
+                }
+                if ((titinfo.tit2scotag != 0 && temptit.subscotag != 0) || titinfo.tit1type == 8001 || (s_Between(temptit.type, 2000, 3000) && StaticPara.SelectionMode == "auto"))
+                {
+                    if (!wddoc.Bookmarks.Exists(oriBkmk))
+                    {
+                        oriBkmk = "tit2_" + temptit.tit1seri + "_" + t2[0];
+                    }
+                    SelectBM(oriBkmk);
+                    Insert4Blank(oriBkmk, bkmk, temptit);
+                }
+                else if (s_Between(temptit.type, 4000, 6000))
+                {
+                    SaveScoresInsertAIBox(temptit);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ThisAddIn.log.WirteLog(MessageType.Error, tit + "插入判分格出错：" + ex.ToString(), MethodBase.GetCurrentMethod().Name);
+                StaticPara.infotxt += "第" + temptit.tit1seri + "大题，第" + temptit.tit2seri + "小题判分格插入出错。\r\n";
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// 去掉一个小题已插入的内容：判分格文本框（tb_…，连同其锁定的内容控件）与书签 j_…；
+        /// restoreSel 为真时，选择题的 "[ A ]" 选项标签还原为 "A."，以便重新插入。
+        /// </summary>
+        public bool RemoveFormatted(string tit, bool restoreSel)
+        {
+            try
+            {
+                if (tit.StartsWith("0.") || !StaticPara.SubTitInfoDict.ContainsKey(tit))
+                {
+                    return true;
+                }
+                SubTitInfo temptit = StaticPara.SubTitInfoDict[tit];
+                string tit2d = temptit.tit2seri.Replace('.', 'd');
+                string bkmk = "j_" + temptit.tit1seri + "_" + tit2d;
+                string shpName = "tb_" + temptit.tit1seri + "." + tit2d;
+
+                if (wddoc.Bookmarks.Exists(bkmk))
+                {
+                    object name = bkmk;
+                    wd.Range brng = wddoc.Bookmarks.get_Item(ref name).Range;
+                    foreach (wd.ContentControl cc in brng.ContentControls.Cast<wd.ContentControl>().ToList())
+                    {
+                        cc.LockContentControl = false;
+                        cc.Delete(false);
+                    }
+                    wddoc.Bookmarks.get_Item(ref name).Delete();
+                }
+                foreach (wd.Shape shp in wddoc.Shapes.Cast<wd.Shape>().ToList())
+                {
+                    if (shp.Name == shpName)
+                    {
+                        shp.Delete();
+                    }
+                }
+
+                if (restoreSel && s_Between(temptit.type, 2000, 4000) && StaticPara.TitScopeRng.ContainsKey(tit))
+                {
+                    wd.Range rng = StaticPara.TitScopeRng[tit];
+                    string pattern = StaticPara.SelFontSize == 0 ? "^t\\[ ([A-Z]) \\] " : "^t\\[([A-Z])\\] ";
+                    rng.Find.ClearFormatting();
+                    rng.Find.Replacement.ClearFormatting();
+                    rng.Find.Execute(FindText: pattern, MatchWildcards: true, ReplaceWith: "\\1.", Replace: wd.WdReplace.wdReplaceAll, Wrap: wd.WdFindWrap.wdFindStop);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ThisAddIn.log.WirteLog(MessageType.Error, tit + "删除判分格出错：" + ex.ToString(), MethodBase.GetCurrentMethod().Name);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// 选项排版。tabSet 为空时整理选项标签并按默认间距设置制表位（Insert4Sel(string)）；
+        /// tabSet = [间距, 起始位置]（厘米）时，只按该间距重设题目范围内的制表位，每个选项一个。
+        /// </summary>
+        public bool Insert4Sel(string bkmk, float[] tabSet)
+        {
+            if (tabSet == null || tabSet.Length < 2)
+            {
+                return Insert4Sel(bkmk);
+            }
+            string[] tt = bkmk.Replace(".", "d").Split('_');
+            string tit = tt[1] + "." + tt[2].Replace('d', '.');
+            try
+            {
+                SubTitInfo temptit = StaticPara.SubTitInfoDict[tit];
+                StaticPara.TitScopeRng[tit].Select();
+                wd.TabStops tabs = wdapp.Selection.ParagraphFormat.TabStops;
+                tabs.ClearAll();
+                for (int i = 0; i < Math.Max(temptit.selcount, 1); i++)
+                {
+                    tabs.Add(wdapp.CentimetersToPoints(tabSet[1] + tabSet[0] * i), wd.WdTabAlignment.wdAlignTabLeft, wd.WdTabLeader.wdTabLeaderSpaces);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                RestoreEnv(tit + "选项间距设置出错：" + ex.ToString(), 1);
+                return false;
+            }
+        }
+    }
+}

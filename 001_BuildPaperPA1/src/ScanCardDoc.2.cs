@@ -1,0 +1,435 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Office.Interop.Word;
+using UglyToad.PdfPig;
+using UglyToad.PdfPig.Content;
+
+namespace BuildPaper_PA1
+{
+    partial class ScanCardDoc
+    {
+        #region PDF 文字行
+        /// <summary>
+        /// 最近一次导出的 PDF 中的文字行（SaveAllModel.SaveOnePDF 读入）：键为卷面序号（份 × 每份面数 + 面），
+        /// 值为该面的各行，以行底（像素）为键。
+        /// </summary>
+        internal static Dictionary<int, Dictionary<int, PDFLineMsg>> PdfTextLines = new Dictionary<int, Dictionary<int, PDFLineMsg>>();
+
+        /// <summary>
+        /// 卷面图上的文字行，见 PdfTextLines
+        /// </summary>
+        Dictionary<int, Dictionary<int, PDFLineMsg>> textLineDic = PdfTextLines;
+
+        /// <summary>
+        /// 每份试卷的卷面图数：A3 三栏或两栏不切分时每面一张（2 张），否则每页一张
+        /// </summary>
+        internal static int ImagesPerPaper(bool split)
+        {
+            return (StaticPara.PgCircle == 6 || (StaticPara.PgCircle == 4 && !split)) ? 2 : StaticPara.PgCircle;
+        }
+
+        /// <summary>
+        /// 读出 PDF 每个字的位置，按卷面图归行：坐标换算为卷面图像素（该页在卷面上的偏移 PageX 加页内位置，乘 zoom），
+        /// 每字一个 TextPoint [面, x起, y止, x止, y起]；选项字母另记入 SelDic[字母]。
+        /// </summary>
+        internal static void ReadPdfTextLines(string pdf, bool split)
+        {
+            ScanCardDoc sc = new ScanCardDoc();
+            Dictionary<int, Dictionary<int, PDFLineMsg>> lines = new Dictionary<int, Dictionary<int, PDFLineMsg>>();
+            int per = ImagesPerPaper(split);
+            int ppi = StaticPara.PgCircle / per;
+            using (PdfDocument document = PdfDocument.Open(pdf))
+            {
+                foreach (Page page in document.GetPages())
+                {
+                    int p = page.Number - 1;
+                    int img = (p % StaticPara.PgCircle) / ppi;
+                    int key = (p / StaticPara.PgCircle) * per + img;
+                    float offX = ppi > 1 ? sc.PageX(p) : 0;
+                    if (!lines.ContainsKey(key))
+                    {
+                        lines.Add(key, new Dictionary<int, PDFLineMsg>());
+                    }
+                    Dictionary<int, PDFLineMsg> pageLines = lines[key];
+                    foreach (Letter l in page.Letters.OrderBy(l => Math.Round(page.Height - l.StartBaseLine.Y)).ThenBy(l => l.GlyphRectangle.Left))
+                    {
+                        int yBase = (int)((page.Height - l.StartBaseLine.Y) * sc.zoom + 0.5);
+                        // 行底相差 3 像素以内算同一行
+                        int lineKey = pageLines.Keys.Where(k => Math.Abs(k - yBase) <= 3).DefaultIfEmpty(yBase).First();
+                        if (!pageLines.ContainsKey(lineKey))
+                        {
+                            pageLines.Add(lineKey, new PDFLineMsg());
+                        }
+                        PDFLineMsg line = pageLines[lineKey];
+                        TextPoint tp = new TextPoint();
+                        tp.strT = l.Value;
+                        tp.pointT = new int[] {
+                            img,
+                            (int)((offX + l.GlyphRectangle.Left) * sc.zoom),
+                            (int)((page.Height - l.GlyphRectangle.Bottom) * sc.zoom),
+                            (int)((offX + l.GlyphRectangle.Right) * sc.zoom),
+                            (int)((page.Height - l.GlyphRectangle.Top) * sc.zoom) };
+                        line.textLst.Add(tp);
+                        line.Lstr += l.Value;
+                        if (l.Value.Length == 1 && BaseModule.SelAns.IndexOf(l.Value[0]) > -1)
+                        {
+                            if (!line.SelDic.ContainsKey(l.Value))
+                            {
+                                line.SelDic.Add(l.Value, new List<TextPoint>());
+                            }
+                            line.SelDic[l.Value].Add(tp);
+                        }
+                        else if (l.Value.Length > 1 && l.Value.Any(c => BaseModule.SelAns.IndexOf(c) > -1))
+                        {
+                            line.SelDic["other"].Add(tp);
+                        }
+                    }
+                }
+            }
+            PdfTextLines = lines;
+        }
+        #endregion
+
+        #region 位置
+        /// <summary>
+        /// 文档位置在卷面图上的坐标 {页(从0起), x, y}（像素）；x 含该页在卷面上的偏移
+        /// </summary>
+        private int[] PosXY(int pos)
+        {
+            Range r = BaseModule.wddoc.Range(pos, pos);
+            int page = Convert.ToInt32(r.Information[WdInformation.wdActiveEndPageNumber]) - 1;
+            float x = Convert.ToSingle(r.Information[WdInformation.wdHorizontalPositionRelativeToPage]) + PageX(page);
+            float y = Convert.ToSingle(r.Information[WdInformation.wdVerticalPositionRelativeToPage]);
+            return new int[] { page, (int)(x * zoom), (int)(y * zoom) };
+        }
+
+        /// <summary>
+        /// 小题的范围：试卷（ppmode 0）上为题目范围，答题卡上为该小题版面各书签覆盖的范围
+        /// </summary>
+        private Range SubTitRange(SubTitInfo subtit)
+        {
+            string key = subtit.tit1tit2seri;
+            string parent = subtit.tit1seri + "." + subtit.tit2seri.Split('.')[0];
+            if (RibbonX.ppmode == 0 || subtit.type == 6001)
+            {
+                if (StaticPara.TitScopeRng.ContainsKey(key)) return StaticPara.TitScopeRng[key];
+                if (StaticPara.TitScopeRng.ContainsKey(parent)) return StaticPara.TitScopeRng[parent];
+            }
+            return new RefreshTitInfo().selTit2Range(key, subtit.type);
+        }
+
+        /// <summary>
+        /// 小题的图片区域（scope4pic）：由小题范围的起止位置算出，记下起止页（StaticPara.scoPage，同时记在所属二级小题下），
+        /// 再按版式分页分栏（ScanCardAxis）。
+        /// </summary>
+        private void PaperScoPic(SubTitInfo subtit, SlicingInfo slicInfo)
+        {
+            Range rng = SubTitRange(subtit);
+            int[] s = PosXY(rng.Start);
+            Range endRng = BaseModule.wddoc.Range(rng.End, rng.End);
+            int[] e = PosXY(rng.End);
+            int yEnd = e[2] + (int)(endRng.ParagraphFormat.LineSpacing * zoom);
+            Point pg = new Point(s[0], e[0] < s[0] ? s[0] : e[0]);
+            StaticPara.scoPage[subtit.tit1tit2seri] = pg;
+            string parent = subtit.tit1seri + "." + subtit.tit2seri.Split('.')[0];
+            if (!StaticPara.scoPage.ContainsKey(parent) || parent == subtit.tit1tit2seri)
+            {
+                StaticPara.scoPage[parent] = pg;
+            }
+            slicInfo.paperIndex = s[0] / StaticPara.PgCircle;
+            int xStart = (int)((s[0] % 2 == 0 ? BaseModule.basePage.LeftMargin : BaseModule.basePage.RightMargin) * zoom) - (StaticPara.PgCircle == 6 ? 0 : 20);
+            int xEnd = xStart + (int)(BaseModule.wdapp.CentimetersToPoints(StaticPara.PaperWidth) * zoom) + 10;
+            ScanCardAxis(slicInfo, StaticPara.split, s[0], xStart, s[2], pg.Y, xEnd, yEnd, s_Between(subtit.type, 4000, 6000));
+        }
+
+        /// <summary>
+        /// 书签在卷面图上的区域 {页(从0起), x, y, w, h}：起点到终点，高为一行；跨行时宽到版心右侧
+        /// </summary>
+        private int[] BkBox(string bkmk)
+        {
+            object name = bkmk;
+            Range r = BaseModule.wddoc.Bookmarks.get_Item(ref name).Range;
+            int[] s = PosXY(r.Start);
+            int[] e = PosXY(r.End);
+            int h = (int)(r.ParagraphFormat.LineSpacing * zoom + 0.5);
+            int w = e[1] - s[1];
+            if (e[2] != s[2] || w <= 0)
+            {
+                w = (int)((BaseModule.basePage.LeftMargin + BaseModule.wdapp.CentimetersToPoints(StaticPara.PaperWidth)) * zoom) - s[1];
+            }
+            return new int[] { s[0], s[1], s[2], w, h };
+        }
+
+        /// <summary>
+        /// 无判分格小题的作答区：选择题为括号处（SelScoAxis）；填空题为各空横线（书签 blk_大题_小题_n，
+        /// 分空小题 n.k 只取第 k 空）。区域记入 answerScopeList。找不到作答区时提示并返回 false。
+        /// </summary>
+        private bool BlkScoAxis(SubTitInfo subtit, SlicingInfo slicInfo)
+        {
+            if (s_Between(subtit.type, 2000, 4000))
+            {
+                if (!SelScoAxis(subtit, slicInfo))
+                {
+                    RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Error, subtit.tit1tit2seri + "小题未找到作答括号，请检查。", Color.Black);
+                    return false;
+                }
+                return true;
+            }
+            string[] t2 = subtit.tit2seri.Split('.');
+            string prefix = "blk_" + subtit.tit1seri + "_" + t2[0] + "_";
+            List<string> names = new List<string>();
+            if (t2.Length > 1)
+            {
+                names.Add(prefix + t2[1]);
+            }
+            else
+            {
+                foreach (Bookmark bk in BaseModule.wddoc.Bookmarks)
+                {
+                    if (bk.Name.StartsWith(prefix)) names.Add(bk.Name);
+                }
+            }
+            int found = 0;
+            foreach (string n in names)
+            {
+                if (!BaseModule.wddoc.Bookmarks.Exists(n))
+                {
+                    continue;
+                }
+                int[] box = BkBox(n);
+                InsertAIAnswerItem(slicInfo, box[0], box[1], box[2], box[3], box[4]);
+                found++;
+            }
+            if (found == 0)
+            {
+                RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Error, subtit.tit1tit2seri + "小题未找到作答横线，请检查。", Color.Black);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 人工智能识别框：书签 tblAI_题号 处起每字一个 41 × 47 的框，间隔 39.5（与 PaperBlaknkAxis 相同）
+        /// </summary>
+        private void AIBoxAxis(SubTitInfo tit, SlicingInfo slicInfo, int count)
+        {
+            string ai = "tblAI_" + tit.tit1tit2seri.Replace('.', 'd');
+            if (!StaticPara.PDFbookmarks.ContainsKey(ai))
+            {
+                return;
+            }
+            int pg = (int)StaticPara.PDFbookmarks[ai][0] - 1;
+            for (int i = 0; i < count; i++)
+            {
+                InsertAIAnswerItem(slicInfo, pg, (int)(StaticPara.PDFbookmarks[ai][1] * zoom + 0.5 + i * 39.5f), (int)(StaticPara.PDFbookmarks[ai][2] * zoom + 0.6 - 3), 41, 47);
+            }
+        }
+
+        /// <summary>
+        /// 解答题（4000~6000 等）的坐标：图片区域，判分格（j_ 书签；答题卡多行判分为 j_…_k，每行一组），
+        /// 人工智能批改题再加识别框（tblAI_）。ctl 为扫描方式（三栏 0，其余 3），记入日志。
+        /// </summary>
+        private void T2PDFCalcAxis(SubTitInfo tit, int ctl, bool split)
+        {
+            try
+            {
+                SlicingInfo slicInfo = new SlicingInfo(tit.tit1tit2seri);
+                slicInfo.titseri = tit.tit1tit2seri;
+                slicInfo = GetSlicingInfo(slicInfo);
+                PaperScoPic(tit, slicInfo);
+                InitAxisItem(slicInfo);
+                InitAIAnswerItem(slicInfo);
+                string bkm = ("j_" + tit.tit1seri + "_" + tit.tit2seri).Replace('.', 'd');
+                if (tit.mutilscoreLst != null && tit.mutilscoreLst.Count > 0 && BaseModule.wddoc.Bookmarks.Exists(bkm + "_0"))
+                {
+                    for (int k = 0; k < tit.mutilscoreLst.Count; k++)
+                    {
+                        string row = bkm + "_" + k;
+                        if (!StaticPara.PDFbookmarks.ContainsKey(row)) continue;
+                        int pg = (int)StaticPara.PDFbookmarks[row][0] - 1;
+                        float x = StaticPara.PDFbookmarks[row][1];
+                        float y = StaticPara.PDFbookmarks[row][2];
+                        for (int c = 0; c < tit.mutilscoreLst[k].Length; c++)
+                        {
+                            InsertAxisItem(slicInfo, pg, (int)(x * zoom + 2.5f + 34.7f * c), (int)(y * zoom + 1), 34, 17, k);
+                        }
+                    }
+                }
+                else if (StaticPara.PDFbookmarks.ContainsKey(bkm))
+                {
+                    CellScoAxis(tit, slicInfo);
+                }
+                if (tit.type == 4101 || tit.type == 4111)
+                {
+                    AIBoxAxis(tit, slicInfo, Math.Max(tit.AIchars, 1));
+                }
+                SetSlicingInfo(slicInfo);
+            }
+            catch (Exception ex)
+            {
+                ThisAddIn.log.WirteLog(MessageType.Error, "小题" + tit.tit1tit2seri + "（方式" + ctl + "）解答题坐标出错：" + ex.ToString(), MethodBase.GetCurrentMethod().Name);
+            }
+        }
+
+        /// <summary>
+        /// 答题卡填空题（及手动排版选择题）的坐标：图片区域；有判分标记时为判分格（CellScoAxis），
+        /// 否则为作答区（BlkScoAxis）；汉字书写题（1101）为每字一个识别框（tblAI_）。
+        /// </summary>
+        private void T2PDFBlankAxis(SubTitInfo tit, int ctl, bool split)
+        {
+            try
+            {
+                SlicingInfo slicInfo = new SlicingInfo(tit.tit1tit2seri);
+                slicInfo.titseri = tit.tit1tit2seri;
+                slicInfo = GetSlicingInfo(slicInfo);
+                PaperScoPic(tit, slicInfo);
+                InitAxisItem(slicInfo);
+                InitAIAnswerItem(slicInfo);
+                TitInfo titinfo = StaticPara.TitInfoDict[tit.tit1seri];
+                if (tit.type == 1101)
+                {
+                    AIBoxAxis(tit, slicInfo, tit.AIchars);
+                }
+                if ((titinfo.tit2scotag != 0 && tit.subscotag != 0) || titinfo.tit1type == 8001)
+                {
+                    CellScoAxis(tit, slicInfo);
+                }
+                else if (tit.type != 1101)
+                {
+                    BlkScoAxis(tit, slicInfo);
+                }
+                SetSlicingInfo(slicInfo);
+            }
+            catch (Exception ex)
+            {
+                ThisAddIn.log.WirteLog(MessageType.Error, "小题" + tit.tit1tit2seri + "（方式" + ctl + "）填空题坐标出错：" + ex.ToString(), MethodBase.GetCurrentMethod().Name);
+            }
+        }
+
+        /// <summary>
+        /// 答题卡（ppmode 1/2）的扫描坐标：每个小题按题型取坐标（MixedAxis），SAT 数学题按大题取答题格。
+        /// mode：PgCircle 6 时 0，其余 3。
+        /// </summary>
+        public bool ScanCard(int mode, bool split)
+        {
+            try
+            {
+                refTitInfo = new RefreshTitInfo();
+                List<int> satDone = new List<int>();
+                foreach (SubTitInfo tit in StaticPara.SubTitInfoDict.Values.ToList())
+                {
+                    if (tit.tit1tit2seri.StartsWith("0."))
+                    {
+                        continue;
+                    }
+                    if (StaticPara.TitInfoDict[tit.tit1seri].tit1type == 7001 || tit.type == 7001)
+                    {
+                        if (!satDone.Contains(tit.tit1seri))
+                        {
+                            satDone.Add(tit.tit1seri);
+                            if (!JudSATMath(StaticPara.TitInfoDict[tit.tit1seri], split))
+                            {
+                                return false;
+                            }
+                        }
+                        continue;
+                    }
+                    MixedAxis(tit, mode, split);
+                    if (!StaticPara.SlicingInfoDict.ContainsKey(tit.tit1tit2seri))
+                    {
+                        RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Error, tit.tit1tit2seri + "小题坐标获取出错，请重试。", Color.Black);
+                        return false;
+                    }
+                    StaticPara.UpdateProBar();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ThisAddIn.log.WirteLog(MessageType.Error, "答题卡坐标出错：" + ex.ToString(), MethodBase.GetCurrentMethod().Name);
+                return false;
+            }
+        }
+        #endregion
+
+        #region 版面
+        /// <summary>
+        /// A3 试卷加装订密封线（LineSeal 为 1 时）：每份试卷第一页左侧页边加一个竖排文本框“密封线内不要答题”，
+        /// 名为 SealLine_份。已有的同名密封线先删去。
+        /// </summary>
+        public void InsertA3SealLine(Document doc)
+        {
+            if (StaticPara.PaperSize != "A3" || StaticPara.LineSeal != 1)
+            {
+                return;
+            }
+            try
+            {
+                foreach (Microsoft.Office.Interop.Word.Shape shp in doc.Shapes.Cast<Microsoft.Office.Interop.Word.Shape>().ToList())
+                {
+                    if (shp.Name.StartsWith("SealLine_")) shp.Delete();
+                }
+                int pages = doc.ComputeStatistics(WdStatistic.wdStatisticPages);
+                for (int i = 0; i * StaticPara.PgCircle < pages; i++)
+                {
+                    object what = WdGoToItem.wdGoToPage, which = WdGoToDirection.wdGoToFirst, count = i * StaticPara.PgCircle + 1, nm = Type.Missing;
+                    Range anchor = doc.GoTo(ref what, ref which, ref count, ref nm);
+                    PageSetup ps = doc.PageSetup;
+                    float w = BaseModule.wdapp.CentimetersToPoints(1f);
+                    object a = anchor;
+                    Microsoft.Office.Interop.Word.Shape seal = doc.Shapes.AddTextbox(Microsoft.Office.Core.MsoTextOrientation.msoTextOrientationDownward,
+                        Math.Max(ps.LeftMargin - w - BaseModule.wdapp.CentimetersToPoints(0.3f), 0), ps.TopMargin, w, ps.PageHeight - ps.TopMargin - ps.BottomMargin, ref a);
+                    seal.Name = "SealLine_" + i;
+                    seal.RelativeHorizontalPosition = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+                    seal.RelativeVerticalPosition = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+                    seal.TextFrame.TextRange.Text = "密　　封　　线　　内　　不　　要　　答　　题";
+                    seal.TextFrame.TextRange.Font.Size = 10;
+                    seal.TextFrame.TextRange.ParagraphFormat.Alignment = WdParagraphAlignment.wdAlignParagraphCenter;
+                }
+            }
+            catch (Exception ex)
+            {
+                ThisAddIn.log.WirteLog(MessageType.Error, "插入密封线出错：" + ex.ToString(), MethodBase.GetCurrentMethod().Name);
+            }
+        }
+
+        /// <summary>
+        /// 版面互换。to 为 A3_2/A3_3：编辑时的单栏页面拼为 A3 横版两栏/三栏（页面与边距取 Base_PageSetup 的导出版式；
+        /// split 时每半张一页，仍为一栏）。to 为 A4：还原为 from 版式编辑时的单栏页面。
+        /// </summary>
+        public bool ExchangeLayout(string from, string to, bool split)
+        {
+            try
+            {
+                Document doc = BaseModule.wddoc;
+                if (to == "A4")
+                {
+                    return RibbonX.uc_Main.PageSetupFunc(from == "A4" ? "A4" : from, doc);
+                }
+                Base_PageSetup bp = new Base_PageSetup(split, true);
+                BaseModule.basePage = bp;
+                PageSetup ps = doc.PageSetup;
+                ps.PageWidth = bp.Width;
+                ps.PageHeight = bp.Height;
+                ps.LeftMargin = bp.LeftMargin;
+                ps.RightMargin = bp.RightMargin;
+                ps.TopMargin = bp.TopMargin;
+                ps.BottomMargin = bp.BottomMargin;
+                int cols = split ? 1 : (to == "A3_3" ? 3 : 2);
+                ps.TextColumns.SetCount(cols);
+                BaseModule.wdapp.ActiveWindow.View.Type = WdViewType.wdPrintView;
+                ThisAddIn.log.WirteLog(MessageType.Pass, "版面 " + from + " → " + to, MethodBase.GetCurrentMethod().Name);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ThisAddIn.log.WirteLog(MessageType.Error, "版面互换出错：" + ex.ToString(), MethodBase.GetCurrentMethod().Name);
+                return false;
+            }
+        }
+        #endregion
+    }
+}
