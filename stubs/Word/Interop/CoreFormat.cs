@@ -102,7 +102,7 @@ namespace Microsoft.Office.Interop.Word
             var r = Core.Range; var st = r.Story;
             if (r.Start == r.End)
             {
-                int at = r.Start > 0 && st.Text[r.Start - 1] != '\r' ? r.Start - 1 : Math.Min(r.Start, st.Length - 1);
+                int at = r.Start > 0 && st.Text[r.Start - 1] != '\r' && st.Text[r.Start - 1] != '\a' ? r.Start - 1 : Math.Min(r.Start, st.Length - 1);
                 var f = st.Formats[at];
                 if (selection != null && selection.Pending.Count > 0) { f = f.Clone(); foreach (var a in selection.Pending) a(f); }
                 yield return f;

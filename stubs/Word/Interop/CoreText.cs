@@ -73,9 +73,10 @@ namespace Microsoft.Office.Interop.Word
             if (end > Text.Length) end = Text.Length;
             if (end < start) end = start;
             string newText = Text.Substring(0, start) + text + Text.Substring(end);
-            // new characters take the format of the character before them (or after, at the story's start);
-            // a new paragraph mark takes the paragraph format of the paragraph it splits
-            Fmt before = start > 0 ? Formats[start - 1] : Formats[Math.Min(end, Formats.Count - 1)];
+            // new characters take the format of the character before them (of the one after them at the start
+            // of a paragraph or cell); a new paragraph mark takes the paragraph format of the paragraph it splits
+            Fmt before = start > 0 && Text[start - 1] != '\r' && Text[start - 1] != '\a'
+                ? Formats[start - 1] : Formats[Math.Min(end, Formats.Count - 1)];
             int nextMark = Text.IndexOf('\r', end);
             Fmt para = Formats[nextMark < 0 ? Formats.Count - 1 : nextMark];
             var added = new Fmt[text.Length];
