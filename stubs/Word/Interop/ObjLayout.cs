@@ -29,8 +29,7 @@ namespace Microsoft.Office.Interop.Word
         public float BottomMargin { get; set; }
         public float LeftMargin { get; set; }
         public float RightMargin { get; set; }
-        public float HeaderDistance { get; set; }
-        public float FooterDistance { get; set; }
+        internal float HeaderDistance, FooterDistance;
         public TextColumns TextColumns { get; private set; }
         public int DifferentFirstPageHeaderFooter { get; set; }
         public int OddAndEvenPagesHeaderFooter { get; set; }
@@ -156,7 +155,7 @@ namespace Microsoft.Office.Interop.Word
             this.doc = doc;
             ps = doc.PageSetup;
             int page = 1; float y = ps.TopMargin;
-            Flow(doc.Main, 0, doc.Main.Length, ps.LeftMargin, ps.TextWidth, ref page, ref y, true);
+            Flow(doc.Main, 0, doc.Main.Length, ps.LeftMargin, ColumnWidth, ref page, ref y, true);
             Pages = page;
             foreach (var shp in doc.ShapeList.Where(s => s.Inline == null).ToList()) PlaceBox(shp);
             HeadersAndFooters();
@@ -261,6 +260,19 @@ namespace Microsoft.Office.Interop.Word
 
         float Bottom { get { return ps.PageHeight - ps.BottomMargin; } }
 
+        // the main text runs in PageSetup.TextColumns columns of equal width, side by side
+        int column;
+        float ColumnWidth { get { return ps.TextWidth / ps.TextColumns.Count; } }
+        float ColumnLeft { get { return ps.LeftMargin + column * ColumnWidth; } }
+
+        /// <summary>Goes on in the next column, or on the next page after the last column (or at a page break).</summary>
+        void NextColumn(ref int page, ref float y, bool newPage)
+        {
+            column++;
+            if (newPage || column >= ps.TextColumns.Count) { column = 0; page++; }
+            y = ps.TopMargin;
+        }
+
         /// <summary>One paragraph story[s..e] (e its mark), wrapped in lines of the column.</summary>
         void Paragraph(Story story, int s, int e, float left, float width, ref int page, ref float y, bool breakPages, bool record)
         {
@@ -292,7 +304,8 @@ namespace Microsoft.Office.Interop.Word
                     if (x + cw > width && k > lineStart) break;
                     xs.Add(x); x += cw; k++;
                 }
-                if (breakPages && y + height > Bottom && y > ps.TopMargin + 0.01f) { page++; y = ps.TopMargin; }
+                if (breakPages && y + height > Bottom && y > ps.TopMargin + 0.01f) NextColumn(ref page, ref y, false);
+                if (breakPages) left = ColumnLeft;
                 float off = align == WdParagraphAlignment.wdAlignParagraphCenter ? (width - x) / 2
                           : align == WdParagraphAlignment.wdAlignParagraphRight ? width - x : 0;
                 if (off < 0) off = 0;
@@ -334,7 +347,7 @@ namespace Microsoft.Office.Interop.Word
                 }
                 y += height;
                 lineNo++;
-                if (pageBreak && breakPages) { page++; y = ps.TopMargin; }
+                if (pageBreak && breakPages) NextColumn(ref page, ref y, text[k - 1] == '\f');
             } while (k <= e);
         }
 
@@ -361,7 +374,12 @@ namespace Microsoft.Office.Interop.Word
                 float content = need.Count > 0 ? need.Max() : LineHeight;
                 float h = row.HeightRule == WdRowHeightRule.wdRowHeightExactly && row.Height > 0 ? row.Height
                         : row.HeightRule == WdRowHeightRule.wdRowHeightAtLeast || row.Height > 0 ? Math.Max(row.Height, content) : content;
-                if (breakPages && y + h > Bottom && y > ps.TopMargin + 0.01f) { page++; y = ps.TopMargin; }
+                if (breakPages && y + h > Bottom && y > ps.TopMargin + 0.01f) NextColumn(ref page, ref y, false);
+                if (breakPages)
+                {
+                    rowLeft += ColumnLeft - left;
+                    left = ColumnLeft;
+                }
                 float x = rowLeft;
                 int ci = 0;
                 foreach (var cell in row.CellList)

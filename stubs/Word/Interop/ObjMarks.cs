@@ -65,7 +65,7 @@ namespace Microsoft.Office.Interop.Word
 
         public WdContentControlType Type { get; set; }
         public string Title { get; set; }
-        public string Tag { get; set; }
+        internal string Tag;
         /// <summary>True: the control cannot be deleted.</summary>
         public bool LockContentControl { get; set; }
         public bool LockContents { get; set; }
@@ -111,11 +111,11 @@ namespace Microsoft.Office.Interop.Word
         internal readonly Story Story;
         internal Comment(Document doc, TextSpan scope, string author) { this.doc = doc; Scope = scope; Author = author; Story = new Story(doc); }
 
-        public string Author { get; set; }
+        internal string Author;
         /// <summary>The comment's own text.</summary>
         public Range Range { get { return new Range(Story, 0, Story.Length - 1); } }
 
-        public void Delete()
+        internal void Delete()
         {
             Scope.Story.RemoveSpan(Scope);
             doc.CommentList.Remove(this);
@@ -240,9 +240,7 @@ namespace Microsoft.Office.Interop.Word
         public bool Locked { get; set; }
         /// <summary>The field code, e.g. " PAGE ".</summary>
         public Range Code { get { return new Range(CodeStory, 0, CodeStory.Length - 1); } }
-        public Range Result { get { return new Range(Story, Span.Start, Span.End); } }
-
-        public void Select() { Result.Select(); }
+        public void Select() { new Range(Story, Span.Start, Span.End).Select(); }
 
         /// <summary>Replaces the field by its result as plain text.</summary>
         public void Unlink()

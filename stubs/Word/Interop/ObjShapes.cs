@@ -43,10 +43,6 @@ namespace Microsoft.Office.Interop.Word
         List<Shape> Items { get { return doc.ShapeList.Where(s => s.Inline == null && s.AnchorSpan.Story.Document == doc).ToList(); } }
 
         public int Count { get { return Items.Count; } }
-        public Shape this[object Index]
-        {
-            get { return Index is string ? Items.First(s => s.Name == (string)Index) : Items[Convert.ToInt32(Index) - 1]; }
-        }
         public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
 
         /// <summary>
@@ -145,7 +141,7 @@ namespace Microsoft.Office.Interop.Word
         }
     }
 
-    public partial class ShapeRange : IEnumerable
+    public partial class ShapeRange
     {
         readonly List<Shape> items;
         internal ShapeRange(List<Shape> items) { this.items = items; }
@@ -159,9 +155,6 @@ namespace Microsoft.Office.Interop.Word
             }
         }
 
-        public int Count { get { return items.Count; } }
-        public Shape this[object Index] { get { return items[Convert.ToInt32(Index) - 1]; } }
-        public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
         public float Width { get { return First.Width; } set { items.ForEach(s => s.Width = value); } }
         public float Height { get { return First.Height; } set { items.ForEach(s => s.Height = value); } }
         public float Rotation { get { return First.Rotation; } set { items.ForEach(s => s.Rotation = value); } }

@@ -146,8 +146,16 @@ namespace Microsoft.Office.Interop.Word
         public float PreferredWidth { get; set; }
         internal object Style;
 
-        public void set_Style(ref object Style) { this.Style = Style; }
-        public void set_Style(object Style) { this.Style = Style; }
+        /// <summary>Word's table style; "网格型" (Table Grid) draws every border single.</summary>
+        public void set_Style(object Style)
+        {
+            this.Style = Style;
+            if (Style as string == "网格型" || Style as string == "Table Grid")
+            {
+                Borders.OutsideLineStyle = WdLineStyle.wdLineStyleSingle;
+                Borders.InsideLineStyle = WdLineStyle.wdLineStyleSingle;
+            }
+        }
 
         public Range Range { get { return new Range(Story, Start, End); } }
 
