@@ -37,8 +37,9 @@ namespace Microsoft.Office.Interop.Word
         public string UserName { get; set; }
         public bool Visible { get; set; }
 
-        /// <summary>The version of the stand-in.</summary>
-        public string Build { get { return typeof(Application).Assembly.GetName().Version.ToString(); } }
+        /// <summary>The version of Word whose object model the stand-in follows (Word 2016, 16.0), with the
+        /// stand-in's own build number.</summary>
+        public string Build { get { return "16.0." + typeof(Application).Assembly.GetName().Version.Build; } }
 
         bool screenUpdating;
         public bool ScreenUpdating
