@@ -129,7 +129,10 @@ namespace Microsoft.Office.Interop.Word
                 case WdUnits.wdParagraph: return Math.Min(st.ParagraphEnd(pos), st.Length);
                 case WdUnits.wdLine: int s, e; LineBounds(pos, out s, out e); return e;
                 case WdUnits.wdStory: return st.Length;
-                default: return Math.Min(pos + 1, st.Length);
+                default:
+                    // an end-of-cell mark "\r\a" is one character, as in Word
+                    if (pos + 1 < t.Length && t[pos] == '\r' && t[pos + 1] == '\a') return pos + 2;
+                    return Math.Min(pos + 1, st.Length);
             }
         }
 
@@ -148,7 +151,9 @@ namespace Microsoft.Office.Interop.Word
                 case WdUnits.wdParagraph: return pos <= 0 ? 0 : st.ParagraphStart(pos - 1);
                 case WdUnits.wdLine: int s, e; LineBounds(Math.Max(0, pos - 1), out s, out e); return s;
                 case WdUnits.wdStory: return 0;
-                default: return Math.Max(pos - 1, 0);
+                default:
+                    if (pos >= 2 && t[pos - 1] == '\a' && t[pos - 2] == '\r') return pos - 2;
+                    return Math.Max(pos - 1, 0);
             }
         }
 
