@@ -525,7 +525,7 @@ namespace BuildPaper_PA1
             float unit = 255f / (level - 1);
             using (Bitmap q = MapGray(bmp, g => (int)(Math.Round(g / unit) * unit)))
             {
-                q.SetResolution(bmp.HorizontalResolution, bmp.VerticalResolution);
+                if (bmp.HorizontalResolution > 0 && bmp.VerticalResolution > 0) q.SetResolution(bmp.HorizontalResolution, bmp.VerticalResolution);
                 q.Save(fs, ImageFormat.Png);
             }
         }
