@@ -32,6 +32,12 @@ namespace Microsoft.Office.Interop.Word
 
         static string Str(object o) { return o == null || o is Missing ? null : o.ToString(); }
 
+        /// <summary>A Windows path as the add-in writes it ('\\' separators) made a path of this system.</summary>
+        internal static string Native(string file)
+        {
+            return System.IO.Path.DirectorySeparatorChar == '/' ? file.Replace('\\', '/') : file;
+        }
+
         /// <summary>Word's rule: a name without an extension gets the one of the format (.docx by default).</summary>
         static string WithExtension(string file, object format)
         {
@@ -40,7 +46,7 @@ namespace Microsoft.Office.Interop.Word
             return file + (f == (int)WdSaveFormat.wdFormatDocument ? ".doc" : f == (int)WdSaveFormat.wdFormatPDF ? ".pdf" : ".docx");
         }
 
-        internal void OpenedFrom(string path) { fullName = System.IO.Path.GetFullPath(path); }
+        internal void OpenedFrom(string path) { fullName = System.IO.Path.GetFullPath(Native(path)); }
 
         public void Save()
         {
@@ -56,7 +62,7 @@ namespace Microsoft.Office.Interop.Word
             object CompatibilityMode = null)
         {
             string file = Str(FileName) ?? FullName;
-            file = WithExtension(file, FileFormat);
+            file = WithExtension(Native(file), FileFormat);
             if (FileFormat != null && !(FileFormat is Missing) && Convert.ToInt32(FileFormat) == (int)WdSaveFormat.wdFormatPDF)
             {
                 ExportAsFixedFormat(file, WdExportFormat.wdExportFormatPDF);

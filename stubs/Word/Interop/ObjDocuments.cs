@@ -15,7 +15,7 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>Opens the file as a new document (visible unless Visible is false), which becomes the active one.</summary>
         Document Load(object FileName, object Visible)
         {
-            string path = FileName == null || FileName is Missing ? null : FileName.ToString();
+            string path = FileName == null || FileName is Missing ? null : Document.Native(FileName.ToString());
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
                 throw new COMException("Sorry, we couldn't find your file. Was it moved, renamed, or deleted?\n(" + path + ")", unchecked((int)0x800A1436));
             object missing = Type.Missing, visible = Flag(Visible, true);

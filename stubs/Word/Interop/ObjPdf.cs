@@ -17,6 +17,7 @@ namespace Microsoft.Office.Interop.Word
         internal static void Write(Document doc, PageLayout layout, string file, int first, int last, bool bookmarks)
         {
             var ps = doc.PageSetup;
+            file = Document.Native(file);
             string dir = Path.GetDirectoryName(Path.GetFullPath(file));
             if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
             var pdf = new iTextSharp.text.Document(new Rectangle(ps.PageWidth, ps.PageHeight), 0, 0, 0, 0);
