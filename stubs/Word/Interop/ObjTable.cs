@@ -414,10 +414,21 @@ namespace Microsoft.Office.Interop.Word
 
         internal Cell(Row row) { Row = row; Borders = new Borders(); }
 
+        float width;
+
         /// <summary>The cell's text without its end mark.</summary>
         internal string Content { get { return Span.Story.Text.Substring(Span.Start, Span.End - Span.Start - 2); } }
 
-        public float Width { get; set; }
+        /// <summary>The cell's width in points; Word refuses a negative one or one over 22 inches.</summary>
+        public float Width
+        {
+            get { return width; }
+            set
+            {
+                if (value < 0 || value > 1584) throw new System.Runtime.InteropServices.COMException("Value out of range", unchecked((int)0x800A1787));
+                width = value;
+            }
+        }
         public float Height { get { return Row.Height; } set { Row.Height = value; } }
         public WdCellVerticalAlignment VerticalAlignment { get; set; }
         public Borders Borders { get; set; }
