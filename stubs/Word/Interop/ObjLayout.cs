@@ -163,7 +163,7 @@ namespace Microsoft.Office.Interop.Word
         }
 
         internal static bool Wide(char c) { return c >= 0x2E80 && !(c >= 0xFF61 && c <= 0xFFDC) || c == '—' || c == '…' || c == '“' || c == '”' || c == '‘' || c == '’'; }
-        static float CharWidth(char c) { return Wide(c) ? FontSize : FontSize / 2; }
+        internal static float CharWidth(char c) { return Wide(c) ? FontSize : FontSize / 2; }
 
         Where WhereOf(Story story)
         {

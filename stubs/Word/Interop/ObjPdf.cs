@@ -62,7 +62,15 @@ namespace Microsoft.Office.Interop.Word
                             cb.SetFontAndSize(font, t.Size);
                             // baseline a little above the bottom of the line
                             cb.SetTextMatrix(t.X, H - t.Y - t.Size);
-                            cb.ShowText(t.Text);
+                            // each character where the layout puts it: the font's own advance is corrected to
+                            // the layout's width
+                            var arr = new PdfTextArray();
+                            foreach (char c in t.Text)
+                            {
+                                arr.Add(c.ToString());
+                                arr.Add((font.GetWidthPoint(c, t.Size) - PageLayout.CharWidth(c)) * 1000f / t.Size);
+                            }
+                            cb.ShowText(arr);
                         }
                         cb.EndText();
                     }
