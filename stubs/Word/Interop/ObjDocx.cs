@@ -15,6 +15,7 @@ using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using A = DocumentFormat.OpenXml.Drawing;
 using PIC = DocumentFormat.OpenXml.Drawing.Pictures;
 using WPS = DocumentFormat.OpenXml.Office2010.Word.DrawingShape;
+using M = DocumentFormat.OpenXml.Math;
 
 namespace Microsoft.Office.Interop.Word
 {
@@ -147,7 +148,14 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>Where in the story the text read goes (0: it replaces the whole story).</summary>
         int origin;
 
-        internal DocxReader(Document doc, Story story, OpenXmlPart part) { this.doc = doc; this.story = story; this.part = part; }
+        readonly Numbering numbering;
+
+        internal DocxReader(Document doc, Story story, OpenXmlPart part)
+        {
+            this.doc = doc; this.story = story; this.part = part;
+            var defs = (part as MainDocumentPart)?.NumberingDefinitionsPart?.Numbering;
+            if (defs != null) numbering = new Numbering(defs);
+        }
 
         int Pos { get { return sb.Length; } }
 
@@ -165,8 +173,19 @@ namespace Microsoft.Office.Interop.Word
             else if (el is W.BookmarkEnd) BookmarkEnd((W.BookmarkEnd)el);
             else if (el is W.Run) Run((W.Run)el);
             else if (el is W.SimpleField) SimpleField((W.SimpleField)el);
+            else if (el is M.OfficeMath) Equation(el);
+            else if (el is M.Text) sb.Append(((M.Text)el).Text);
             else if (el is W.SectionProperties || el is W.ParagraphProperties || el is W.SdtProperties || el is W.SdtEndCharProperties) { }
             else if (el is OpenXmlCompositeElement) Read(el);
+        }
+
+        /// <summary>An equation: its text, and a span owned by an OMath.</summary>
+        void Equation(OpenXmlElement el)
+        {
+            int s = Pos;
+            Read(el);
+            int e = Pos;
+            after.Add(() => story.AddSpan(origin + s, origin + e, new OMath()));
         }
 
         void BookmarkEnd(W.BookmarkEnd b)
@@ -209,6 +228,12 @@ namespace Microsoft.Office.Interop.Word
             int s = Pos;
             foreach (var c in p.ChildElements) if (!(c is W.ParagraphProperties)) Element(c);
             sb.Append('\r');
+            string number = numbering?.Next(p.ParagraphProperties?.NumberingProperties);
+            if (number != null)
+            {
+                int mark = Pos - 1;
+                after.Add(() => story.SetFormat(origin + mark, origin + mark + 1, f => f.ListString = number));
+            }
             var jc = p.ParagraphProperties?.Justification?.Val;
             if (jc != null)
             {
@@ -819,6 +844,79 @@ namespace Microsoft.Office.Interop.Word
                 case WdLineStyle.wdLineStyleDashLargeGap: return W.BorderValues.Dashed;
                 default: return W.BorderValues.Single;
             }
+        }
+    }
+
+    /// <summary>
+    /// The automatic numbers of numbered paragraphs (w:numPr), counted as Word does: a level's counter goes up at
+    /// each of its paragraphs and the deeper levels start again.
+    /// </summary>
+    sealed class Numbering
+    {
+        readonly W.Numbering defs;
+        readonly Dictionary<int, int[]> counters = new Dictionary<int, int[]>();
+
+        internal Numbering(W.Numbering defs) { this.defs = defs; }
+
+        internal string Next(W.NumberingProperties np)
+        {
+            if (np?.NumberingId?.Val == null) return null;
+            int numId = np.NumberingId.Val.Value, ilvl = np.NumberingLevelReference?.Val?.Value ?? 0;
+            var num = defs.Elements<W.NumberingInstance>().FirstOrDefault(n => n.NumberID?.Value == numId);
+            var absId = num?.AbstractNumId?.Val?.Value;
+            var abs = defs.Elements<W.AbstractNum>().FirstOrDefault(a => a.AbstractNumberId?.Value == absId);
+            if (abs == null) return null;
+            Func<int, W.Level> level = l => abs.Elements<W.Level>().FirstOrDefault(x => x.LevelIndex?.Value == l);
+            Func<int, int> start = l =>
+            {
+                var ov = num.Elements<W.LevelOverride>().FirstOrDefault(o => o.LevelIndex?.Value == l)?.StartOverrideNumberingValue?.Val?.Value;
+                return ov ?? level(l)?.StartNumberingValue?.Val?.Value ?? 1;
+            };
+            int[] c;
+            if (!counters.TryGetValue(absId.Value, out c)) counters[absId.Value] = c = Enumerable.Repeat(int.MinValue, 9).ToArray();
+            if (ilvl < 0 || ilvl > 8) return null;
+            c[ilvl] = c[ilvl] == int.MinValue ? start(ilvl) : c[ilvl] + 1;
+            for (int l = ilvl + 1; l < 9; l++) c[l] = int.MinValue;
+            var lv = level(ilvl);
+            string text = lv?.LevelText?.Val?.Value;
+            if (text == null) return null;
+            var fmt = lv.NumberingFormat?.Val?.Value ?? W.NumberFormatValues.Decimal;
+            if (fmt == W.NumberFormatValues.Bullet) return text;
+            for (int l = 0; l <= ilvl; l++)
+            {
+                int n = c[l] == int.MinValue ? start(l) : c[l];
+                text = text.Replace("%" + (l + 1), Format(n, level(l)?.NumberingFormat?.Val?.Value ?? W.NumberFormatValues.Decimal));
+            }
+            return text;
+        }
+
+        static readonly string Digits = "零一二三四五六七八九";
+
+        static string Format(int n, W.NumberFormatValues f)
+        {
+            if (f == W.NumberFormatValues.ChineseCounting || f == W.NumberFormatValues.ChineseCountingThousand
+                || f == W.NumberFormatValues.IdeographTraditional || f == W.NumberFormatValues.TaiwaneseCountingThousand)
+            {
+                if (n < 10) return Digits[n].ToString();
+                if (n < 100) return (n / 10 == 1 ? "" : Digits[n / 10].ToString()) + "十" + (n % 10 == 0 ? "" : Digits[n % 10].ToString());
+                return n.ToString();
+            }
+            if (f == W.NumberFormatValues.DecimalEnclosedCircle || f == W.NumberFormatValues.DecimalEnclosedCircleChinese)
+                return n >= 1 && n <= 20 ? ((char)(0x2460 + n - 1)).ToString() : n.ToString();
+            if (f == W.NumberFormatValues.UpperLetter || f == W.NumberFormatValues.LowerLetter)
+            {
+                string s = new string((char)('A' + (n - 1) % 26), (n - 1) / 26 + 1);
+                return f == W.NumberFormatValues.UpperLetter ? s : s.ToLowerInvariant();
+            }
+            if (f == W.NumberFormatValues.UpperRoman || f == W.NumberFormatValues.LowerRoman)
+            {
+                var sb = new StringBuilder();
+                int[] v = { 1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1 };
+                string[] r = { "M", "CM", "D", "CD", "C", "XC", "L", "XL", "X", "IX", "V", "IV", "I" };
+                for (int i = 0; i < v.Length; i++) while (n >= v[i]) { sb.Append(r[i]); n -= v[i]; }
+                return f == W.NumberFormatValues.UpperRoman ? sb.ToString() : sb.ToString().ToLowerInvariant();
+            }
+            return n.ToString();
         }
     }
 }
