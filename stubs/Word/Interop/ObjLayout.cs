@@ -277,7 +277,8 @@ namespace Microsoft.Office.Interop.Word
         void Paragraph(Story story, int s, int e, float left, float width, ref int page, ref float y, bool breakPages, bool record)
         {
             string text = story.Text;
-            var inlines = story.InlineList.Where(x => x.Span.Start >= s && x.Span.Start <= e).ToDictionary(x => x.Span.Start);
+            var inlines = story.InlineList.Where(x => x.Span.Start >= s && x.Span.Start <= e && x.Span.End > x.Span.Start)
+                .GroupBy(x => x.Span.Start).ToDictionary(g => g.Key, g => g.First());
             var align = e < story.Formats.Count ? story.Formats[e].Alignment : WdParagraphAlignment.wdAlignParagraphLeft;
             int k = s;
             do

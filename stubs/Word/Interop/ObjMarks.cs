@@ -144,7 +144,8 @@ namespace Microsoft.Office.Interop.Word
         {
             get
             {
-                story.FieldList.RemoveAll(f => f.Span.End == f.Span.Start && f.Unlinked);
+                // a field whose text was deleted is gone
+                story.FieldList.RemoveAll(f => f.Span.End == f.Span.Start);
                 return story.Within(story.FieldList, f => f.Span, start, end);
             }
         }
@@ -176,7 +177,6 @@ namespace Microsoft.Office.Interop.Word
         internal readonly Story Story;
         internal TextSpan Span;
         internal readonly Story CodeStory;
-        internal bool Unlinked;
 
         internal Field(Story story, WdFieldType type, string code)
         {
@@ -247,7 +247,6 @@ namespace Microsoft.Office.Interop.Word
         {
             Story.RemoveSpan(Span);
             Story.FieldList.Remove(this);
-            Unlinked = true;
         }
     }
 }

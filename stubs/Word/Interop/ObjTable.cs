@@ -112,7 +112,9 @@ namespace Microsoft.Office.Interop.Word
             var sb = new System.Text.StringBuilder();
             for (int i = 0; i < rows * (cols + 1); i++) sb.Append("\r\a");
             story.ReplaceText(start, start, sb.ToString());
-            float width = story.Document.PageSetup.TextWidth / cols;
+            // the cells share the width of the text column, or of the text box the table is in
+            var box = story.Document.ShapeList.FirstOrDefault(s => s.TextFrame.Story == story);
+            float width = (box != null ? box.Width - box.TextFrame.MarginLeft - box.TextFrame.MarginRight : story.Document.PageSetup.TextWidth) / cols;
             int p = start;
             for (int r = 0; r < rows; r++)
             {
