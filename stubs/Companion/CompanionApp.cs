@@ -63,11 +63,9 @@ namespace Companion
             menuWindow.Location = new System.Drawing.Point(0, Screen.PrimaryScreen.WorkingArea.Bottom - menuWindow.Height);
             MenuStrip menu = new MenuStrip();
             ToolStripMenuItem messages = new ToolStripMenuItem("发送消息");
-            foreach (string what in new[] { "token", "lock", "unlock", "close" })
-            {
-                string item = what;
-                messages.DropDownItems.Add(item, null, (s, e) => Send(item));
-            }
+            string[][] items = { new[] { "发送令牌", "token" }, new[] { "锁定 Word", "lock" }, new[] { "解锁 Word", "unlock" }, new[] { "关闭 Word", "close" } };
+            foreach (string[] item in items)
+                messages.DropDownItems.Add(item[0], null, (s, e) => Send(item[1]));
             menu.Items.Add(messages);
             menuWindow.Controls.Add(menu);
             windows = new Form[] { new MessageWindow(RequestWindowTitle), new MessageWindow(MessageModuleTitle), menuWindow };

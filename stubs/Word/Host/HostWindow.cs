@@ -41,7 +41,8 @@ namespace WordStandIn
             refresh.Tick += (s, e) => { if (application.ScreenUpdating) RefreshDocument(); };
             refresh.Start();
             application.Refreshed += () => BeginInvoke(new Action(RefreshDocument));
-            application.Quitting += () => BeginInvoke(new Action(Close));
+            // Word quits even while its window is locked; Mono does not close a disabled form, so it is enabled first.
+            application.Quitting += () => BeginInvoke(new Action(() => { Enabled = true; Close(); }));
             RefreshDocument();
         }
 
