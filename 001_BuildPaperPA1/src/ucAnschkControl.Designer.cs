@@ -104,18 +104,17 @@ namespace BuildPaper_PA1
             this.dGrid_ans.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dGrid_ans.Location = new System.Drawing.Point(0, 60);
             this.dGrid_ans.Name = "dGrid_ans";
+            this.dGrid_ans.ReadOnly = true;
             this.dGrid_ans.RowHeadersVisible = false;
             this.dGrid_ans.RowTemplate.Height = 23;
             this.dGrid_ans.Size = new System.Drawing.Size(300, 240);
             this.dGrid_ans.TabIndex = 2;
-            this.dGrid_ans.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.dGrid_ans_CellEndEdit);
             // 
             // col_seri
             // 
             this.col_seri.FillWeight = 40F;
             this.col_seri.HeaderText = "小题";
             this.col_seri.Name = "col_seri";
-            this.col_seri.ReadOnly = true;
             // 
             // col_ans
             // 

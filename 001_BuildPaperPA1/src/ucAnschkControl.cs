@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace BuildPaper_PA1
 {
     /// <summary>
-    /// 导出前的答案确认面板：列出有答案的小题，答案可在表中改写；两栏 A3（PgCircle 4）时在 panel_pdf 中选择导出 PDF 的页面大小（StaticPara.split）。
+    /// 导出前的答案确认面板：列出有答案的小题供核对（答案在题目表中修改）；两栏 A3（PgCircle 4）时在 panel_pdf 中选择导出 PDF 的页面大小（StaticPara.split）。
     /// </summary>
     public partial class ucAnschkControl : UserControl
     {
@@ -39,14 +39,6 @@ namespace BuildPaper_PA1
                 ThisAddIn.log.WirteLog(MessageType.Error, e.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 return "答案加载出错，请检查小题答案。";
             }
-        }
-
-        private void dGrid_ans_CellEndEdit(object sender, DataGridViewCellEventArgs e)
-        {
-            string seri = dGrid_ans[0, e.RowIndex].Value.ToString();
-            object ans = dGrid_ans[1, e.RowIndex].Value;
-            StaticPara.SubTitInfoDict[seri].rightans = ans == null ? "" : ans.ToString().Trim();
-            dGrid_ans[1, e.RowIndex].Value = StaticPara.SubTitInfoDict[seri].rightans;
         }
 
         private void rbtn_pdf_CheckedChanged(object sender, EventArgs e)
