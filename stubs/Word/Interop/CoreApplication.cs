@@ -237,6 +237,8 @@ namespace Microsoft.Office.Interop.Word
     {
         internal string Text;
         internal List<Fmt> Formats;
+        /// <summary>A floating shape that was selected as an object when copied.</summary>
+        internal Shape Shape;
 
         internal static void Take(Story story, int start, int end)
         {
@@ -248,6 +250,7 @@ namespace Microsoft.Office.Interop.Word
             c.CopyObjects(story, start, end);
             story.Document.Application.Clipboard = c;
             if (c.Text.Length > 0) System.Windows.Forms.Clipboard.SetText(c.Text);
+            else System.Windows.Forms.Clipboard.Clear();
         }
 
         internal static Clip Current(Application app)

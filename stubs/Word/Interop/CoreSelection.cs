@@ -13,6 +13,9 @@ namespace Microsoft.Office.Interop.Word
         internal Range Rng;
         /// <summary>True when Start is the end that moves when the selection is extended.</summary>
         bool startActive;
+        /// <summary>A floating shape selected as an object (whoever selects it sets this after selecting its
+        /// anchor); any other selection drops it. Copy and Cut then take the shape.</summary>
+        internal Shape SelectedShape;
         /// <summary>Formats set on the collapsed selection, given to the next text typed there.</summary>
         internal readonly List<Action<Fmt>> Pending = new List<Action<Fmt>>();
         Find find;
@@ -33,6 +36,7 @@ namespace Microsoft.Office.Interop.Word
             Rng.Span.End = Math.Max(Rng.Span.Start, Math.Min(end, Rng.Story.Length));
             startActive = false;
             Pending.Clear();
+            SelectedShape = null;
         }
 
         int Active { get { return startActive ? Start : End; } }
@@ -352,15 +356,42 @@ namespace Microsoft.Office.Interop.Word
 
         // ---- clipboard ----
 
-        public void Copy() { Rng.Copy(); }
+        /// <summary>Puts the selected text (or the selected shape) on the clipboard.</summary>
+        public void Copy()
+        {
+            Rng.Copy();
+            if (SelectedShape != null) Application.Clipboard.Shape = SelectedShape;
+        }
 
-        public void Cut() { Rng.Copy(); Delete(); }
+        /// <summary>Copies the selection and deletes it (the selected shape, or the text).</summary>
+        public void Cut()
+        {
+            var shape = SelectedShape;
+            Copy();
+            if (shape != null) { shape.Delete(); SetRange(Start, Start); }
+            else Delete();
+        }
 
         /// <summary>Pastes the clipboard over the selection with its formats; text another program put on the
         /// clipboard is pasted as plain text.</summary>
         public void Paste() { Paste(false); }
 
         public void PasteAndFormat(WdRecoveryType Type) { Paste(Type == WdRecoveryType.wdFormatPlainText); }
+
+        /// <summary>
+        /// Pastes the clipboard in a given form. The stand-in keeps no metafiles or other clipboard forms: the
+        /// content is pasted as it was copied, and PastedSpecial lets the objects it holds take the form asked
+        /// for (an inline picture for wdPasteEnhancedMetafile with wdWrapInline).
+        /// </summary>
+        public void PasteSpecial(object IconIndex = null, object Link = null, object Placement = null, object DisplayAsIcon = null,
+            object DataType = null, object IconFileName = null, object IconLabel = null)
+        {
+            int s = Start;
+            Paste(false);
+            PastedSpecial(s, End, DataType, Placement);
+        }
+
+        partial void PastedSpecial(int start, int end, object dataType, object placement);
 
         void Paste(bool plain)
         {
