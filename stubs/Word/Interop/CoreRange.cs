@@ -22,7 +22,7 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>True when an optional COM argument was given (not null, not Type.Missing).</summary>
         internal static bool Given(object o) { return o != null && !(o is Missing); }
 
-        public Document Document { get { return Story.Document; } }
+        internal Document Document { get { return Story.Document; } }
         internal Application Application { get { return Story.Document.Application; } }
 
         public int Start
