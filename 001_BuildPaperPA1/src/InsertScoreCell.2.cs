@@ -84,7 +84,11 @@ namespace BuildPaper_PA1
                     {
                         oriBkmk = "tit2_" + temptit.tit1seri + "_" + t2[0];
                     }
-                    SelectBM(oriBkmk);
+                    // 光标放在题号所在段落的段首之后，Insert4Blank 由此回到段首或行尾定位判分格
+                    object bk = oriBkmk;
+                    wd.Range para = wddoc.Bookmarks.get_Item(ref bk).Range.Paragraphs[1].Range;
+                    int pos = Math.Max(para.Start, Math.Min(para.Start + 1, para.End - 1));
+                    wddoc.Range(pos, pos).Select();
                     Insert4Blank(oriBkmk, bkmk, temptit);
                 }
                 else if (s_Between(temptit.type, 4000, 6000))
@@ -103,7 +107,7 @@ namespace BuildPaper_PA1
 
         /// <summary>
         /// 去掉一个小题已插入的内容：判分格文本框（tb_…，连同其锁定的内容控件）与书签 j_…；
-        /// restoreSel 为真时，选择题的 "[ A ]" 选项标签还原为 "A."，以便重新插入。
+        /// restoreSel 为真时，选择题的 "[ A ]" 选项标签还原为 " A."，以便重新插入。
         /// </summary>
         public bool RemoveFormatted(string tit, bool restoreSel)
         {
@@ -127,6 +131,20 @@ namespace BuildPaper_PA1
                         cc.LockContentControl = false;
                         cc.Delete(false);
                     }
+                    // 剪切粘贴后成为嵌入对象的判分格：书签在它的文字里，位置与它相同（相差文本框内边距）
+                    float bx = Convert.ToSingle(brng.Information[wd.WdInformation.wdHorizontalPositionRelativeToPage]);
+                    float by = Convert.ToSingle(brng.Information[wd.WdInformation.wdVerticalPositionRelativeToPage]);
+                    int bp = Convert.ToInt32(brng.Information[wd.WdInformation.wdActiveEndPageNumber]);
+                    foreach (wd.InlineShape ish in wddoc.InlineShapes.Cast<wd.InlineShape>().ToList())
+                    {
+                        wd.Range ir = ish.Range;
+                        if (Convert.ToInt32(ir.Information[wd.WdInformation.wdActiveEndPageNumber]) == bp
+                            && Math.Abs(Convert.ToSingle(ir.Information[wd.WdInformation.wdHorizontalPositionRelativeToPage]) - bx) < 6
+                            && Math.Abs(Convert.ToSingle(ir.Information[wd.WdInformation.wdVerticalPositionRelativeToPage]) - by) < 2)
+                        {
+                            ish.Delete();
+                        }
+                    }
                     wddoc.Bookmarks.get_Item(ref name).Delete();
                 }
                 foreach (wd.Shape shp in wddoc.Shapes.Cast<wd.Shape>().ToList())
@@ -143,7 +161,7 @@ namespace BuildPaper_PA1
                     string pattern = StaticPara.SelFontSize == 0 ? "^t\\[ ([A-Z]) \\] " : "^t\\[([A-Z])\\] ";
                     rng.Find.ClearFormatting();
                     rng.Find.Replacement.ClearFormatting();
-                    rng.Find.Execute(FindText: pattern, MatchWildcards: true, ReplaceWith: "\\1.", Replace: wd.WdReplace.wdReplaceAll, Wrap: wd.WdFindWrap.wdFindStop);
+                    rng.Find.Execute(FindText: pattern, MatchWildcards: true, ReplaceWith: " \\1.", Replace: wd.WdReplace.wdReplaceAll, Wrap: wd.WdFindWrap.wdFindStop);
                 }
                 return true;
             }

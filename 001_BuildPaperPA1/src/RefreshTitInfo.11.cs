@@ -195,6 +195,25 @@ namespace BuildPaper_PA1
         }
 
         /// <summary>
+        /// 第 tit1num 大题原版面的终点：下一大题标题所在段落之前，否则 end 书签或文末
+        /// </summary>
+        private int OriEnd(int tit1num, int start)
+        {
+            Word.Range next = Tit1NameRange(tit1num + 1);
+            if (next != null && next.Start > start)
+            {
+                return next.Paragraphs[1].Range.Start;
+            }
+            if (wddoc.Bookmarks.Exists("end"))
+            {
+                object e = "end";
+                int endBk = wddoc.Bookmarks.get_Item(ref e).Range.Start;
+                if (endBk > start) return endBk;
+            }
+            return Math.Max(start, wddoc.Content.End - 1);
+        }
+
+        /// <summary>
         /// 删去第 tit1num 大题原有的版面：从其标题所在段落起，到下一大题标题（或 end 书签、文末）之前；
         /// 其中的内容控件先解锁。光标停在删去处，新版面从这里插入。
         /// </summary>
@@ -207,6 +226,11 @@ namespace BuildPaper_PA1
                 if (head != null)
                 {
                     start = head.Paragraphs[1].Range.Start;
+                    // 标题紧接在上一大题的表格之后时，段首落在表格内，只从标题起删
+                    if (Convert.ToBoolean(wddoc.Range(start, start).Information[Word.WdInformation.wdWithInTable]))
+                    {
+                        start = head.Start;
+                    }
                 }
                 else if (wddoc.Bookmarks.Exists("form_" + tit1num + "_"))
                 {
@@ -218,25 +242,21 @@ namespace BuildPaper_PA1
                     ThisAddIn.log.WirteLog(MessageType.Pass, "第" + tit1num + "大题（题型" + titsty + "）无原版面", MethodBase.GetCurrentMethod().Name);
                     return;
                 }
-                int end = wddoc.Content.End - 1;
-                Word.Range next = Tit1NameRange(tit1num + 1);
-                if (next != null && next.Start > start)
-                {
-                    end = next.Paragraphs[1].Range.Start;
-                }
-                else if (wddoc.Bookmarks.Exists("end"))
-                {
-                    object e = "end";
-                    int endBk = wddoc.Bookmarks.get_Item(ref e).Range.Start;
-                    if (endBk > start) end = endBk;
-                }
-                Word.Range rng = wddoc.Range(start, end);
+                Word.Range rng = wddoc.Range(start, OriEnd(tit1num, start));
                 foreach (Word.ContentControl cc in rng.ContentControls)
                 {
                     cc.LockContentControl = false;
                     cc.LockContents = false;
                 }
-                rng.Delete();
+                // 整张表格先删去，其余文字再删
+                foreach (Word.Table t in rng.Tables.Cast<Word.Table>().ToList())
+                {
+                    if (t.Range.Start >= rng.Start && t.Range.End <= rng.End)
+                    {
+                        t.Delete();
+                    }
+                }
+                wddoc.Range(start, OriEnd(tit1num, start)).Delete();
                 wddoc.Range(start, start).Select();
             }
             catch (Exception ex)

@@ -229,7 +229,46 @@ namespace BuildPaper_PA1
         }
 
         /// <summary>
-        /// 解答题（4000~6000 等）的坐标：图片区域，判分格（j_ 书签；答题卡多行判分为 j_…_k，每行一组），
+        /// 表格中的判分格（答题卡）：书签所在单元格及其左侧共 count 格，每格按单元格的实际位置与宽度记一个框（组号 index）。
+        /// 书签不在表格中时返回 false。
+        /// </summary>
+        private bool TableCellAxis(SlicingInfo slicInfo, string bkm, int count, int index)
+        {
+            if (count <= 0 || !BaseModule.wddoc.Bookmarks.Exists(bkm))
+            {
+                return false;
+            }
+            object n = bkm;
+            Range br = BaseModule.wddoc.Bookmarks.get_Item(ref n).Range;
+            if (br.Tables.Count == 0)
+            {
+                return false;
+            }
+            foreach (Row row in br.Tables[1].Rows)
+            {
+                if (br.Start < row.Range.Start || br.Start >= row.Range.End)
+                {
+                    continue;
+                }
+                List<Cell> cells = row.Cells.Cast<Cell>().ToList();
+                int at = cells.FindIndex(c => br.Start >= c.Range.Start && br.Start <= c.Range.End);
+                if (at < 0)
+                {
+                    return false;
+                }
+                int h = row.Height > 0 ? (int)(row.Height * zoom) : 17;
+                for (int c = Math.Max(0, at - count + 1); c <= at; c++)
+                {
+                    int[] p = PosXY(cells[c].Range.Start);
+                    InsertAxisItem(slicInfo, p[0], p[1], p[2], (int)(cells[c].Width * zoom), h, index);
+                }
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// 解答题（4000~6000 等）的坐标：图片区域，判分格（j_ 书签：答题卡上为表格中的判分单元格，多行判分为 j_…_k，每行一组；试卷上为判分格文本框），
         /// 人工智能批改题再加识别框（tblAI_）。ctl 为扫描方式（三栏 0，其余 3），记入日志。
         /// </summary>
         private void T2PDFCalcAxis(SubTitInfo tit, int ctl, bool split)
@@ -245,20 +284,13 @@ namespace BuildPaper_PA1
                 string bkm = ("j_" + tit.tit1seri + "_" + tit.tit2seri).Replace('.', 'd');
                 if (tit.mutilscoreLst != null && tit.mutilscoreLst.Count > 0 && BaseModule.wddoc.Bookmarks.Exists(bkm + "_0"))
                 {
+                    // 答题卡多行判分：每行一组（组号 k）
                     for (int k = 0; k < tit.mutilscoreLst.Count; k++)
                     {
-                        string row = bkm + "_" + k;
-                        if (!StaticPara.PDFbookmarks.ContainsKey(row)) continue;
-                        int pg = (int)StaticPara.PDFbookmarks[row][0] - 1;
-                        float x = StaticPara.PDFbookmarks[row][1];
-                        float y = StaticPara.PDFbookmarks[row][2];
-                        for (int c = 0; c < tit.mutilscoreLst[k].Length; c++)
-                        {
-                            InsertAxisItem(slicInfo, pg, (int)(x * zoom + 2.5f + 34.7f * c), (int)(y * zoom + 1), 34, 17, k);
-                        }
+                        TableCellAxis(slicInfo, bkm + "_" + k, tit.mutilscoreLst[k].Length, k);
                     }
                 }
-                else if (StaticPara.PDFbookmarks.ContainsKey(bkm))
+                else if (!TableCellAxis(slicInfo, bkm, tit.scoreLst == null ? 0 : tit.scoreLst.Length, 0) && StaticPara.PDFbookmarks.ContainsKey(bkm))
                 {
                     CellScoAxis(tit, slicInfo);
                 }
