@@ -27,8 +27,8 @@ namespace BuildPaper_PA1
         public static string SelAns = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
         /// <summary>选项数为 n 时可填的答案，如 4 → "A/B/C/D"</summary>
         public static string[] SelAnsArray = Enumerable.Range(0, SelAns.Length + 1).Select(n => string.Join("/", SelAns.Take(n))).ToArray();
-        /// <summary>每页（切片序号）的选项坐标：键为选项名，值为坐标</summary>
-        public static Dictionary<int, Dictionary<string, int[]>> SelAxis = new Dictionary<int, Dictionary<string, int[]>>();
+        /// <summary>每份试卷卷面上的文字与坐标（同一文字可有多处，如多个"空"）</summary>
+        public static Dictionary<int, List<KeyValuePair<string, int[]>>> SelAxis = new Dictionary<int, List<KeyValuePair<string, int[]>>>();
         public static Base_PageSetup basePage;
         /// <summary>文档保护密码（各处的写法都指向这里）</summary>
         public static string DocPassword = "<DOCUMENT_PROTECTION_PASSWORD>";
