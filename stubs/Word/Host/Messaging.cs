@@ -50,7 +50,7 @@ namespace WordStandIn
         }
 
         /// <summary>The forms of this process that have a window, shown or hidden (Mono's window table).</summary>
-        static Form[] Windows()
+        internal static Form[] Windows()
         {
             Hashtable table = (Hashtable)typeof(NativeWindow).GetField("window_collection", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             lock (table)

@@ -18,6 +18,12 @@ namespace WordStandIn
         [System.STAThread]
         static void Main(string[] args)
         {
+            System.Windows.Forms.Application.Run(Start(args));
+        }
+
+        /// <summary>Everything Word does at start before its message loop runs; the tests start Word this way too.</summary>
+        internal static HostWindow Start(string[] args)
+        {
             Messaging.Register();
             Word.Application application = new Word.Application();
             if (args.Length > 0 && !args[0].StartsWith("--"))
@@ -38,7 +44,7 @@ namespace WordStandIn
                 new Microsoft.Office.Tools.Word.ApplicationFactory(window.TaskPaneArea), services);
             window.ShowRibbons(addIn.Start());
             window.FormClosing += (s, e) => addIn.Stop();
-            System.Windows.Forms.Application.Run(window);
+            return window;
         }
     }
 }
