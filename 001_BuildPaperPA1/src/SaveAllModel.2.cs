@@ -44,7 +44,8 @@ namespace BuildPaper_PA1
                 ScanCardDoc.ReadPdfTextLines(pdf, split);
                 StaticPara.UpdateProBar();
 
-                string pageDir = StaticPara.tempFolder + "PDF_PAGE\\";
+                // 图片由 GDI+ 直接按路径写出，路径中的分隔符按本机写法
+                string pageDir = (StaticPara.tempFolder + "PDF_PAGE\\").Replace('\\', Path.DirectorySeparatorChar);
                 if (Directory.Exists(pageDir))
                 {
                     Directory.Delete(pageDir, true);
@@ -93,7 +94,7 @@ namespace BuildPaper_PA1
                                     g.DrawImage(pg.Value, new Rectangle(px, 0, (int)(pg.Value.Width * scale), (int)(pg.Value.Height * scale)));
                                 }
                             }
-                            string outPng = folder + qrID + name + "_" + i + "_" + j + ".png";
+                            string outPng = (folder + qrID + name + "_" + i + "_" + j + ".png").Replace('\\', Path.DirectorySeparatorChar);
                             if (File.Exists(outPng))
                             {
                                 File.Delete(outPng);
