@@ -169,8 +169,11 @@ namespace Microsoft.Office.Interop.Word
             if (el is W.Paragraph) Paragraph((W.Paragraph)el);
             else if (el is W.Table) Table((W.Table)el);
             else if (el is W.SdtBlock || el is W.SdtRun || el is W.SdtCell) Sdt((OpenXmlCompositeElement)el);
-            else if (el is W.BookmarkStart) { var b = (W.BookmarkStart)el; if (b.Id != null && b.Name != null && b.Name.Value != "_GoBack") { bookmarkStart[b.Id.Value] = Pos; bookmarkName[b.Id.Value] = b.Name.Value; } }
-            else if (el is W.BookmarkEnd) BookmarkEnd((W.BookmarkEnd)el);
+            else if (el is W.BookmarkStart) { var b = (W.BookmarkStart)el; BookmarkStart(b.Id?.Value, b.Name?.Value); }
+            else if (el is W.BookmarkEnd) BookmarkEnd(((W.BookmarkEnd)el).Id?.Value);
+            // a bookmark where the schema has none (inside a run or the paragraph properties) is read all the same
+            else if (el is OpenXmlUnknownElement && el.LocalName == "bookmarkStart") BookmarkStart(WAttr(el, "id"), WAttr(el, "name"));
+            else if (el is OpenXmlUnknownElement && el.LocalName == "bookmarkEnd") BookmarkEnd(WAttr(el, "id"));
             else if (el is W.Run) Run((W.Run)el);
             else if (el is W.SimpleField) SimpleField((W.SimpleField)el);
             else if (el is M.OfficeMath) Equation(el);
@@ -188,11 +191,22 @@ namespace Microsoft.Office.Interop.Word
             after.Add(() => story.AddSpan(origin + s, origin + e, new OMath()));
         }
 
-        void BookmarkEnd(W.BookmarkEnd b)
+        static string WAttr(OpenXmlElement el, string name)
+        {
+            var a = el.GetAttribute(name, "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
+            return a.Value;
+        }
+
+        void BookmarkStart(string id, string name)
+        {
+            if (id != null && name != null && name != "_GoBack") { bookmarkStart[id] = Pos; bookmarkName[id] = name; }
+        }
+
+        void BookmarkEnd(string id)
         {
             int s; string name;
-            if (b.Id == null || !bookmarkStart.TryGetValue(b.Id.Value, out s)) return;
-            name = bookmarkName[b.Id.Value];
+            if (id == null || !bookmarkStart.TryGetValue(id, out s)) return;
+            name = bookmarkName[id];
             int e = Pos;
             after.Add(() => doc.Bookmarks.Add(name, new Range(story, origin + s, origin + e)));
         }
@@ -226,7 +240,12 @@ namespace Microsoft.Office.Interop.Word
         void Paragraph(W.Paragraph p)
         {
             int s = Pos;
-            foreach (var c in p.ChildElements) if (!(c is W.ParagraphProperties)) Element(c);
+            foreach (var c in p.ChildElements)
+            {
+                // a bookmark written into the paragraph's properties (as the add-in's own XML edits do) marks its start
+                if (c is W.ParagraphProperties) { foreach (var b in c.ChildElements.Where(x => x.LocalName == "bookmarkStart" || x.LocalName == "bookmarkEnd").ToList()) Element(b); }
+                else Element(c);
+            }
             sb.Append('\r');
             string number = numbering?.Next(p.ParagraphProperties?.NumberingProperties);
             if (number != null)
@@ -270,6 +289,7 @@ namespace Microsoft.Office.Interop.Word
                 else if (c is W.SymbolChar) { var sym = ((W.SymbolChar)c).Char?.Value; int code; if (sym != null && int.TryParse(sym, System.Globalization.NumberStyles.HexNumber, null, out code)) sb.Append((char)(code >= 0xF000 ? code - 0xF000 : code)); }
                 else if (c is W.Drawing) Drawing((W.Drawing)c);
                 else if (c is W.NoBreakHyphen) sb.Append('\u001e');
+                else if (c.LocalName == "bookmarkStart" || c.LocalName == "bookmarkEnd") Element(c);
             }
             int e = Pos;
             var rp = r.RunProperties;
@@ -605,14 +625,17 @@ namespace Microsoft.Office.Interop.Word
 
         W.Paragraph Paragraph(int s, int e)
         {
+            // every paragraph starts with its properties, as Word writes it (the add-in's XML edits rely on it)
             var p = new W.Paragraph();
+            var pPr = new W.ParagraphProperties();
+            p.Append(pPr);
             var f = e < story.Formats.Count ? story.Formats[e] : null;
             if (f != null && f.Alignment != WdParagraphAlignment.wdAlignParagraphLeft)
             {
                 var jc = f.Alignment == WdParagraphAlignment.wdAlignParagraphCenter ? W.JustificationValues.Center
                     : f.Alignment == WdParagraphAlignment.wdAlignParagraphRight ? W.JustificationValues.Right
                     : f.Alignment == WdParagraphAlignment.wdAlignParagraphDistribute ? W.JustificationValues.Distribute : W.JustificationValues.Both;
-                p.Append(new W.ParagraphProperties(new W.Justification { Val = jc }));
+                pPr.Append(new W.Justification { Val = jc });
             }
             string text = story.Text;
             var run = new StringBuilder();
