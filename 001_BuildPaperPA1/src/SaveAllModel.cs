@@ -754,7 +754,7 @@ namespace BuildPaper_PA1
             CardPicDic.Clear();
             foreach (string fileName in allFiles)
             {
-                string tname = fileName.Split('\\').Last();
+                string tname = Path.GetFileName(fileName);
                 // Takes sheets named after qrID, skipping names that contain "200dpi" or "PIC".
                 if (tname.StartsWith(StaticPara.qrID) && (!tname.Contains("200dpi")) && (!tname.Contains("PIC")))
                 {
@@ -2339,7 +2339,7 @@ namespace BuildPaper_PA1
 
                     foreach (string path in pics)
                     {
-                        string picName = path.Split('\\').Last().Replace(".png", "");
+                        string picName = Path.GetFileName(path).Replace(".png", "");
                         if (!dic.ContainsKey(picName))
                         {
                             File.Delete(path);
@@ -2952,7 +2952,7 @@ namespace BuildPaper_PA1
 
             for (int i = 0; i < allFiles.Count(); i++)
             {
-                string str = allFiles[i].Split('\\').Last();
+                string str = Path.GetFileName(allFiles[i]);
                 // Matching files are reduced to their name before the first '.'. Other entries
                 // keep full paths and never match below.
                 if (str.StartsWith(StaticPara.qrID))
