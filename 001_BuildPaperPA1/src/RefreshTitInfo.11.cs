@@ -159,7 +159,7 @@ namespace BuildPaper_PA1
         /// <summary>
         /// 答题卡上小题的范围：该小题各书签（题号 tit1_、表格 form_、作答区 scope_start_/scope_end_、
         /// 判分 j_、步进 stpend_、AIPOS_、作文 Article_、SAT_MATH_）所覆盖的整段。
-        /// 没有任何书签时为所在大题的表格或标题。
+        /// 只有一个位置书签且在表格中时为题号格到最后一个选项格；没有任何书签时为所在大题的表格或标题。
         /// </summary>
         public Word.Range selTit2Range(string tit1tit2seri, int type)
         {
@@ -191,7 +191,22 @@ namespace BuildPaper_PA1
                 }
                 return wddoc.Range(0, 0);
             }
-            return wddoc.Range(start, end);
+            Word.Range rng = wddoc.Range(start, end);
+            // 只有一个位置书签（选择题的 j_ 在第一个选项格）且在表格中时，取题号格到最后一个选项格
+            if (start == end && rng.Tables.Count > 0)
+            {
+                int count = StaticPara.SubTitInfoDict.ContainsKey(tit1tit2seri) ? Math.Max(StaticPara.SubTitInfoDict[tit1tit2seri].selcount, 1) : 1;
+                foreach (Word.Row row in rng.Tables[1].Rows)
+                {
+                    List<Word.Cell> cells = row.Cells.Cast<Word.Cell>().ToList();
+                    int k = cells.FindIndex(c => start >= c.Range.Start && start <= c.Range.End);
+                    if (k > -1)
+                    {
+                        return wddoc.Range(cells[Math.Max(k - 1, 0)].Range.Start, cells[Math.Min(k + count - 1, cells.Count - 1)].Range.End);
+                    }
+                }
+            }
+            return rng;
         }
 
         /// <summary>
