@@ -108,7 +108,7 @@ namespace BuildPaper_PA1
         public static int upload = 0;
         private static NumericUpDown numeric = new NumericUpDown();
         public static List<string> stuName = new List<string>();
-        public static Dictionary<bool, string> JudAns = new Dictionary<bool, string>();
+        public static Dictionary<bool, string> JudAns = new Dictionary<bool, string> { { true, "A" }, { false, "B" } };
         /// <summary>
         /// Adds three to Maximum for every one added to Value, so the bar advances but never fills.
         /// Starting from an empty bar, the first call gives 2 of 8 and the next gives 3 of 11.
