@@ -39,8 +39,8 @@ namespace BuildPaper_PA1
 
         /// <summary>
         /// 为一个小题插入判分格。"0.N" 表示整个大题：对该大题的每个小题插入。
-        /// 自动识别的选择题只整理选项标签；有判分标记的题在题号处插入判分格（Insert4Blank）；
-        /// 无判分格的解答题只按需加AI框。
+        /// 自动识别的选择题只整理选项标签；其余要判分格的题在题号处插入判分格（Insert4Blank）；
+        /// 解答题在人工智能批改时另加识别框。
         /// </summary>
         public bool InsertCellsAction(string tit)
         {
@@ -78,7 +78,22 @@ namespace BuildPaper_PA1
                 {
                     return true;
                 }
-                if ((titinfo.tit2scotag != 0 && temptit.subscotag != 0) || titinfo.tit1type == 8001 || (s_Between(temptit.type, 2000, 3000) && StaticPara.SelectionMode == "auto"))
+                // 与卷面坐标（ScanCardDoc）的读法一致：填空题有判分标记时、手动选择题有判分标记时、自动判断题、
+                // 其余题型（解答题等）都有判分格；无判分格的填空题与选择题按空格横线与括号判分
+                bool cells;
+                if (s_Between(temptit.type, 1000, 2000))
+                {
+                    cells = titinfo.tit2scotag != 0 && temptit.subscotag != 0;
+                }
+                else if (s_Between(temptit.type, 2000, 4000))
+                {
+                    cells = StaticPara.SelectionMode == "auto" || titinfo.tit2scotag != 0 || titinfo.tit1type == 8001;
+                }
+                else
+                {
+                    cells = true;
+                }
+                if (cells)
                 {
                     if (!wddoc.Bookmarks.Exists(oriBkmk))
                     {
@@ -91,7 +106,8 @@ namespace BuildPaper_PA1
                     wddoc.Range(pos, pos).Select();
                     Insert4Blank(oriBkmk, bkmk, temptit);
                 }
-                else if (s_Between(temptit.type, 4000, 6000))
+                // 4101 的识别框由 Insert4Blank 加；其余解答题在人工智能批改时加在题目之后
+                if (s_Between(temptit.type, 4000, 6000) && temptit.type != 4101)
                 {
                     SaveScoresInsertAIBox(temptit);
                 }
