@@ -673,8 +673,10 @@ namespace BuildPaper_PA1
                 // Rounds the score up to a multiple of 0.5. Below 250, exact multiples stay as
                 // they are: 3 stays 3, 3.2 and 3.5 give 3.5, and 3.6 gives 4. Writing row 1 fires
                 // this handler again, but the rounded value rounds to itself, so the nested pass
-                // changes nothing.
-                sd[e.ColumnIndex, 1].Value = (int)(a / 0.501 + 1) * 0.5;
+                // changes nothing. (Mono raises the event on every set, .NET only on a change: an
+                // equal value is not set again.)
+                object rounded = (int)(a / 0.501 + 1) * 0.5;
+                if (!rounded.Equals(sd[e.ColumnIndex, 1].Value)) sd[e.ColumnIndex, 1].Value = rounded;
                 if ((e.RowIndex == 1 || e.RowIndex == 4) && sd[e.ColumnIndex, 1].Value.ToString().IndexOf('.') != -1 && RowCount == 5 && sd[e.ColumnIndex, 4].Value != null && sd[e.ColumnIndex, 4].Value.ToString() == "是")
                 {
                     sd[e.ColumnIndex, 2].Value = "0.5";     //针对客观题做修正
