@@ -164,7 +164,7 @@ namespace BuildPaper_PA1
         }
 
         /// <summary>
-        /// 重新取得小题范围。ctl：1 只定范围（TitScopeRng），2 只算位置串（TitScopeStr），3 两者。
+        /// 重新取得小题范围。ctl：1 只定范围（TitScopeRng，按范围书签 Topic_ 刷新，没有时按题号重定），2 只算位置串（TitScopeStr），3 两者。
         /// 成功返回 true。
         /// </summary>
         public bool GetTitScopeNew(MSWord.Document doc, int ctl)
@@ -173,7 +173,19 @@ namespace BuildPaper_PA1
             {
                 if ((ctl & 1) != 0 || StaticPara.TitScopeRng.Count == 0)
                 {
-                    if (!InitGetTitScope(doc))
+                    // 已有范围书签 Topic_（扫描时加，调整范围后随之更新）时按书签取，保留调整过的范围；否则按题号重定
+                    bool marked = false;
+                    foreach (string key in StaticPara.TitScopeRng.Keys.ToList())
+                    {
+                        string bk = "Topic_" + key.Replace('.', 'd');
+                        if (doc.Bookmarks.Exists(bk))
+                        {
+                            object name = bk;
+                            StaticPara.TitScopeRng[key] = doc.Bookmarks.get_Item(ref name).Range;
+                            marked = true;
+                        }
+                    }
+                    if (!marked && !InitGetTitScope(doc))
                     {
                         return false;
                     }
