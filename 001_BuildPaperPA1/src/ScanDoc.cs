@@ -558,7 +558,11 @@ namespace BuildPaper_PA1
                             StaticPara.subTitLst.Add(sub); //每题不做分立，或其他题型
                     }
                     else if (RibbonX.ppmode == 0)
+                    {
+                        // 有判分标记时小题带判分格（同 GetTitInfo），网阅的填空题与无计算判分标记的解答题除外
+                        sub.subscotag = (BaseModule.s_Between(tag, 1000, 2000) && StaticPara.MarkingStyle == "Online") || (BaseModule.s_Between(tag, 4000, 6000) && !StaticPara.IsExistCalcScoTag) ? 0 : 1;
                         StaticPara.subTitLst.Add(sub);
+                    }
                 }
             }
 
