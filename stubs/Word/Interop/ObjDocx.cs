@@ -542,6 +542,8 @@ namespace Microsoft.Office.Interop.Word
         internal DocxWriter(Document doc, Story story, OpenXmlPart part)
         {
             this.doc = doc; this.story = story; this.part = part;
+            doc.PruneShapes();
+            story.Prune();
             fieldAt = story.FieldList.Where(f => f.Span.End >= f.Span.Start).GroupBy(f => f.Span.Start).ToDictionary(g => g.Key, g => g.First());
             inlineAt = story.InlineList.Where(s => s.Span.End > s.Span.Start).GroupBy(s => s.Span.Start).ToDictionary(g => g.Key, g => g.First());
             if (story == doc.Main)

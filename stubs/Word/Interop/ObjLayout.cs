@@ -154,6 +154,9 @@ namespace Microsoft.Office.Interop.Word
         {
             this.doc = doc;
             ps = doc.PageSetup;
+            doc.PruneShapes();
+            doc.Main.Prune();
+            foreach (var s in doc.ShapeList) s.TextFrame.Story.Prune();
             int page = 1; float y = ps.TopMargin;
             Flow(doc.Main, 0, doc.Main.Length, ps.LeftMargin, ColumnWidth, ref page, ref y, true);
             Pages = page;
@@ -497,6 +500,7 @@ namespace Microsoft.Office.Interop.Word
             var hs = new[] { doc.HeaderFooterOf(doc.Header.Story), doc.HeaderFooterOf(doc.Footer.Story) };
             foreach (var hf in hs)
             {
+                hf.Story.Prune();
                 if (hf.Story.Text.Trim('\r', ' ').Length == 0) continue;
                 for (int page = 1; page <= Pages; page++)
                 {

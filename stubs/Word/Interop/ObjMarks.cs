@@ -29,6 +29,7 @@ namespace Microsoft.Office.Interop.Word
         {
             get
             {
+                story.Prune();
                 if (range == null) return story.ControlList.OrderBy(c => c.Span.Start).ToList();
                 // the controls inside the range, and those that hold it
                 return story.ControlList.Where(c => (c.Span.Start >= range.Start && c.Span.End <= range.End)
@@ -87,7 +88,8 @@ namespace Microsoft.Office.Interop.Word
     public partial class Comments : IEnumerable
     {
         readonly Document doc;
-        internal Comments(Document doc) { this.doc = doc; }
+        // a comment whose text was deleted goes with it
+        internal Comments(Document doc) { this.doc = doc; doc.CommentList.RemoveAll(c => c.Scope.Removed); }
 
         public int Count { get { return doc.CommentList.Count; } }
         public Comment this[int Index] { get { return doc.CommentList[Index - 1]; } }
@@ -145,7 +147,7 @@ namespace Microsoft.Office.Interop.Word
             get
             {
                 // a field whose text was deleted is gone
-                story.FieldList.RemoveAll(f => f.Span.End == f.Span.Start);
+                story.Prune();
                 return story.Within(story.FieldList, f => f.Span, start, end);
             }
         }

@@ -15,7 +15,7 @@ namespace Microsoft.Office.Interop.Word
 
         internal List<InlineShape> InlinesIn(int start, int end)
         {
-            InlineList.RemoveAll(s => s.Span.End == s.Span.Start);
+            Prune();
             return InlineList.Where(s => s.Span.Start >= start && s.Span.End <= end).OrderBy(s => s.Span.Start).ToList();
         }
 
@@ -33,6 +33,12 @@ namespace Microsoft.Office.Interop.Word
     public partial class Document
     {
         internal readonly List<Shape> ShapeList = new List<Shape>();
+
+        /// <summary>Drops the floating shapes whose anchor an edit deleted, and the inline ones whose character went.</summary>
+        internal void PruneShapes()
+        {
+            ShapeList.RemoveAll(s => s.Inline == null ? s.AnchorSpan.Removed : s.Inline.Span.Removed || s.Inline.Span.End == s.Inline.Span.Start);
+        }
     }
 
     public partial class Shapes : IEnumerable
@@ -40,7 +46,14 @@ namespace Microsoft.Office.Interop.Word
         readonly Document doc;
         internal Shapes(Document doc) { this.doc = doc; }
 
-        List<Shape> Items { get { return doc.ShapeList.Where(s => s.Inline == null && s.AnchorSpan.Story.Document == doc).ToList(); } }
+        List<Shape> Items
+        {
+            get
+            {
+                doc.PruneShapes();
+                return doc.ShapeList.Where(s => s.Inline == null && s.AnchorSpan.Story.Document == doc).ToList();
+            }
+        }
 
         public int Count { get { return Items.Count; } }
         public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
@@ -114,11 +127,12 @@ namespace Microsoft.Office.Interop.Word
 
         public void IncrementTop(float Increment) { Top += Increment; }
 
-        /// <summary>Selects the shape: its inline character, or the point it is anchored at.</summary>
+        /// <summary>Selects the shape: its inline character, or (as an object that Copy and Cut take) the shape itself.</summary>
         public void Select(object Replace = null)
         {
-            if (Inline != null) Inline.Select();
-            else new Range(AnchorSpan.Story, AnchorSpan.Start, AnchorSpan.End).Select();
+            if (Inline != null) { Inline.Select(); return; }
+            new Range(AnchorSpan.Story, AnchorSpan.Start, AnchorSpan.End).Select();
+            Doc.Application.Selection.SelectedShape = this;
         }
 
         public void Delete()

@@ -14,9 +14,27 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>The tables whose cells lie in this story, in text order.</summary>
         internal readonly List<Table> TableList = new List<Table>();
 
+        /// <summary>
+        /// Drops the objects whose text an edit took away (their spans are Removed): table rows and cells,
+        /// inline shapes, fields, content controls and text borders.
+        /// </summary>
+        internal void Prune()
+        {
+            foreach (var t in TableList)
+            {
+                foreach (var r in t.RowList) r.CellList.RemoveAll(c => c.Span.Removed);
+                t.RowList.RemoveAll(r => r.EndMark.Removed || r.CellList.Count == 0 && r.EndMark.End == r.EndMark.Start);
+            }
+            TableList.RemoveAll(t => t.RowList.Count == 0);
+            InlineList.RemoveAll(s => s.Span.Removed || s.Span.End == s.Span.Start);
+            FieldList.RemoveAll(f => f.Span.Removed || f.Span.End == f.Span.Start);
+            ControlList.RemoveAll(c => c.Span.Removed);
+            TextBorders.RemoveAll(kv => kv.Key.Removed);
+        }
+
         internal IEnumerable<Table> TablesIn(int start, int end)
         {
-            TableList.RemoveAll(t => t.RowList.Count == 0);
+            Prune();
             return TableList.Where(t => t.Start < Math.Max(end, start + 1) && t.End > start).OrderBy(t => t.Start);
         }
 
@@ -163,6 +181,8 @@ namespace Microsoft.Office.Interop.Word
 
         public Cell Cell(int Row, int Column)
         {
+            // Word takes row 0 as the first row (the add-in asks for Cell(0, n) of a table whose score grid has no rows)
+            if (Row == 0) Row = 1;
             if (Row < 1 || Row > RowList.Count || Column < 1 || Column > RowList[Row - 1].CellList.Count)
                 throw new System.Runtime.InteropServices.COMException("The requested member of the collection does not exist.", unchecked((int)0x800A1745));
             return RowList[Row - 1].CellList[Column - 1];
@@ -388,8 +408,9 @@ namespace Microsoft.Office.Interop.Word
                 float width = cells.Sum(c => c.Width);
                 foreach (var c in cells.Skip(1)) { story.RemoveSpan(c.Span); g.Key.CellList.Remove(c); }
                 story.ReplaceText(s, e, merged);
-                cells[0].Span.Start = s;
-                cells[0].Span.End = s + merged.Length;
+                // the first cell's span went with the text it held: it gets a new one over the merged cell
+                story.RemoveSpan(cells[0].Span);
+                cells[0].Span = story.AddSpan(s, s + merged.Length, cells[0]);
                 cells[0].Width = width;
             }
         }
