@@ -136,7 +136,8 @@ namespace Microsoft.Office.Interop.Word
                 default:
                     // an end-of-cell mark "\r\a" is one character, as in Word
                     if (pos + 1 < t.Length && t[pos] == '\r' && t[pos + 1] == '\a') return pos + 2;
-                    return Math.Min(pos + 1, st.Length);
+                    // as in Word, the insertion point stops before the story's last paragraph mark
+                    return Math.Max(pos, Math.Min(pos + 1, st.Length - 1));
             }
         }
 
