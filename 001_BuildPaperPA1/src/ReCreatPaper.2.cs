@@ -8,7 +8,7 @@ namespace BuildPaper_PA1
     {
         /// <summary>
         /// 重新编辑：读取保存目录中的 JSON_History.txt，恢复试卷设置、大题和小题。
-        /// is_Resume 为真（暂存后继续制作）时还恢复暂存时的流程状态和待修改的小题。
+        /// is_Resume 为真（暂存后继续制作、M T 重建）时还恢复保存时的流程状态和待修改的小题。
         /// 出错时在消息框写入错误。
         /// </summary>
         public void ReReadPaperMsg(string preSaveFolder, bool is_Resume = false)
@@ -37,10 +37,9 @@ namespace BuildPaper_PA1
                     {
                         StaticPara.ToBeRevised = paperJson.ToBeRevised;
                     }
-                    if (paperJson.PaperStatus > 0)
-                    {
-                        RibbonX.uc_Main.btn_nxt.Text = GetDescription((PaperStyle)paperJson.PaperStatus);
-                    }
+                    // 0（Success）为已导出的试卷，回到导出前的编辑状态
+                    RibbonX.uc_Main.btn_nxt.Text = paperJson.PaperStatus > 0 ? GetDescription((PaperStyle)paperJson.PaperStatus)
+                        : (RibbonX.ppmode == 0 ? "导出试卷" : "导出答题卡");
                 }
                 ThisAddIn.log.WirteLog(MessageType.Pass, "读取试卷信息完成：" + preSaveFolder, System.Reflection.MethodBase.GetCurrentMethod().Name);
             }
