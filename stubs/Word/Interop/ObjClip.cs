@@ -94,7 +94,7 @@ namespace Microsoft.Office.Interop.Word
             var c = new Shape(Doc, story.AddSpan(pos, pos, null))
             {
                 Name = Name, Title = Title, Left = Left, Top = Top, Width = Width, Height = Height, Rotation = Rotation,
-                RelativeHorizontalPosition = RelativeHorizontalPosition, RelativeVerticalPosition = RelativeVerticalPosition,
+                RelH = RelH, RelV = RelV,
                 Orientation = Orientation, Image = Image, ShapeStyle = ShapeStyle
             };
             c.Fill.Visible = Fill.Visible; c.Fill.ForeColor.RGB = Fill.ForeColor.RGB;

@@ -403,7 +403,7 @@ namespace Microsoft.Office.Interop.Word
                 var shp = new Shape(doc, story.AddSpan(origin + pos, origin + pos, null))
                 {
                     Left = left, Top = top, Width = w, Height = h, Title = title, Name = name, Image = data,
-                    RelativeHorizontalPosition = hrel, RelativeVerticalPosition = vrel
+                    RelH = hrel, RelV = vrel
                 };
                 if (noLine) shp.Line.Visible = Microsoft.Office.Core.MsoTriState.msoFalse;
                 if (ln?.Width != null) shp.Line.Weight = ln.Width.Value / 12700f;
@@ -734,8 +734,8 @@ namespace Microsoft.Office.Interop.Word
                 return new W.Drawing(new DW.Inline(new DW.Extent { Cx = cx, Cy = cy }, new DW.EffectExtent { LeftEdge = 0, TopEdge = 0, RightEdge = 0, BottomEdge = 0 },
                     docPr, new DW.NonVisualGraphicFrameDrawingProperties(), graphic)
                 { DistanceFromTop = 0U, DistanceFromBottom = 0U, DistanceFromLeft = 0U, DistanceFromRight = 0U });
-            var h = shp.RelativeHorizontalPosition;
-            var v = shp.RelativeVerticalPosition;
+            var h = shp.RelH;
+            var v = shp.RelV;
             return new W.Drawing(new DW.Anchor(
                 new DW.SimplePosition { X = 0, Y = 0 },
                 new DW.HorizontalPosition(new DW.PositionOffset(((long)(shp.Left * 12700)).ToString()))

@@ -437,27 +437,36 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>A floating text box, placed on the page of its anchor.</summary>
         void PlaceBox(Shape shp)
         {
+            int page; float ox, oy;
+            Origin(shp, shp.RelH, shp.RelV, out page, out ox, out oy);
+            PlaceBox(shp, page, shp.Left + ox, shp.Top + oy);
+        }
+
+        /// <summary>The page of a floating shape and the point of it that its Left and Top count from.</summary>
+        internal void Origin(Shape shp, WdRelativeHorizontalPosition h, WdRelativeVerticalPosition v, out int page, out float ox, out float oy)
+        {
             Story main; int p;
             Anchor(shp.TextFrame.Story, 0, out main, out p);
             Where w;
-            int page = 1; float ax = ps.LeftMargin, ay = ps.TopMargin;
+            float ax = ps.LeftMargin, ay = ps.TopMargin;
+            page = 1;
             if (at.TryGetValue(main, out w) && p < w.Page.Length) { page = w.Page[p]; ax = w.X[p]; ay = w.Y[p]; }
-            float x = shp.Left, y = shp.Top;
-            switch (shp.RelativeHorizontalPosition)
+            switch (h)
             {
                 case WdRelativeHorizontalPosition.wdRelativeHorizontalPositionMargin:
-                case WdRelativeHorizontalPosition.wdRelativeHorizontalPositionColumn: x += ps.LeftMargin; break;
-                case WdRelativeHorizontalPosition.wdRelativeHorizontalPositionRightMarginArea: x += ps.PageWidth - ps.RightMargin; break;
-                case WdRelativeHorizontalPosition.wdRelativeHorizontalPositionCharacter: x += ax; break;
+                case WdRelativeHorizontalPosition.wdRelativeHorizontalPositionColumn: ox = ps.LeftMargin; break;
+                case WdRelativeHorizontalPosition.wdRelativeHorizontalPositionRightMarginArea: ox = ps.PageWidth - ps.RightMargin; break;
+                case WdRelativeHorizontalPosition.wdRelativeHorizontalPositionCharacter: ox = ax; break;
+                default: ox = 0; break;
             }
-            switch (shp.RelativeVerticalPosition)
+            switch (v)
             {
-                case WdRelativeVerticalPosition.wdRelativeVerticalPositionMargin: y += ps.TopMargin; break;
+                case WdRelativeVerticalPosition.wdRelativeVerticalPositionMargin: oy = ps.TopMargin; break;
                 case WdRelativeVerticalPosition.wdRelativeVerticalPositionParagraph:
-                case WdRelativeVerticalPosition.wdRelativeVerticalPositionLine: y += ay; break;
-                case WdRelativeVerticalPosition.wdRelativeVerticalPositionBottomMarginArea: y += ps.PageHeight - ps.BottomMargin; break;
+                case WdRelativeVerticalPosition.wdRelativeVerticalPositionLine: oy = ay; break;
+                case WdRelativeVerticalPosition.wdRelativeVerticalPositionBottomMarginArea: oy = ps.PageHeight - ps.BottomMargin; break;
+                default: oy = 0; break;
             }
-            PlaceBox(shp, page, x, y);
         }
 
         void PlaceBox(Shape shp, int page, float x, float y)

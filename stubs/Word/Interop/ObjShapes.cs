@@ -102,8 +102,8 @@ namespace Microsoft.Office.Interop.Word
             WrapFormat = new WrapFormat(this);
             Fill = new FillFormat();
             Line = new LineFormat();
-            RelativeHorizontalPosition = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
-            RelativeVerticalPosition = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+            RelH = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+            RelV = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
         }
 
         public string Name { get; set; }
@@ -113,8 +113,38 @@ namespace Microsoft.Office.Interop.Word
         public float Width { get; set; }
         public float Height { get; set; }
         public float Rotation { get; set; }
-        public WdRelativeHorizontalPosition RelativeHorizontalPosition { get; set; }
-        public WdRelativeVerticalPosition RelativeVerticalPosition { get; set; }
+        internal WdRelativeHorizontalPosition RelH;
+        internal WdRelativeVerticalPosition RelV;
+
+        /// <summary>What Left counts from; changing it keeps the shape where it is on the page (Left is recounted).</summary>
+        public WdRelativeHorizontalPosition RelativeHorizontalPosition
+        {
+            get { return RelH; }
+            set
+            {
+                var l = Doc.Layout();
+                int page; float ox0, ox1, oy;
+                l.Origin(this, RelH, RelV, out page, out ox0, out oy);
+                l.Origin(this, value, RelV, out page, out ox1, out oy);
+                Left += ox0 - ox1;
+                RelH = value;
+            }
+        }
+
+        /// <summary>What Top counts from; changing it keeps the shape where it is on the page (Top is recounted).</summary>
+        public WdRelativeVerticalPosition RelativeVerticalPosition
+        {
+            get { return RelV; }
+            set
+            {
+                var l = Doc.Layout();
+                int page; float ox, oy0, oy1;
+                l.Origin(this, RelH, RelV, out page, out ox, out oy0);
+                l.Origin(this, RelH, value, out page, out ox, out oy1);
+                Top += oy0 - oy1;
+                RelV = value;
+            }
+        }
         public TextFrame TextFrame { get; private set; }
         public WrapFormat WrapFormat { get; private set; }
         public FillFormat Fill { get; private set; }

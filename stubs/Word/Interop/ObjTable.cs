@@ -288,7 +288,7 @@ namespace Microsoft.Office.Interop.Word
         public float LeftIndent { get; set; }
         public WdRowAlignment Alignment { get; set; }
         public Borders Borders { get; set; }
-        public int Index { get { return Table.RowList.IndexOf(this) + 1; } }
+        internal int Index { get { return Table.RowList.IndexOf(this) + 1; } }
         public Cells Cells { get { return new Cells(CellList.ToList()); } }
         public Range Range { get { return new Range(Table.Story, Start, End); } }
 
