@@ -38,6 +38,8 @@ namespace BuildPaper_PA1
                 sc.GetTitScope(wddoc, 3);
                 // Page images are read as KL_<page>.png, counting from page 0.
                 KeyValuePair<int, Bitmap> bitmap_kl = new KeyValuePair<int,Bitmap>(0, getBitmap(StaticPara.tempFolder+"KL_"+0+".png"));
+                // 小题图片的目录（开始制作时已随保存目录清空）
+                System.IO.Directory.CreateDirectory(StaticPara.saveFolder + "Sub_Pic");
                 foreach (SubTitInfo subtit in StaticPara.subTitLst)
                 {
                     try

@@ -46,7 +46,7 @@ namespace BuildPaper_PA1
 
         /// <summary>
         /// 扫描文档：大题"一、…"（没有时为"一、断句"），小题"1."…；每道小题记为 6001 题，分数为原文标点处的个数，
-        /// 格数（selcount）为字数。书签：tit1_N（大题行末）、Topic_NdM（小题段落）、end（文末）。返回空串或出错信息
+        /// 格数（selcount）为字数。书签：tit1_N（大题行末）、Topic_NdM（小题段落）、tit2_N_M（小题段首，小题范围由此取得）、end（文末）。返回空串或出错信息
         /// </summary>
         public string ScanPuncDoc()
         {
@@ -108,6 +108,7 @@ namespace BuildPaper_PA1
                 tit.totscores += breaks;
                 StaticPara.SubTitInfoDict["0." + tit.tit1seri].score = tit.totscores.ToString();
                 wddoc.Bookmarks.Add("Topic_" + sub.tit1tit2seri.Replace('.', 'd'), pr);
+                wddoc.Bookmarks.Add("tit2_" + tit.tit1seri + "_" + n, wddoc.Range(pr.Start, pr.Start));
             }
             if (!StaticPara.subTitLst.Any(s => s.type == 6001))
             {

@@ -180,13 +180,27 @@ namespace Microsoft.Office.Interop.Word
             if (end >= pEnd) end = Math.Min(pEnd + 1, st.Length);
         }
 
+        /// <summary>
+        /// The place Home and End go from: the active end, except that a selection ending just after a paragraph or
+        /// cell mark (a whole paragraph selected) belongs to the line of that mark, as in Word.
+        /// </summary>
+        int KeyPos
+        {
+            get
+            {
+                int a = Active;
+                string t = Story.Text;
+                return Start != End && a == End && a > 0 && (t[a - 1] == '\r' || t[a - 1] == '\a') ? a - 1 : a;
+            }
+        }
+
         /// <summary>Home: to the start of the line (of the story with wdStory).</summary>
         public int HomeKey(object Unit = null, object Extend = null)
         {
             var unit = UnitOf(Unit, WdUnits.wdLine);
             int pos = 0;
-            if (unit == WdUnits.wdLine) { int e; LineBounds(Active, out pos, out e); }
-            else if (unit == WdUnits.wdParagraph) pos = Story.ParagraphStart(Active);
+            if (unit == WdUnits.wdLine) { int e; LineBounds(KeyPos, out pos, out e); }
+            else if (unit == WdUnits.wdParagraph) pos = Story.ParagraphStart(KeyPos);
             return IsExtend(Extend) ? ExtendTo(pos) : MoveTo(pos);
         }
 
@@ -201,7 +215,7 @@ namespace Microsoft.Office.Interop.Word
             if (unit == WdUnits.wdLine || unit == WdUnits.wdParagraph)
             {
                 int s, e;
-                if (unit == WdUnits.wdLine) LineBounds(Active, out s, out e); else e = Story.ParagraphEnd(Active);
+                if (unit == WdUnits.wdLine) LineBounds(KeyPos, out s, out e); else e = Story.ParagraphEnd(KeyPos);
                 pos = e > 0 && (Story.Text[e - 1] == '\r' || Story.Text[e - 1] == '\a') ? e - 1 : e;
             }
             return IsExtend(Extend) ? ExtendTo(pos) : MoveTo(pos);
