@@ -185,6 +185,9 @@ namespace BuildPaper_PA1
                     proBar.Value = 0;
                     EnabledOperationalZone(true, false, true, true);
                 }
+                // 扫描时 InitializeDocCfg 关闭了流程按钮，与模式一相同在每步之后恢复
+                btn_nxt.Enabled = true;
+                btn_back.Enabled = true;
                 proBar.Refresh();
             }
         }
