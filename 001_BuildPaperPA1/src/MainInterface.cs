@@ -2825,7 +2825,7 @@ namespace BuildPaper_PA1
                 ThisAddIn.log.WirteLog(MessageType.Pass, "\r\n处理文件: " + file, MethodBase.GetCurrentMethod().Name);
                 try
                 {
-                    if (file.EndsWith(".png") && !file.Split('\\').Last().StartsWith("qr"))
+                    if (file.EndsWith(".png") && !Path.GetFileName(file).StartsWith("qr"))
                     {
                         File.Delete(file);
                         ThisAddIn.log.WirteLog(MessageType.Pass, "删除图片:\r\n " + file, MethodBase.GetCurrentMethod().Name);

@@ -416,7 +416,7 @@ namespace BuildPaper_PA1
                                             // Files go inside the new folder under the folder's
                                             // own name: "D:\\exam\\Paper1" gives
                                             // "D:\\exam\\Paper1\\Paper1".
-                                            path = pathA + "\\" + path.Split('\\').Last();
+                                            path = pathA + "\\" + Path.GetFileName(path);
                                             string tempPath = "";
                                             string exportPath = "";
                                             ThisAddIn.log.WirteLog(MessageType.Pass, "所选类型:" + RibbonX.ppmode  + "试卷份数："+ StaticPara.PaperNum, MethodBase.GetCurrentMethod().Name);

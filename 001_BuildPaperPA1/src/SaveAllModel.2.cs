@@ -107,6 +107,12 @@ namespace BuildPaper_PA1
                         }
                     }
                 }
+                // 每份试卷的 PDF {folder}{qrID}{name}_{份}.pdf：上传完成后由用户另存（MsgForm）
+                for (int i = 0; i < paperNum; i++)
+                {
+                    doc.ExportAsFixedFormat(folder + qrID + name + "_" + i + ".pdf", Word.WdExportFormat.wdExportFormatPDF, false, Word.WdExportOptimizeFor.wdExportOptimizeForPrint,
+                        Word.WdExportRange.wdExportFromTo, i * StaticPara.PgCircle + 1, (i + 1) * StaticPara.PgCircle);
+                }
                 return true;
             }
             catch (Exception ex)

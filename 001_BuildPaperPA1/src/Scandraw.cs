@@ -213,7 +213,7 @@ namespace BuildPaper_PA1
 
             foreach (var file in pngs)
             {
-                string fileName = file.Split('\\').Last();
+                string fileName = Path.GetFileName(file);
                 if (fileName.StartsWith(StaticPara.qrID) && !fileName.Contains("200dpi"))
                 {
                     // The key is the second underscore field plus the last field without its

@@ -89,7 +89,11 @@ namespace DataGridViewNumericUpDownElements
             }
         }
 
-        /// <summary>A numeric value stored into the cell is first brought within the bounds, keeping its type.</summary>
+        /// <summary>
+        /// A numeric value stored into the cell is first brought within the bounds, keeping its type; in a bound
+        /// column it is then converted to the bound property's type, as .NET Framework's DataGridView does when it
+        /// pushes a value to its data source (Mono's does not).
+        /// </summary>
         protected override bool SetValue(int rowIndex, object value)
         {
             decimal d;
@@ -97,6 +101,14 @@ namespace DataGridViewNumericUpDownElements
             {
                 d = Constrain(d);
                 value = value is string ? (object)d.ToString(CultureInfo.CurrentCulture) : Convert.ChangeType(d, value.GetType());
+            }
+            object item = value != null && OwningColumn != null && OwningColumn.IsDataBound && rowIndex >= 0 ? DataGridView.Rows[rowIndex].DataBoundItem : null;
+            PropertyDescriptor bound = item == null ? null : TypeDescriptor.GetProperties(item)[OwningColumn.DataPropertyName];
+            if (bound != null && !bound.PropertyType.IsInstanceOfType(value))
+            {
+                TypeConverter converter = TypeDescriptor.GetConverter(value.GetType());
+                if (converter.CanConvertTo(bound.PropertyType))
+                    value = converter.ConvertTo(null, CultureInfo.CurrentCulture, value, bound.PropertyType);
             }
             return base.SetValue(rowIndex, value);
         }

@@ -52,6 +52,68 @@ namespace BuildPaper.Tests
             return word.Doc.Bookmarks.get_Item(ref n).Range.Text;
         }
 
+        /// <summary>
+        /// Answers the modal windows that open while it runs, as the user would: the save dialog gets the file name
+        /// given, a message box is read and closed with its first button (OK / 是), the coordinate check viewer is read
+        /// and closed.
+        /// </summary>
+        sealed class Modals : IDisposable
+        {
+            readonly Timer timer = new Timer { Interval = 100 };
+            public readonly List<string> Seen = new List<string>();
+            public string SaveAs;
+
+            public Modals()
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                    if (modal == null) return;
+                    List<Control> all = WordSession.All(modal).ToList();
+                    if (modal is AxisConfirm)
+                    {
+                        Seen.Add("AxisConfirm");
+                        modal.Close();
+                    }
+                    else if (modal.Text == "Save As" && SaveAs != null)
+                    {
+                        Seen.Add("Save As");
+                        all.Last(c => c.GetType() == typeof(ComboBox)).Text = SaveAs;
+                        all.OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                    }
+                    else if (modal.GetType().Name == "MessageBoxForm")
+                    {
+                        Seen.Add(modal.Text + ":" + string.Join(" ", all.Select(c => c.Text)) + ReadMessage(modal));
+                        Button first = all.OfType<Button>().FirstOrDefault();
+                        if (first != null) first.PerformClick(); else modal.Close();
+                    }
+                };
+                timer.Start();
+            }
+
+            static string ReadMessage(Form box)
+            {
+                var field = box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                return field == null ? "" : (string)field.GetValue(box);
+            }
+
+            public void Dispose()
+            {
+                timer.Dispose();
+            }
+        }
+
+        /// <summary>Lets the window messages run until the condition holds (the companion answers from another thread).</summary>
+        static void PumpUntil(Func<bool> done, int seconds = 20)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done() && watch.Elapsed.TotalSeconds < seconds)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
         static string Message(WordSession word)
         {
             return word.Pane.uc_MsgTit.warni.Text;
@@ -82,6 +144,78 @@ namespace BuildPaper.Tests
                 Assert.Equal(new float[] { 10, 0 }, StaticPara.SubTitInfoDict["3.4"].scoreLst);
                 Assert.Equal("[4] [2] [0]", BookmarkText(word, "j_2_3"));
                 Assert.Equal("[10] [0]", BookmarkText(word, "j_3_4"));
+            }
+        }
+
+        [Fact]
+        public void ScoreEdit_ThenConfirmChange_RebuildsTheScoreCells()
+        {
+            using (var word = Walk("下一步", "生成试卷"))
+            {
+                EditScore(word, "2.3", 6);
+
+                Assert.Equal("确认修改", word.Pane.btn_nxt.Text);
+                Assert.Equal("6", StaticPara.SubTitInfoDict["2.3"].score);
+                word.ClickPane("确认修改");
+
+                Assert.Equal("[6] [4] [2] [0]", BookmarkText(word, "j_2_3"));
+                Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
+            }
+        }
+
+        [Fact]
+        public void ExportPaper_ChecksConfirmsTheAnswersAndProtectsThePaper()
+        {
+            using (var word = Walk("下一步", "生成试卷", "导出试卷"))
+            {
+                Assert.Equal("确认导出", word.Pane.btn_nxt.Text);
+                Assert.Equal("重新编辑", word.Pane.btn_back.Text);
+                Assert.True(word.Pane.btn_axisconfirm.Visible);
+                Assert.Equal(Word.WdProtectionType.wdAllowOnlyReading, word.Doc.ProtectionType);
+                Assert.True(File.Exists(Path.Combine(word.SaveFolder, "JSON_History.txt")));
+            }
+        }
+
+        [Fact]
+        public void AxisCheck_WritesThePaperModelAndShowsTheCheckedPageImages()
+        {
+            using (var word = Walk("下一步", "生成试卷", "导出试卷"))
+            using (var modals = new Modals())
+            {
+                word.ClickPane("坐标检查");
+
+                Assert.Contains("AxisConfirm", modals.Seen);
+                string axis = Path.Combine(WordSession.Root, "temp", "synomex", "AXIS_PIC");
+                Assert.NotEmpty(Directory.GetFiles(axis, QrID + "_0_0_*.png"));
+                JObject json = JObject.Parse(File.ReadAllText(Path.Combine(word.SaveFolder, "JSON.txt")));
+                Assert.Equal(QrID, (string)json["uuid"]);
+                Assert.Equal(20, (float)json["full_marks"]);
+                Assert.Equal(new[] { "1.1", "1.2", "2.3", "3.4" }, json["sections"][0]["questions"].Select(q => (string)q["number"]).ToArray());
+                Assert.Equal("确认导出", word.Pane.btn_nxt.Text);
+            }
+        }
+
+        [Fact]
+        public void ConfirmExport_WritesThePapersFilesUploadsThemAndSavesThePdf()
+        {
+            using (var word = Walk("下一步", "生成试卷", "导出试卷"))
+            using (var modals = new Modals { SaveAs = Path.Combine(WordSession.Root, "期末.pdf") })
+            {
+                word.ClickPane("确认导出");
+                PumpUntil(() => modals.Seen.Any(m => m.Contains("试卷PDF导出完成")));
+
+                string[] saved = Directory.GetFiles(word.SaveFolder).Select(Path.GetFileName).ToArray();
+                Assert.Contains(QrID + "_0.pdf", saved);
+                Assert.Contains(QrID + "_0_0.png", saved);
+                Assert.Contains("JSON.txt", saved);
+                Assert.Contains("paper.zip", saved);
+                string uploaded = Path.Combine(WordSession.ServerFolder, "upload", QrID);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(word.SaveFolder, "JSON.txt")), File.ReadAllBytes(Path.Combine(uploaded, "JSON.txt")));
+                Assert.True(File.Exists(Path.Combine(uploaded, "paper.zip")));
+                Assert.Contains("Save As", modals.Seen);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(word.SaveFolder, QrID + "_0.pdf")), File.ReadAllBytes(Path.Combine(WordSession.Root, "期末", "期末.pdf")));
+                PumpUntil(() => word.Window.IsDisposed || !word.Window.Visible, 5);
+                Assert.True(word.Window.IsDisposed || !word.Window.Visible);
             }
         }
     }
