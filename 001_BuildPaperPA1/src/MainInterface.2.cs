@@ -586,6 +586,20 @@ namespace BuildPaper_PA1
                         newBtn = AddCellButton("edit_Conf", e.ColumnIndex, e.RowIndex, null);
                         newBtn.Text = "空长";
                     }
+                    else if (e.ColumnIndex == 3 && (BaseModule.s_Between(type, 1000, 2000) && StaticPara.SubTitInfoDict[tit].AIblanks > 1 || BaseModule.s_Between(type, 4000, 6000)))
+                    {
+                        Button sco = AddCellButton("edit_sco", e.ColumnIndex, e.RowIndex, null);
+                        sco.Text = "分数";
+                        sco.Tag = tit;
+                        sco.Click += new EventHandler(btn_Sco_Click);
+                    }
+                    else if (e.ColumnIndex == 5 && type == 7001)
+                    {
+                        Button sat = AddCellButton("edit_Rules", e.ColumnIndex, e.RowIndex, null);
+                        sat.Text = "答案";
+                        sat.Tag = tit;
+                        sat.Click += new EventHandler(btn_SATans_Click);
+                    }
                     else if (e.ColumnIndex == 6 && StaticPara.SpecialTest == 0)
                     {
                         Button know = AddCellButton("edit_know", e.ColumnIndex, e.RowIndex, null);
