@@ -104,6 +104,10 @@ namespace Microsoft.Office.Interop.Word
             ct.VerticalAnchor = tf.VerticalAnchor;
             ct.Story.ReplaceText(0, ct.Story.Length, tf.Story.Text);
             for (int i = 0; i < tf.Story.Formats.Count && i < ct.Story.Formats.Count; i++) ct.Story.Formats[i] = tf.Story.Formats[i];
+            // a text box that was cut takes the bookmarks in its text to where it is pasted, as in Word
+            if (!Doc.ShapeList.Contains(this) || (Inline != null ? Inline.Span.Removed : AnchorSpan.Removed))
+                foreach (var b in Doc.Bookmarks.Cast<Bookmark>().Where(b => b.Span.Story == tf.Story).ToList())
+                    Doc.Bookmarks.Add(b.Name, new Range(ct.Story, b.Start, b.End));
             Doc.ShapeList.Add(c);
             return c;
         }
