@@ -190,7 +190,12 @@ namespace BuildPaper.Tests
                 JObject json = JObject.Parse(File.ReadAllText(Path.Combine(word.SaveFolder, "JSON.txt")));
                 Assert.Equal(QrID, (string)json["uuid"]);
                 Assert.Equal(20, (float)json["full_marks"]);
-                Assert.Equal(new[] { "1.1", "1.2", "2.3", "3.4" }, json["sections"][0]["questions"].Select(q => (string)q["number"]).ToArray());
+                JToken[] questions = json["sections"][0]["questions"].ToArray();
+                Assert.Equal(new[] { "1.1", "1.2", "2.3", "3.4" }, questions.Select(q => (string)q["number"]).ToArray());
+                // the score cells (2.3: [4] [2] [0], 3.4: [10] [0]) are read where they stand, below the options of 1.2
+                Assert.Equal(new[] { 3, 2 }, questions.Skip(2).Select(q => (int)q["check_cells_count"]).ToArray());
+                int[] y = questions.Select(q => (int)q["check_cells_axis"][2]).ToArray();
+                Assert.True(y[1] < y[2] && y[2] < y[3], string.Join(" ", y));
                 Assert.Equal("确认导出", word.Pane.btn_nxt.Text);
             }
         }
