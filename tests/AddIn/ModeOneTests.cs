@@ -223,5 +223,50 @@ namespace BuildPaper.Tests
                 Assert.True(word.Window.IsDisposed || !word.Window.Visible);
             }
         }
+
+        [Fact]
+        public void ExportPaper_RefusesATotalThatIsNotWhole()
+        {
+            using (var word = Walk("下一步", "生成试卷"))
+            {
+                EditScore(word, "2.3", 4.5m);
+                word.ClickPane("确认修改");
+                Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
+
+                word.ClickPane("导出试卷");
+
+                Assert.Equal("总分必须为整数，请调整。", Message(word).Trim());
+                Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
+                Assert.Equal(Word.WdProtectionType.wdNoProtection, word.Doc.ProtectionType);
+            }
+        }
+
+        [Fact]
+        public void UploadRefusedByTheServer_OffersReexport_WhichUploadsOnceTheServerTakesIt()
+        {
+            const string uuid = "215017295875345799";
+            using (var word = WordSession.Start(mode: 2, editPaper: p => p["uuid"] = uuid))
+            using (var modals = new Modals { SaveAs = Path.Combine(word.Folder, "重传.pdf") })
+            {
+                // the server cannot store this paper's uploads: a file stands where its folder goes
+                string upload = Path.Combine(WordSession.ServerFolder, "upload", uuid);
+                Directory.CreateDirectory(Path.GetDirectoryName(upload));
+                File.WriteAllText(upload, "");
+                word.Click("创建");
+                foreach (string step in new[] { "下一步", "生成试卷", "导出试卷", "确认导出" }) word.ClickPane(step);
+                PumpUntil(() => word.Pane.btn_nxt.Text == "重新导出");
+
+                Assert.Equal("重新导出", word.Pane.btn_nxt.Text);
+                Assert.Contains("点击“重新导出”尝试再次导出试卷", Message(word));
+                Assert.True(word.Pane.btn_nxt.Enabled);
+
+                File.Delete(upload);
+                word.ClickPane("重新导出");
+                PumpUntil(() => modals.Seen.Any(m => m.Contains("试卷PDF导出完成")));
+
+                Assert.True(File.Exists(Path.Combine(upload, "JSON.txt")));
+                Assert.True(File.Exists(Path.Combine(word.Folder, "重传", "重传.pdf")));
+            }
+        }
     }
 }
