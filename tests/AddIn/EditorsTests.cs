@@ -24,9 +24,122 @@ namespace BuildPaper.Tests
             return word;
         }
 
+        /// <summary>Starts Word on the sample paper and walks mode 1 through 创建, 下一步 and 生成试卷.</summary>
+        static WordSession Generated()
+        {
+            WordSession word = WordSession.Start(mode: 2);
+            word.Click("创建");
+            word.ClickPane("下一步");
+            word.ClickPane("生成试卷");
+            Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
+            return word;
+        }
+
+        static DataGridView Grid(WordSession word)
+        {
+            return word.Pane.ucDataGrid.dGridView;
+        }
+
+        static int RowOf(WordSession word, string question)
+        {
+            return Grid(word).Rows.Cast<DataGridViewRow>().Single(r => r.Cells[1].Value.ToString() == question).Index;
+        }
+
+        /// <summary>The mouse enters the question's cell: the grid puts the cell's edit button on it, which the user presses.</summary>
+        static Button Hover(WordSession word, string question, int column)
+        {
+            word.Pane.dGrid_CellMouseEnter(Grid(word), new DataGridViewCellEventArgs(column, RowOf(word, question)));
+            return Grid(word).Controls.OfType<Button>().Single(b => b.Name.StartsWith("edit_"));
+        }
+
+        static Button PaneButton(Control within, string text)
+        {
+            return WordSession.All(within).OfType<Button>().First(b => b.Text == text && b.Visible);
+        }
+
+        /// <summary>Types a value into a cell of an editor's grid, as the user does.</summary>
+        static void Type(DataGridView grid, int row, int column, string value)
+        {
+            grid.CurrentCell = grid[column, row];
+            Assert.True(grid.BeginEdit(true));
+            grid.EditingControl.Text = value;
+            grid.EndEdit();
+            WordSession.Pump();
+        }
+
+        /// <summary>Presses the button of the next modal dialog (a MessageBox or a form) that has it.</summary>
+        static void Answer(string button)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    Button b = WordSession.All(f).OfType<Button>().FirstOrDefault(x => x.Text == button);
+                    if (f.Modal && b != null)
+                    {
+                        timer.Dispose();
+                        b.PerformClick();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
+        }
+
         static string Message(WordSession word)
         {
             return word.Pane.uc_MsgTit.warni.Text;
+        }
+
+        [Fact]
+        public void Punctuation_TakesOutThePunctuationAndPutsAPointAfterEveryCharacter()
+        {
+            using (var word = Special(1, "文言文断句练习", "一、断句", "1．学而时习之，不亦说乎？", "2．温故而知新，可以为师矣。"))
+            {
+                word.ClickPane("下一步");
+
+                Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
+                Assert.Equal("2", StaticPara.SubTitInfoDict["1.1"].score);
+                Assert.Equal(9, StaticPara.SubTitInfoDict["1.1"].selcount);
+                Assert.Contains("学□而□时□习□之□不□亦□说□乎□", word.Doc.Content.Text);
+                string[] points = word.Doc.Bookmarks.Cast<Word.Bookmark>().Select(b => b.Name).Where(n => n.StartsWith("b_001_")).ToArray();
+                Assert.Equal(9, points.Length);
+                Assert.Contains("b_001_0005_1_之", points);
+                Assert.Contains("b_001_0004_m1_习", points);
+                Assert.True(File.Exists(Path.Combine(word.SaveFolder, "Sub_Pic", "1.2.png")));
+            }
+        }
+
+        [Fact]
+        public void BlankScores_SplitsTheQuestionsScoreOverItsBlanks()
+        {
+            using (var word = Generated())
+            {
+                Button sco = Hover(word, "2.3", 3);
+                Assert.Equal("分数", sco.Text);
+                sco.PerformClick();
+                WordSession.Pump();
+
+                BasicUserControl editor = word.Pane.panel_data.Controls.OfType<BasicUserControl>().Single();
+                DataGridView blanks = WordSession.All(WordSession.All(editor).OfType<ucBlankScoManage>().Single()).OfType<DataGridView>().Single();
+                Assert.Equal(2, blanks.Rows.Count);
+                Type(blanks, 1, 1, "3");
+                PaneButton(editor, "确定").PerformClick();
+                WordSession.Pump();
+
+                SubTitInfo blank = StaticPara.SubTitInfoDict["2.3"];
+                Assert.Equal(5f, float.Parse(blank.score));
+                Assert.Equal(new[] { 2f, 3f }, blank.mutilscostp.Select(b => b[0]).ToArray());
+                Assert.Contains("2.3", StaticPara.ToBeRevised);
+                Assert.Equal("确认修改", word.Pane.btn_nxt.Text);
+                Assert.Equal("总分：21 分", word.Pane.lb_totsco.Text);
+            }
         }
 
         [Fact]
