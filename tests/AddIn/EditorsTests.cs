@@ -89,7 +89,11 @@ namespace BuildPaper.Tests
 
         static object Field(object o, string name)
         {
-            return o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
+            for (Type t = o.GetType(); ; t = t.BaseType)
+            {
+                var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+                if (f != null) return f.GetValue(o);
+            }
         }
 
         static string Message(WordSession word)
@@ -139,6 +143,92 @@ namespace BuildPaper.Tests
                 Assert.Contains("2.3", StaticPara.ToBeRevised);
                 Assert.Equal("确认修改", word.Pane.btn_nxt.Text);
                 Assert.Equal("总分：21 分", word.Pane.lb_totsco.Text);
+            }
+        }
+
+        [Fact]
+        public void RightClickDelete_RemovesTheQuestionAfterTheTeacherConfirms()
+        {
+            using (var word = WordSession.Start(mode: 2))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                word.Pane.dGrid_CellMouseDown(Grid(word), new DataGridViewCellMouseEventArgs(2, RowOf(word, "1.2"), 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)));
+                ContextMenuStrip menu = (ContextMenuStrip)Field(word.Pane, "contextMS_List");
+                Assert.Equal("1.2", menu.Tag);
+
+                Answer("OK");
+                menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "删除").PerformClick();
+                WordSession.Pump();
+
+                Assert.DoesNotContain("1.2", StaticPara.SubTitInfoDict.Keys);
+                Assert.Equal(new[] { "0.1", "1.1", "0.2", "2.3", "0.3", "3.4" }, StaticPara.subTitLst.Select(t => t.tit1tit2seri).ToArray());
+                Assert.Equal(6, Grid(word).Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void KnowledgePoints_TickedInTheCatalogueAndFoundByAI_AreTheQuestionsKnowledge()
+        {
+            using (var word = Generated())
+            {
+                Button know = Hover(word, "1.1", 6);
+                Assert.Equal("知识点", know.Text);
+                know.PerformClick();
+                WordSession.Pump();
+
+                ucKnowLedgePoint form = word.Pane.KpFm;
+                Assert.True(form.Visible);
+                Assert.Equal("1.1", ((Label)Field(form, "lbl_ttnum")).Text);
+                CheckedListBox third = (CheckedListBox)Field(form, "checkedListBox_3rd");
+                Assert.Equal("概括段落大意", third.Items[0].ToString());
+                third.SelectedIndex = 0;
+                third.SetItemChecked(0, true);
+                typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(third, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                Assert.Equal("概括段落大意;", StaticPara.SubTitInfoDict["1.1"].knowledge);
+
+                ((Button)Field(form, "btn_AI")).PerformClick();
+                WordSession.Pump();
+                Assert.Equal(2, StaticPara.SubTitInfoDict["1.1"].topicID.Distinct().Count());
+                Assert.Contains("理解词语含义", StaticPara.SubTitInfoDict["1.1"].knowledge);
+            }
+        }
+
+        [Fact]
+        public void BatchAI_FillsTheKnowledgeOfEveryQuestionWhilePaperIsGenerated()
+        {
+            using (var word = WordSession.Start(mode: 2))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                Assert.True(word.Pane.checkBox_AIKn.Visible);
+                word.Pane.checkBox_AIKn.Checked = true;
+
+                word.ClickPane("生成试卷");
+
+                Assert.True(StaticPara.AIgetKnDone);
+                Assert.All(StaticPara.subTitLst.Where(t => !t.tit1tit2seri.StartsWith("0.")), t => Assert.NotEqual("", t.knowledge ?? ""));
+                Assert.False(word.Pane.checkBox_AIKn.Visible);
+            }
+        }
+
+        [Fact]
+        public void ChangePaperInfo_RenamesThePaperInItsHeader()
+        {
+            using (var word = Generated())
+            {
+                word.ClickPane("修改试卷信息");
+                BasicUserControl info = word.Pane.panel_data.Controls.OfType<BasicUserControl>().Single();
+                TextBox name = WordSession.All(info).OfType<TextBox>().Single(t => t.Text == "示例学校物理期末考试");
+                name.Text = "示例学校物理期中考试";
+                PaneButton(info, "确定").PerformClick();
+                WordSession.Pump();
+
+                Assert.Equal("示例学校物理期中考试", StaticPara.docName);
+                object p1 = "p1";
+                Assert.Equal("示例学校物理期中考试", word.Doc.Bookmarks.get_Item(ref p1).Range.Text);
+                Assert.Equal("试卷名称修改完成。", Message(word));
             }
         }
 
