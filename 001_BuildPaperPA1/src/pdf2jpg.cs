@@ -35,9 +35,6 @@ namespace BuildPaper_PA1
             ImageFormat outFormat = ImageFormat.Png;
             Definition definition = Definition.One;
             PDFFile pdfFile = PDFFile.Open(pdfInputPath);
-            // 图片由 GDI+ 直接按路径写出，路径中的分隔符按本机写法
-            imageOutputPath = imageOutputPath.Replace('\\', Path.DirectorySeparatorChar);
-            imageName = imageName.Replace('\\', Path.DirectorySeparatorChar);
             if (!Directory.Exists(imageOutputPath))
             {
                 Directory.CreateDirectory(imageOutputPath);
