@@ -256,7 +256,8 @@ namespace BuildPaper_PA1
             if (end < 0 && nextnum != "")
             {
                 string[] n = nextnum.Split('.');
-                end = BkPos(false, "Start_Img_" + nextnum, "Start_Img_" + nextnum.Replace('.', '_'),
+                // 下一小题在另一大题时止于该大题的标题之前
+                end = BkPos(false, n[0] != t[0] ? "tit1_" + n[0] : "Start_Img_" + nextnum, "Start_Img_" + nextnum, "Start_Img_" + nextnum.Replace('.', '_'),
                     n.Length > 2 ? "tit3_" + n[0] + "_" + string.Join("d", n.Skip(1)) : "tit2_" + n[0] + "_" + n[1],
                     n[0] != t[0] ? "tit1_" + n[0] : "tit2_" + n[0] + "_" + n[1]);
                 if (end > -1)
