@@ -268,5 +268,30 @@ namespace BuildPaper.Tests
                 Assert.True(File.Exists(Path.Combine(word.Folder, "重传", "重传.pdf")));
             }
         }
+
+        [Fact]
+        public void ExportOfAPaperOverItsPages_OffersTheNextPaper_WhichCreateMakesWithItsOwnHeader()
+        {
+            using (var word = WordSession.Start(mode: 2, editPaper: p => p["paper_size"] = "A4"))
+            using (var modals = new Modals())
+            {
+                // the teacher's paper runs over the two A4 pages of one paper: sections 二 and 三 start new pages
+                foreach (string heading in new[] { "二、填空题", "三、解答题" })
+                {
+                    int at = word.Doc.Content.Text.IndexOf(heading);
+                    word.Doc.Range(at, at).InsertAfter("\f");
+                }
+                word.Click("创建");
+                foreach (string step in new[] { "下一步", "生成试卷", "导出试卷" }) word.ClickPane(step);
+
+                Assert.Contains(modals.Seen, m => m.Contains("是否需要创建第2份试卷"));
+                Assert.Equal("创建", word.Pane.btn_nxt.Text);
+                word.ClickPane("创建");
+
+                Assert.Contains("创建第 2 份试卷完成", Message(word));
+                Assert.Equal(2, StaticPara.PaperNum);
+                Assert.True(word.Doc.Bookmarks.Exists("p2") && word.Doc.Bookmarks.Exists("qr2"));
+            }
+        }
     }
 }
