@@ -325,7 +325,8 @@ namespace BuildPaper_PA1
                 {
                     AIBoxAxis(tit, slicInfo, tit.AIchars);
                 }
-                if ((titinfo.tit2scotag != 0 && tit.subscotag != 0) || titinfo.tit1type == 8001)
+                // 答题卡上判分格随大题的判分标记画出（RefreshTitInfo.InsertBlank），与小题的 subscotag 无关
+                if ((titinfo.tit2scotag != 0 && StaticPara.MarkingStyle != "Online") || titinfo.tit1type == 8001)
                 {
                     CellScoAxis(tit, slicInfo);
                 }

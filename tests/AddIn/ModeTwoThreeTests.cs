@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using BuildPaper_PA1;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace BuildPaper.Tests
+{
+    // Mode 2 (the companion's paper mode 3, pane ModeTwo): the paper plus a separate answer card, 查看答题卡/返回试卷,
+    // export. Mode 3 (paper mode 4, pane ModeThree): an answer card from scratch with the section editor, export.
+    public class ModeTwoThreeTests
+    {
+        const string QrID = "215017295875345701";
+
+        static WordSession Walk(int mode, params string[] steps)
+        {
+            WordSession word = WordSession.Start(mode);
+            word.Click("创建");
+            Next(word, steps);
+            return word;
+        }
+
+        static void Next(WordSession word, params string[] steps)
+        {
+            foreach (string step in steps)
+            {
+                Assert.True(step == word.Pane.btn_nxt.Text, word.Pane.btn_nxt.Text + ": " + Message(word));
+                word.ClickPane(step);
+            }
+        }
+
+        static string Message(WordSession word)
+        {
+            return word.Pane.uc_MsgTit.warni.Text;
+        }
+
+        static string Temp(string name)
+        {
+            return Path.Combine(WordSession.Root, "temp", "synomex", name);
+        }
+
+        /// <summary>The section editor (ucReplaceTitle) the pane shows, filled in and confirmed as the user does.</summary>
+        static void AddSection(WordSession word, string type, int questions, decimal score)
+        {
+            var editor = WordSession.All(word.Pane).OfType<ucReplaceTitle>().Single();
+            var all = WordSession.All(editor).ToList();
+            if (type != null)
+            {
+                ComboBox types = all.OfType<ComboBox>().Single();
+                types.SelectedIndex = types.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(type);
+            }
+            all.OfType<NumericUpDown>().Single(n => n.Name == "num_Tit2Num").Value = questions;
+            all.OfType<NumericUpDown>().Single(n => n.Name == "num_Score").Value = score;
+            all.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
+            WordSession.Pump();
+        }
+
+        /// <summary>
+        /// Answers the modal windows that open while it runs, as the user would: a message box with its first button
+        /// (是 / OK), the save dialog for the paper's PDF with the file name given.
+        /// </summary>
+        sealed class Modals : IDisposable
+        {
+            readonly Timer timer = new Timer { Interval = 100 };
+            public readonly List<string> Seen = new List<string>();
+
+            public Modals(string saveAs = null)
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                    if (modal == null) return;
+                    List<Control> all = WordSession.All(modal).ToList();
+                    Seen.Add(modal.Text);
+                    if (modal.Text == "Save As" && saveAs != null)
+                    {
+                        all.Last(c => c.GetType() == typeof(ComboBox)).Text = saveAs;
+                        all.OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                    }
+                    else
+                    {
+                        Button first = all.OfType<Button>().FirstOrDefault();
+                        if (first != null) first.PerformClick(); else modal.Close();
+                    }
+                };
+                timer.Start();
+            }
+
+            public void Dispose()
+            {
+                timer.Dispose();
+            }
+        }
+
+        /// <summary>Lets the window messages run until the condition holds (the companion answers from another thread).</summary>
+        static void PumpUntil(Func<bool> done, int seconds = 20)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done() && watch.Elapsed.TotalSeconds < seconds)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        static JToken[] Questions(string folder)
+        {
+            JObject json = JObject.Parse(File.ReadAllText(Path.Combine(folder, "JSON.txt")));
+            Assert.Equal(QrID, (string)json["uuid"]);
+            return json["sections"].SelectMany(s => s["questions"]).ToArray();
+        }
+
+        [Fact]
+        public void ModeTwo_CardBesideThePaper_ExportsAndUploadsTheCardModel()
+        {
+            using (var word = Walk(3, "下一步", "创建答题卡"))
+            using (var modals = new Modals(Path.Combine(WordSession.Root, "card.pdf")))
+            {
+                Assert.Equal("返回试卷", word.Pane.btn_card.Text);
+                Assert.StartsWith(QrID + "_card", word.Doc.Name);
+                Next(word, "导出答题卡", "确认导出");
+                string upload = Path.Combine(WordSession.ServerFolder, "upload", QrID);
+                PumpUntil(() => File.Exists(Path.Combine(WordSession.Root, "card.pdf")));
+
+                JToken[] questions = Questions(word.SaveFolder);
+                Assert.Equal(File.ReadAllText(Path.Combine(word.SaveFolder, "JSON.txt")), File.ReadAllText(Path.Combine(upload, "JSON.txt")));
+                Assert.Equal(new[] { "1.1", "1.2", "2.3.1", "2.3.2", "3.4" }, questions.Select(q => (string)q["number"]).ToArray());
+                // every question of the card has its score cells or option boxes where the card's PDF shows them
+                Assert.All(questions, q => Assert.NotEmpty(q["check_cells_axis"]));
+                Assert.True(File.Exists(Path.Combine(upload, "paper.zip")));
+                Assert.StartsWith("上传成功", Message(word));
+            }
+        }
+
+        [Fact]
+        public void ModeThree_CardFromScratch_SectionsAddedThenExported()
+        {
+            using (var word = Walk(4, "下一步"))
+            using (var modals = new Modals(Path.Combine(WordSession.Root, "card3.pdf")))
+            {
+                AddSection(word, null, 3, 1);
+                word.ClickPane("＋添加新大题");
+                AddSection(word, "计算题", 1, 10);
+                Assert.Equal("总分：13 分", word.Pane.lb_totsco.Text);
+                Assert.True(word.Doc.Bookmarks.Exists("tit1_2_"));
+
+                Next(word, "导出答题卡", "确认导出");
+                string upload = Path.Combine(WordSession.ServerFolder, "upload", QrID);
+                PumpUntil(() => File.Exists(Path.Combine(WordSession.Root, "card3.pdf")));
+
+                JToken[] questions = Questions(word.SaveFolder);
+                Assert.Equal(File.ReadAllText(Path.Combine(word.SaveFolder, "JSON.txt")), File.ReadAllText(Path.Combine(upload, "JSON.txt")));
+                Assert.Equal(new[] { "1.1", "1.2", "1.3", "2.1" }, questions.Select(q => (string)q["number"]).ToArray());
+                Assert.Equal(new[] { 3001, 3001, 3001, 4001 }, questions.Select(q => (int)q["question_type"]).ToArray());
+                Assert.StartsWith("上传成功", Message(word));
+            }
+        }
+    }
+}
