@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Microsoft.Office.Interop.Word;
 
 namespace BuildPaper_PA1 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Microsoft.Office.Tools.Ribbon;
-using Word = Microsoft.Office.Interop.Word;
 
 namespace BuildPaper_PA1
 {
