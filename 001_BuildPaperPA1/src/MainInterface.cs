@@ -1815,7 +1815,7 @@ namespace BuildPaper_PA1
 
                 try
                 {
-                    wddoc.ActiveWindow.View.Type = Word.WdViewType.wdOutlineView;
+                    wddoc.ActiveWindow.View.Type = Word.WdViewType.wdPrintView;
                     wddoc.ActiveWindow.View.SeekView = WdSeekView.wdSeekPrimaryHeader;
 
                     BaseModule.wdapp.Selection.HeaderFooter.Range.Delete();

@@ -261,7 +261,7 @@ namespace BuildPaper_PA1
         {
             try
             {
-                BaseModule.wddoc.ActiveWindow.ActivePane.View.Type = Microsoft.Office.Interop.Word.WdViewType.wdOutlineView;
+                BaseModule.wddoc.ActiveWindow.ActivePane.View.Type = Microsoft.Office.Interop.Word.WdViewType.wdPrintView;
                 BaseModule.wddoc.ActiveWindow.ActivePane.View.SeekView = Microsoft.Office.Interop.Word.WdSeekView.wdSeekPrimaryHeader;
                 // With first-page and odd/even headers turned off, the single primary header
                 // covers every page, so one delete clears them all.

@@ -197,6 +197,9 @@ namespace Microsoft.Office.Interop.Word
             get { return seekView; }
             set
             {
+                // As Word: the header, footer or main text is chosen only in print layout view.
+                if (Type != WdViewType.wdPrintView)
+                    throw new COMException("This method or property is not available because the view is not print layout view.");
                 var sel = window.Selection;
                 var doc = window.Document;
                 if (seekView == WdSeekView.wdSeekMainDocument && value != WdSeekView.wdSeekMainDocument)
