@@ -16,7 +16,8 @@ namespace BuildPaper_PA1 {
                     Range rng = RibbonX.ppmode == 0 ? StaticPara.TitScopeRng[subtit.tit1seri + "." + subtit.tit2seri.Split('.')[0]]
                         : rfreshTitList.selTit2Range(subtit.tit1tit2seri, subtit.type);
                     int startPaper = PaperOfPos(rng.Start);
-                    int endPaper = PaperOfPos(rng.End);
+                    // 范围的终点不属于范围，取其前一个字符所在的试卷
+                    int endPaper = PaperOfPos(Math.Max(rng.Start, rng.End - 1));
                     if (ctl == 1) {
                         if (endPaper < StaticPara.PaperNum - 1) lastTit = subtit.tit1tit2seri;
                     } else if (startPaper != endPaper) {
@@ -40,7 +41,8 @@ namespace BuildPaper_PA1 {
                 foreach (KeyValuePair<string, Range> scope in StaticPara.TitScopeRng) {
                     if (scope.Key.StartsWith("0.")) continue;
                     int startPaper = PaperOfPos(scope.Value.Start);
-                    int endPaper = PaperOfPos(scope.Value.End);
+                    // 范围的终点不属于范围，取其前一个字符所在的试卷
+                    int endPaper = PaperOfPos(Math.Max(scope.Value.Start, scope.Value.End - 1));
                     if (startPaper == endPaper) continue;
                     if (startPaper < StaticPara.PaperNum - 1 && (ctl == 0 || endPaper >= StaticPara.PaperNum - 1)) {
                         return "第" + scope.Key + "小题跨越第" + (startPaper + 1) + "、" + (endPaper + 1) + "份试卷，请调整格式后重试。";
