@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BuildPaper_PA1;
 using Xunit;
+using Word = Microsoft.Office.Interop.Word;
 
 namespace BuildPaper.Tests
 {
@@ -82,6 +83,282 @@ namespace BuildPaper.Tests
 
                 Assert.True(pane.IsDisposed);
                 Assert.True(word.Window.IsDisposed);
+            }
+        }
+
+        /// <summary>Mode 1 up to the step where the paper is built (button 导出试卷).</summary>
+        static WordSession BuiltPaper()
+        {
+            var word = WordSession.Start(2);
+            word.Click("创建");
+            word.ClickPane("下一步");
+            word.ClickPane("生成试卷");
+            Assert.True(word.Pane.btn_nxt.Text == "导出试卷", Message(word));
+            return word;
+        }
+
+        /// <summary>The user puts the cursor on a new empty line at the end of the paper.</summary>
+        static void CursorOnNewLastLine(WordSession word)
+        {
+            word.App.Selection.EndKey(Word.WdUnits.wdStory);
+            word.App.Selection.TypeParagraph();
+        }
+
+        [Fact]
+        public void AddNoAnswerZone_InsertsTheBoxAtTheCursor()
+        {
+            using (var word = WordSession.Start(2))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                CursorOnNewLastLine(word);
+                int tables = word.Doc.Tables.Count;
+
+                word.Click("添加禁答区");
+
+                Assert.Equal(tables + 1, word.Doc.Tables.Count);
+                Word.Table zone = word.Doc.Tables[word.Doc.Tables.Count];
+                Assert.StartsWith("请勿在此作答", zone.Cell(1, 1).Range.Text);
+                Assert.Equal(38f, zone.Cell(1, 1).Range.Font.Size);
+                Assert.Equal(Word.WdLineStyle.wdLineStyleSingle, zone.Borders.OutsideLineStyle);
+            }
+        }
+
+        [Fact]
+        public void AddEssayGrid_InsertsA1000CharacterGridWithItsMark()
+        {
+            using (var word = WordSession.Start(2))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                CursorOnNewLastLine(word);
+
+                word.Click("添加作文格");
+
+                Assert.True(word.Doc.Bookmarks.Exists("OrtherArt_1"));
+                Word.Table grid = word.Doc.Bookmarks["OrtherArt_1"].Range.Tables[1];
+                Assert.Equal(96, grid.Rows.Count);
+                Assert.Equal(21, grid.Columns.Count);
+                Assert.Contains("▲1000字", grid.Range.Text);
+            }
+        }
+
+        [Fact]
+        public void DeleteHeader_EmptiesThePrimaryHeaderAndItsLine()
+        {
+            using (var word = WordSession.Start(2))
+            {
+                word.Click("创建");
+                Word.View view = word.Doc.ActiveWindow.View;
+                view.SeekView = Word.WdSeekView.wdSeekPrimaryHeader;
+                word.App.Selection.TypeText("示例学校2026学年第一学期");
+                word.App.Selection.HeaderFooter.Range.ParagraphFormat.Borders[Word.WdBorderType.wdBorderBottom].LineStyle = Word.WdLineStyle.wdLineStyleSingle;
+                view.SeekView = Word.WdSeekView.wdSeekMainDocument;
+
+                word.Click("删除页眉");
+
+                Assert.Equal(Word.WdViewType.wdPrintView, view.Type);
+                view.SeekView = Word.WdSeekView.wdSeekPrimaryHeader;
+                Assert.Equal("", word.App.Selection.HeaderFooter.Range.Text.TrimEnd('\r'));
+                Assert.Equal(Word.WdLineStyle.wdLineStyleNone, word.App.Selection.HeaderFooter.Range.ParagraphFormat.Borders[Word.WdBorderType.wdBorderBottom].LineStyle);
+            }
+        }
+
+        [Fact]
+        public void DeleteEndLines_ShrinksTheLastEmptyLine()
+        {
+            using (var word = WordSession.Start(2))
+            {
+                word.Click("创建");
+                word.App.Selection.EndKey(Word.WdUnits.wdStory);
+                for (int i = 0; i < 3; i++) word.App.Selection.TypeParagraph();
+
+                word.Click("删除末尾空行");
+
+                Word.Paragraph last = word.Doc.Paragraphs[word.Doc.Paragraphs.Count];
+                Assert.Equal("\r", last.Range.Text);
+                Assert.Equal(Word.WdLineSpacing.wdLineSpaceExactly, last.Range.ParagraphFormat.LineSpacingRule);
+                Assert.Equal(0.7f, last.Range.ParagraphFormat.LineSpacing);
+            }
+        }
+
+        [Fact]
+        public void ShowQuestionRanges_CommentsEveryQuestionWithItsNumber()
+        {
+            using (var word = BuiltPaper())
+            {
+                string user = word.App.UserName;
+
+                word.Click("显示小题范围");
+
+                var ids = word.Doc.Comments.Cast<Word.Comment>().Select(c => c.Range.Text).ToArray();
+                Assert.Equal(StaticPara.SubTitInfoDict.Keys.Where(k => !k.StartsWith("0.")).OrderBy(k => k), ids.OrderBy(k => k));
+                Assert.NotEmpty(ids);
+            }
+        }
+
+        [Fact]
+        public void SelectionBrackets_SwitchTheOptionStyle()
+        {
+            using (var word = BuiltPaper())
+            {
+                Assert.Contains("[ A ]", word.Doc.Content.Text);
+
+                word.Click("选择题括号");
+
+                Assert.DoesNotContain("[ A ]", word.Doc.Content.Text);
+                Assert.Contains("[A]", word.Doc.Content.Text);
+                Assert.Contains("[A]", Message(word));
+            }
+        }
+
+        [Fact]
+        public void MarkCheck_ReportsAMissingMarkInRed()
+        {
+            using (var word = BuiltPaper())
+            {
+                word.Doc.Bookmarks["qr1"].Delete();
+
+                word.Click("标记检查");
+
+                Assert.Contains("第1份试卷二维码标记不存在", Message(word));
+            }
+        }
+
+        [Fact]
+        public void BlankCheck_MarksEveryBlankOfAFillInQuestion()
+        {
+            using (var word = BuiltPaper())
+            {
+                // The fill-in question is marked blank by blank (as online marking has it), not by a score cell.
+                StaticPara.SubTitInfoDict["2.3"].subscotag = 0;
+                Word.Range blank = word.Doc.Content;
+                Assert.True(blank.Find.Execute("冰的熔点是______"));
+                blank.InsertAfter("，密度是______");
+                Assert.False(word.Doc.Bookmarks.Exists("blk_2_3_3"));
+
+
+                Assert.True(word.Doc.Bookmarks.Exists("blk_2_3_3"));
+                Assert.Equal("______", word.Doc.Bookmarks["blk_2_3_3"].Range.Text);
+            }
+        }
+
+        [Fact]
+        public void NumberCheck_MarksAQuestionNumberOutOfOrder()
+        {
+            using (var word = WordSession.Start(2))
+            {
+                word.Click("创建");
+                Word.Range three = word.Doc.Content;
+                Assert.True(three.Find.Execute("3．在标准"));
+                three.Text = "5．在标准";
+
+                word.Click("序号检查");
+
+                Assert.Contains("5小题序号", Message(word));
+            }
+        }
+
+        [Fact]
+        public void TemporarySave_RefusedByTheServer_AsksToSaveAgain()
+        {
+            string uuid = "215017295875349002";
+            // The server cannot store this paper's files: a file stands where their folder goes.
+            Directory.CreateDirectory(Path.Combine(WordSession.ServerFolder, "upload"));
+            File.WriteAllText(Path.Combine(WordSession.ServerFolder, "upload", uuid), "");
+            using (var word = WordSession.Start(2, editPaper: p => p["uuid"] = uuid))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                var shown = new System.Collections.Generic.List<string>();
+                word.Pane.uc_MsgTit.warni.TextChanged += (s, e) => shown.Add(word.Pane.uc_MsgTit.warni.Text);
+
+                Answer("No");
+                word.Click("暂存");
+
+                Assert.True(PumpUntil(() => shown.Contains("网络连接失败，点击“暂存”尝试再次暂存试卷。")));
+            }
+        }
+
+        [Fact]
+        public void CompanionMessages_TokenLockUnlockAndClose()
+        {
+            using (var word = WordSession.Start(2))
+            {
+                word.Click("创建");
+                var paper = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(word.PaperFile));
+                paper["token"] = "renewed-token";
+                File.WriteAllText(word.PaperFile, paper.ToString());
+                MainInterface pane = word.Pane;
+
+                Companion.CompanionApp.Send("token");
+                Assert.Equal("renewed-token", StaticPara.token);
+
+                Companion.CompanionApp.Send("lock");
+                Assert.False(word.Window.Enabled);
+                Companion.CompanionApp.Send("unlock");
+                Assert.True(word.Window.Enabled);
+
+                Companion.CompanionApp.Send("close");
+                WordSession.Pump();
+                Assert.True(pane.IsDisposed);
+                Assert.True(word.Window.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void InternalTests_ShownOnlyToDevTester()
+        {
+            using (var word = WordSession.Start(2))
+                Assert.Equal(Environment.UserName == "devtester", Globals.Ribbons.Ribbon1.option.Visible);
+        }
+
+        // The group 内部测试 shows only to the Windows user devtester; the tests press its buttons as that user does.
+        [Theory]
+        [InlineData("M1", typeof(ModeOne))]
+        [InlineData("M2", typeof(ModeTwo))]
+        [InlineData("M3", typeof(ModeThree))]
+        public void ModeButtons_OpenThatModesPane(string button, Type pane)
+        {
+            using (var word = WordSession.Start(2))
+            {
+                word.Click(button);
+
+                Assert.IsType(pane, word.Pane);
+                Assert.StartsWith("智慧出卷", RibbonX.ctp1.Title);
+            }
+        }
+
+        /// <summary>暂存 after the scan: the save folder then holds the paper's history (JSON_History.txt) and Word copy.</summary>
+        static void SaveTemporarily(WordSession word)
+        {
+            word.Click("创建");
+            word.ClickPane("下一步");
+            Answer("No");
+            word.Click("暂存");
+            Assert.True(File.Exists(Path.Combine(word.SaveFolder, "JSON_History.txt")));
+        }
+
+        [Fact]
+        public void M1Auto_NextPaperTakesTheSettingsOfTheChosenRecord()
+        {
+            using (var word = WordSession.Start(2))
+            {
+                SaveTemporarily(word);
+                string record = Path.Combine(word.SaveFolder, "JSON_History.txt");
+                var history = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(record));
+                Assert.Equal("mix", (string)history["StuNumMode"]);
+                history["StuNumMode"] = "qr";
+                File.WriteAllText(record, history.ToString());
+
+                word.Click("M1自动");
+                Form auto = Application.OpenForms.OfType<fmAutoPaper>().Single();
+                WordSession.All(auto).OfType<TextBox>().Single().Text = record;
+                WordSession.All(auto).OfType<Button>().Single(b => b.Text == "确定").PerformClick();
+                word.Click("M1");
+                word.ClickPane("下一步");
+
+                Assert.Equal("qr", StaticPara.StuNumMode);
             }
         }
     }
