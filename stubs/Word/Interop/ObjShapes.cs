@@ -296,6 +296,13 @@ namespace Microsoft.Office.Interop.Word
             }
             else if (start == 0 && end >= story.Length && story == story.Document.Main) pos = story.Document.Application.SelectionStartIn(story.Document);
             else pos = start;
+            // a picture put in a table cell narrower than it is made smaller to fit the cell, as Word does
+            var cell = st.CellAt(pos);
+            if (cell != null)
+            {
+                float room = cell.Width - cell.Row.Table.LeftPadding - cell.Row.Table.RightPadding;
+                if (room > 0 && w > room) { h = h * room / w; w = room; }
+            }
             var s = st.InsertInline(pos, w, h, null);
             s.Image = data;
             return s;
