@@ -24,7 +24,7 @@ namespace BuildPaper.Tests
             word.Click("创建");
             foreach (string step in steps)
             {
-                Assert.Equal(step, word.Pane.btn_nxt.Text);
+                Assert.True(step == word.Pane.btn_nxt.Text, "the pane offers " + word.Pane.btn_nxt.Text + ": " + Message(word));
                 word.ClickPane(step);
             }
             return word;
