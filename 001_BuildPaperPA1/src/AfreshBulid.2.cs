@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace BuildPaper_PA1
 {
     public partial class AfreshBulid
@@ -13,6 +15,16 @@ namespace BuildPaper_PA1
             string newName = StaticMedian.docName;
             if (is_Save)
             {
+                // InterimSave 不复制大题行（"0."），重建的小题表需要它们（试卷管理对话框同样补入）
+                foreach (KeyValuePair<string, SubTitInfo> sti in StaticPara.SubTitInfoDict)
+                {
+                    if (sti.Key.StartsWith("0.") && !StaticMedian.SubTitInfoDict.ContainsKey(sti.Key))
+                    {
+                        SubTitInfo s_sti = new SubTitInfo();
+                        InitSubTitInfo(s_sti, sti.Value);
+                        StaticMedian.SubTitInfoDict.Add(sti.Key, s_sti);
+                    }
+                }
                 AfreshBulidMedian();
             }
             if (!is_Auto && changeName != null)

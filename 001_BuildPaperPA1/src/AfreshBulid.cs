@@ -612,6 +612,7 @@ namespace BuildPaper_PA1
                 {
                     SD.ReObjectiveScan();       //以修改后题目信息为据生成目录、扫描、保存计算题分值
                     StaticPara.PaperNum = 1;  //将试卷数量置为1，避免序号重用现象影响接下来的操作
+                    RibbonX.uc_Main.InsertPaperHead();  //卷头已随学号删除，重新插入
                     ISC.InsertCellsFlow();      //插入分值框
                     RibbonX.uc_Main.ucDataGrid.UpdateFormat();
                     // The new caption is not "生成试卷", so a later rebuild runs the cleanup again.

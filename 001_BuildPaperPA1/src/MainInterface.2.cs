@@ -94,23 +94,15 @@ namespace BuildPaper_PA1
                 }
                 StaticPara.UpdateProBar();
 
-                //卷头：二维码、试卷名称、学号
                 StaticPara.PaperNum = 1;
-                InsertScoreCell insCells = new InsertScoreCell();
-                if (!BaseModule.wddoc.Bookmarks.Exists("qr1"))
+                if (!InsertPaperHead())
                 {
-                    BaseModule.wdapp.Selection.HomeKey(Word.WdUnits.wdStory);
-                    BaseModule.wdapp.Selection.TypeParagraph();
-                    BaseModule.wdapp.Selection.HomeKey(Word.WdUnits.wdStory);
-                    if (!insCells.Insert4StuNum(StaticPara.docName, StaticPara.saveFolder + "qr0.png", StaticPara.stuNums, 0, BaseModule.wddoc))
-                    {
-                        uc_MsgTit.writeMsg(MessageType.Error, "插入二维码出错，请重新制作试卷", Color.Black);
-                        return false;
-                    }
+                    return false;
                 }
                 StaticPara.UpdateProBar();
 
                 //判分格
+                InsertScoreCell insCells = new InsertScoreCell();
                 insCells.InsertCellsFlow();
                 BaseModule.wdapp.Selection.HomeKey(Word.WdUnits.wdStory);
 
@@ -139,6 +131,26 @@ namespace BuildPaper_PA1
                 uc_MsgTit.writeMsg(MessageType.Error, "生成试卷出错！请检查试卷格式或重新制作试卷", Color.Black);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// 模式一试卷的卷头（二维码、试卷名称、学号）：文档中还没有第一份试卷的卷头（书签 qr1）时插入到文首
+        /// </summary>
+        public bool InsertPaperHead()
+        {
+            if (BaseModule.wddoc.Bookmarks.Exists("qr1"))
+            {
+                return true;
+            }
+            BaseModule.wdapp.Selection.HomeKey(Word.WdUnits.wdStory);
+            BaseModule.wdapp.Selection.TypeParagraph();
+            BaseModule.wdapp.Selection.HomeKey(Word.WdUnits.wdStory);
+            if (!new InsertScoreCell().Insert4StuNum(StaticPara.docName, StaticPara.saveFolder + "qr0.png", StaticPara.stuNums, 0, BaseModule.wddoc))
+            {
+                uc_MsgTit.writeMsg(MessageType.Error, "插入二维码出错，请重新制作试卷", Color.Black);
+                return false;
+            }
+            return true;
         }
 
         /// <summary>
