@@ -34,6 +34,9 @@ namespace WordStandIn
                 e.Cancel = textMenu.Items.Count == 0;
             };
             documentView.ContextMenuStrip = textMenu;
+            // Where the user clicks or selects in the text, Word's selection goes.
+            documentView.MouseUp += (s, e) => SelectFromView();
+            documentView.KeyUp += (s, e) => SelectFromView();
             TaskPaneArea.Controls.Add(documentView);
             Controls.Add(TaskPaneArea);
             Controls.Add(ribbon);
@@ -43,7 +46,29 @@ namespace WordStandIn
             application.Refreshed += () => BeginInvoke(new Action(RefreshDocument));
             // Word quits even while its window is locked; Mono does not close a disabled form, so it is enabled first.
             application.Quitting += () => BeginInvoke(new Action(() => { Enabled = true; Close(); }));
+            // Word's process ends with its window: the files of the documents still open are let go.
+            Disposed += (s, e) => { foreach (Word.Document d in application.Documents) d.Release(); };
             RefreshDocument();
+        }
+
+        /// <summary>Sets the active document's selection to the text selected (or the caret) in the view.</summary>
+        void SelectFromView()
+        {
+            if (application.Documents.Count == 0) return;
+            string text = application.ActiveDocument.Content.Text;
+            // The view shows "\r\a" (end of cell) as one tab and "\r" as a line break "\r\n".
+            Func<int, int> place = view =>
+            {
+                int d = 0;
+                for (int v = 0; v < view && d < text.Length; d++)
+                {
+                    if (text[d] == '\r' && d + 1 < text.Length && text[d + 1] == '\a') { v += 1; d++; }
+                    else v += text[d] == '\r' ? 2 : 1;
+                }
+                // as in Word, the caret stays before the document's last paragraph mark
+                return Math.Min(d, Math.Max(text.Length - 1, 0));
+            };
+            application.ActiveDocument.Range(place(documentView.SelectionStart), place(documentView.SelectionStart + documentView.SelectionLength)).Select();
         }
 
         /// <summary>Shows the title and text of the active document.</summary>
