@@ -56,13 +56,13 @@ namespace BuildPaper_PA1 {
         }
 
         /// <summary>
-        /// 检查文档中每个手写判分格（解答题 blankstyle[0] 为 2）是否存在且未被修改。返回空串表示正确，否则为提示。
+        /// 检查文档中每个手写判分格（判分标记为 0 的大题中的解答题，RefreshTitInfo.ArtificialMarkCalc 所画的分数框）是否存在且未被修改。返回空串表示正确，否则为提示。
         /// </summary>
         public string CheckCells(Document doc) {
             wddoc = doc;
             foreach (SubTitInfo subtit in StaticPara.subTitLst) {
                 if (subtit.tit1tit2seri.StartsWith("0.") || !s_Between(subtit.type, 4000, 6000)) continue;
-                if (subtit.blankstyle == null || subtit.blankstyle[0] != 2) continue;
+                if (StaticPara.MarkingStyle == "Online" || StaticPara.TitInfoDict[subtit.tit1seri].tit2scotag != 0) continue;
                 string rets = CheckCellsMan(subtit);
                 if (rets != "") return rets;
             }

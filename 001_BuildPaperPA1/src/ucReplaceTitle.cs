@@ -36,6 +36,8 @@ namespace BuildPaper_PA1
                 titInfo.charnums = 4;
                 titInfo.tit2nums = 1;
                 titInfo.tit2score = 1;
+                // 判分标记与扫描所得的答题卡大题相同（ScanDoc.CreateDataTree，ppmode 非 0）
+                titInfo.tit2scotag = StaticPara.IsExistScoTag ? 2 : 0;
                 txt_TitName.Text = BaseModule.titChineseSeq(titInfo.tit1seri) + "、" +
                     StaticPara.TypeDict.FirstOrDefault(q => q.Value == titInfo.tit1type).Key;
                 label1.Text = "添加第" + titInfo.tit1seri + "大题";
