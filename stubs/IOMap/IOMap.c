@@ -141,7 +141,35 @@ int mkdir(const char *path, mode_t m)
     return r;
 }
 int rmdir(const char *path) { REAL(rmdir); char b[PATH_MAX]; return real_rmdir(map(path, b)); }
-int unlink(const char *path) { REAL(unlink); char b[PATH_MAX]; return real_unlink(map(path, b)); }
+/* Windows refuses to delete a file that is open (the add-in relies on it: Word keeps its open document's file
+ * open, so emptying the folder leaves that file in place). A file open in this process is not deleted. */
+static int open_here(const char *p)
+{
+    char full[PATH_MAX], fd[64], target[PATH_MAX];
+    REAL(realpath);
+    REAL(readlink);
+    if (!real_realpath(p, full)) return 0;
+    DIR *d = opendir("/proc/self/fd");
+    if (!d) return 0;
+    int found = 0;
+    struct dirent *e;
+    while (!found && (e = readdir(d))) {
+        snprintf(fd, sizeof fd, "/proc/self/fd/%s", e->d_name);
+        ssize_t n = real_readlink(fd, target, sizeof target - 1);
+        if (n > 0) { target[n] = 0; found = strcmp(target, full) == 0; }
+    }
+    closedir(d);
+    return found;
+}
+
+int unlink(const char *path)
+{
+    REAL(unlink);
+    char b[PATH_MAX];
+    const char *m = map(path, b);
+    if (is_active() && open_here(m)) { errno = EACCES; return -1; }
+    return real_unlink(m);
+}
 DIR *opendir(const char *path) { REAL(opendir); char b[PATH_MAX]; return real_opendir(map(path, b)); }
 ssize_t readlink(const char *path, char *o, size_t n) { REAL(readlink); char b[PATH_MAX]; return real_readlink(map(path, b), o, n); }
 char *realpath(const char *path, char *o) { REAL(realpath); char b[PATH_MAX]; return real_realpath(map(path, b), o); }

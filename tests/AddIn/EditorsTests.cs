@@ -87,6 +87,18 @@ namespace BuildPaper.Tests
             timer.Start();
         }
 
+        /// <summary>Lets Word's window run until the condition holds (the companion answers later).</summary>
+        static bool PumpUntil(Func<bool> condition, int seconds = 20)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return condition();
+        }
+
         static object Field(object o, string name)
         {
             for (Type t = o.GetType(); ; t = t.BaseType)
@@ -117,6 +129,11 @@ namespace BuildPaper.Tests
                 Assert.Contains("b_001_0005_1_之", points);
                 Assert.Contains("b_001_0004_m1_习", points);
                 Assert.True(File.Exists(Path.Combine(word.SaveFolder, "Sub_Pic", "1.2.png")));
+
+                word.ClickPane("导出试卷");
+                string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
+                Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), Message(word));
+                Assert.True(File.Exists(Path.Combine(uploaded, "paper.zip")));
             }
         }
 

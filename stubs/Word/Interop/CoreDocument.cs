@@ -16,6 +16,7 @@ namespace Microsoft.Office.Interop.Word
             var doc = (Document)this;
             if (Range.Given(SaveChanges) && Convert.ToInt32(SaveChanges) != 0) doc.Save();
             doc.Application.Documents.Remove(doc);
+            doc.Release();
         }
 
         public void Close(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument)

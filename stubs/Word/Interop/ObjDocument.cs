@@ -26,7 +26,8 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>The file's full path ("" until the document is saved or when it was opened from nothing).</summary>
         public string FullName { get { return fullName ?? Name; } }
         public string Name { get { return fullName != null ? System.IO.Path.GetFileName(fullName) : untitledName ?? (untitledName = "文档" + (++untitled)); } }
-        public string Path { get { return fullName != null ? System.IO.Path.GetDirectoryName(fullName) : ""; } }
+        /// <summary>The file's folder, written as Word writes it (Windows separators; the add-in cuts "\Word" off it).</summary>
+        public string Path { get { return fullName != null ? System.IO.Path.GetDirectoryName(fullName).Replace('/', '\\') : ""; } }
         string untitledName;
         static int untitled;
 
@@ -46,12 +47,30 @@ namespace Microsoft.Office.Interop.Word
             return file + (f == (int)WdSaveFormat.wdFormatDocument ? ".doc" : f == (int)WdSaveFormat.wdFormatPDF ? ".pdf" : ".docx");
         }
 
-        internal void OpenedFrom(string path) { fullName = System.IO.Path.GetFullPath(Native(path)); }
+        internal void OpenedFrom(string path) { fullName = System.IO.Path.GetFullPath(Native(path)); Hold(); }
+
+        // Word keeps the file of an open document open, so that Windows refuses to delete it until the document
+        // is closed or saved under another name.
+        System.IO.FileStream held;
+
+        internal void Hold()
+        {
+            Release();
+            held = new System.IO.FileStream(fullName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
+        }
+
+        internal void Release()
+        {
+            if (held != null) held.Dispose();
+            held = null;
+        }
 
         public void Save()
         {
             if (fullName == null) throw new COMException("The document has no file name yet.", unchecked((int)0x800A1066));
+            Release();
             SaveDocx(fullName);
+            Hold();
             Saved = true;
         }
 
@@ -68,8 +87,10 @@ namespace Microsoft.Office.Interop.Word
                 ExportAsFixedFormat(file, WdExportFormat.wdExportFormatPDF);
                 return;
             }
+            Release();
             SaveDocx(file);
             fullName = System.IO.Path.GetFullPath(file);
+            Hold();
             Saved = true;
         }
 
