@@ -250,6 +250,94 @@ namespace BuildPaper.Tests
         }
 
         [Fact]
+        public void ChoiceRules_MakeASingleChoiceQuestionMultipleWithPartialCredit()
+        {
+            using (var word = Generated())
+            {
+                Button rules = Hover(word, "1.1", 5);
+                Assert.Equal("规则", rules.Text);
+                rules.PerformClick();
+                WordSession.Pump();
+
+                ucMultiselRulesControl editor = word.Pane.panel_data.Controls.OfType<ucMultiselRulesControl>().Single();
+                WordSession.All(editor).OfType<RadioButton>().Single(r => r.Text == "多选题").PerformClick();
+                WordSession.All(editor).OfType<RadioButton>().Single(r => r.Text == "选对但不全，得").PerformClick();
+                PaneButton(editor, "确定").PerformClick();
+                WordSession.Pump();
+
+                SubTitInfo multi = StaticPara.SubTitInfoDict["1.1"];
+                Assert.Equal(3501, multi.type);
+                Assert.Equal("选对但不全，得（1.5）分", multi.step);
+                Assert.Equal(new[] { 1f, 1.5f }, multi.scoreLst);
+                Assert.False(word.Pane.panel_data.Controls.Contains(editor));
+            }
+        }
+
+        [Fact]
+        public void MultiScores_SetTheScoringBarOfAWorkedAnswer()
+        {
+            using (var word = Generated())
+            {
+                Hover(word, "3.4", 3).PerformClick();
+                WordSession.Pump();
+
+                BasicUserControl editor = word.Pane.panel_data.Controls.OfType<BasicUserControl>().Single();
+                DataGridView bars = WordSession.All(WordSession.All(editor).OfType<ucMultiScoManage>().Single()).OfType<DataGridView>().Single();
+                Assert.Equal("10", bars[2, 0].Value.ToString());
+                Type(bars, 0, 2, "8");
+                PaneButton(editor, "确定").PerformClick();
+                WordSession.Pump();
+
+                SubTitInfo worked = StaticPara.SubTitInfoDict["3.4"];
+                Assert.Equal(8f, float.Parse(worked.score));
+                Assert.Equal(8f, worked.mutilscostp[0][0]);
+                Assert.Contains("3.4", StaticPara.ToBeRevised);
+
+                word.ClickPane("确认修改");
+                Assert.Empty(StaticPara.ToBeRevised);
+            }
+        }
+
+        [Fact]
+        public void AddBelow_AsksForTheScoreThenForTheNewQuestionsPlaceInWord()
+        {
+            using (var word = WordSession.Start(mode: 2))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                word.Pane.dGrid_CellMouseDown(Grid(word), new DataGridViewCellMouseEventArgs(2, RowOf(word, "1.2"), 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)));
+                ContextMenuStrip menu = (ContextMenuStrip)Field(word.Pane, "contextMS_List");
+                menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "在下方添加小题").PerformClick();
+                WordSession.Pump();
+
+                BasicUserControl editor = word.Pane.panel_data.Controls.OfType<BasicUserControl>().Single();
+                PaneButton(editor, "确定").PerformClick();
+                WordSession.Pump();
+
+                Assert.True(ScanChange.is_Add);
+                Assert.Equal("请点击第1.3题题目开始位置", Message(word));
+            }
+        }
+
+        [Fact]
+        public void ChangePaperInfo_WithAnotherSetting_RebuildsThePaper()
+        {
+            using (var word = Generated())
+            {
+                word.ClickPane("修改试卷信息");
+                BasicUserControl info = word.Pane.panel_data.Controls.OfType<BasicUserControl>().Single();
+                WordSession.All(info).OfType<CheckBox>().Single(c => c.Text == "缺考标记").Checked = false;
+                PaneButton(info, "确定").PerformClick();
+                WordSession.Pump();
+
+                Assert.False(StaticPara.is_absence);
+                Assert.Equal("试卷重新创建完成。", Message(word));
+                Assert.DoesNotContain("缺考", word.Doc.Content.Text);
+                Assert.True(word.Doc.Bookmarks.Exists("qr1"));
+            }
+        }
+
+        [Fact]
         public void Dictation_ScansTheAnswersIntoWritingQuestionsAndCreatesTheBoxes()
         {
             using (var word = Special(3, "古诗文默写练习", "一、古诗文默写", "1．【学而时习之】，不亦说乎。", "2．温故而知新，【可以为师矣】。"))
