@@ -122,6 +122,34 @@ namespace BuildPaper_PA1
         }
 
         /// <summary>
+        /// 记下小题的起止页（StaticPara.scoPage，同时记在所属二级小题下，以其第一个小题为准）
+        /// </summary>
+        private Point SetScoPage(SubTitInfo subtit, int startPage, int endPage)
+        {
+            Point pg = new Point(startPage, endPage < startPage ? startPage : endPage);
+            StaticPara.scoPage[subtit.tit1tit2seri] = pg;
+            string parent = subtit.tit1seri + "." + subtit.tit2seri.Split('.')[0];
+            if (!StaticPara.scoPage.ContainsKey(parent) || parent == subtit.tit1tit2seri)
+            {
+                StaticPara.scoPage[parent] = pg;
+            }
+            return pg;
+        }
+
+        /// <summary>
+        /// 逐题取坐标之前备好所有小题的起止页：选择题的选项（SelOptionAxisNew）要用到下一小题的起始页
+        /// </summary>
+        private void ScoPages()
+        {
+            StaticPara.scoPage.Clear();
+            foreach (SubTitInfo subtit in StaticPara.SubTitInfoDict.Values.Where(t => !t.tit1tit2seri.StartsWith("0.")))
+            {
+                Range rng = SubTitRange(subtit);
+                SetScoPage(subtit, PosXY(rng.Start)[0], PosXY(rng.End)[0]);
+            }
+        }
+
+        /// <summary>
         /// 小题的图片区域（scope4pic）：由小题范围的起止位置算出，记下起止页（StaticPara.scoPage，同时记在所属二级小题下），
         /// 再按版式分页分栏（ScanCardAxis）。
         /// </summary>
@@ -132,13 +160,7 @@ namespace BuildPaper_PA1
             Range endRng = BaseModule.wddoc.Range(rng.End, rng.End);
             int[] e = PosXY(rng.End);
             int yEnd = e[2] + (int)(endRng.ParagraphFormat.LineSpacing * zoom);
-            Point pg = new Point(s[0], e[0] < s[0] ? s[0] : e[0]);
-            StaticPara.scoPage[subtit.tit1tit2seri] = pg;
-            string parent = subtit.tit1seri + "." + subtit.tit2seri.Split('.')[0];
-            if (!StaticPara.scoPage.ContainsKey(parent) || parent == subtit.tit1tit2seri)
-            {
-                StaticPara.scoPage[parent] = pg;
-            }
+            Point pg = SetScoPage(subtit, s[0], e[0]);
             slicInfo.paperIndex = s[0] / StaticPara.PgCircle;
             int xStart = (int)((s[0] % 2 == 0 ? BaseModule.basePage.LeftMargin : BaseModule.basePage.RightMargin) * zoom) - (StaticPara.PgCircle == 6 ? 0 : 20);
             int xEnd = xStart + (int)(BaseModule.wdapp.CentimetersToPoints(StaticPara.PaperWidth) * zoom) + 10;

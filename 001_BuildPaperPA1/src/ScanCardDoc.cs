@@ -993,6 +993,7 @@ namespace BuildPaper_PA1
         {
             try
             {
+                ScoPages();
                 // The order of the tests matters because "0." entries are skipped before any type
                 // check. The first question returning false ends the whole scan.
                 foreach (SubTitInfo tit in StaticPara.SubTitInfoDict.Values)
