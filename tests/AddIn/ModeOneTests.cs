@@ -270,7 +270,7 @@ namespace BuildPaper.Tests
         }
 
         [Fact]
-        public void ExportOfAPaperOverItsPages_OffersTheNextPaper_WhichCreateMakesWithItsOwnHeader()
+        public void PaperOverItsPages_OffersTheNextPaper_CreateMakesIt_AndBothAreExported()
         {
             using (var word = WordSession.Start(mode: 2, editPaper: p => p["paper_size"] = "A4"))
             using (var modals = new Modals())
@@ -291,6 +291,17 @@ namespace BuildPaper.Tests
                 Assert.Contains("创建第 2 份试卷完成", Message(word));
                 Assert.Equal(2, StaticPara.PaperNum);
                 Assert.True(word.Doc.Bookmarks.Exists("p2") && word.Doc.Bookmarks.Exists("qr2"));
+                // both papers are exported and uploaded: each has its page images and its PDF
+                modals.SaveAs = Path.Combine(word.Folder, "两份.pdf");
+                word.ClickPane("导出试卷");
+                word.ClickPane("确认导出");
+                string[] pdfs = { Path.Combine(word.Folder, "两份", "两份_0.pdf"), Path.Combine(word.Folder, "两份", "两份_1.pdf") };
+                PumpUntil(() => pdfs.All(File.Exists));
+
+                Assert.True(pdfs.All(File.Exists));
+                Assert.True(File.Exists(Path.Combine(word.SaveFolder, QrID + "_1_0.png")));
+                JObject json = JObject.Parse(File.ReadAllText(Path.Combine(WordSession.ServerFolder, "upload", QrID, "JSON.txt")));
+                Assert.Equal(2, json["sections"].Count());
             }
         }
     }
