@@ -2539,6 +2539,8 @@ namespace BuildPaper_PA1
                 return;
             }
             int curRow = dGrid.CurrentCell.RowIndex;
+            // Mono 在清空小题列表之后才离开当前格，此时该行已无小题
+            if (curRow >= 0 && dGrid.Rows[curRow].Cells[1].Value == null) return;
             if (curRow >= 0 && !dGrid.Rows[curRow].Cells[1].Value.ToString().StartsWith("0.") && (RibbonX.ppmode == 0 || RibbonX.ppmode == 1 && !BaseModule.wddoc.Name.Contains("_card")))
             {
                 string tit1tit2 = dGrid.Rows[curRow].Cells[1].Value.ToString().Split('.')[0] + "." + dGrid.Rows[curRow].Cells[1].Value.ToString().Split('.')[1];

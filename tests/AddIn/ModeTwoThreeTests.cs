@@ -59,6 +59,17 @@ namespace BuildPaper.Tests
             WordSession.Pump();
         }
 
+        /// <summary>Types a new score into the question's score cell of the grid, as the user does.</summary>
+        static void EditScore(WordSession word, string question, decimal score)
+        {
+            DataGridView grid = word.Pane.ucDataGrid.dGridView;
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[1].Value.ToString() == question).Cells[3];
+            Assert.True(grid.BeginEdit(true));
+            ((NumericUpDown)grid.EditingControl).Value = score;
+            grid.EndEdit();
+            WordSession.Pump();
+        }
+
         /// <summary>
         /// Answers the modal windows that open while it runs, as the user would: a message box with its first button
         /// (是 / OK), the save dialog for the paper's PDF with the file name given.
@@ -157,6 +168,128 @@ namespace BuildPaper.Tests
                 Assert.Equal(new[] { "1.1", "1.2", "1.3", "2.1" }, questions.Select(q => (string)q["number"]).ToArray());
                 Assert.Equal(new[] { 3001, 3001, 3001, 4001 }, questions.Select(q => (int)q["question_type"]).ToArray());
                 Assert.StartsWith("上传成功", Message(word));
+            }
+        }
+
+        [Fact]
+        public void ModeTwo_CardButton_SwitchesBetweenCardAndPaper()
+        {
+            using (var word = Walk(3, "下一步", "创建答题卡"))
+            {
+                word.ClickPane("返回试卷");
+                Assert.Equal(QrID + "_source.docx", word.Doc.Name);
+                Assert.Equal("查看答题卡", word.Pane.btn_card.Text);
+                Assert.False(word.Pane.btn_changeName.Enabled);
+                Assert.Equal(1, word.App.Documents.Count);
+
+                word.ClickPane("查看答题卡");
+                Assert.Equal(QrID + "_card.docx", word.Doc.Name);
+                Assert.Equal("返回试卷", word.Pane.btn_card.Text);
+                Assert.True(word.Pane.btn_changeName.Enabled);
+                Assert.True(word.Doc.Bookmarks.Exists("j_3_4"));
+            }
+        }
+
+        [Fact]
+        public void ModeTwo_ScoreEditedOnThePaper_ConfirmChangeRebuildsTheCard()
+        {
+            using (var word = Walk(3, "下一步", "创建答题卡"))
+            {
+                word.ClickPane("返回试卷");
+                EditScore(word, "3.4", 12);
+                Assert.Equal("确认修改", word.Pane.btn_nxt.Text);
+
+                word.ClickPane("确认修改");
+
+                // the card is shown again, with the new score
+                Assert.Equal(QrID + "_card.docx", word.Doc.Name);
+                object name = "tit1_3_4";
+                Assert.Contains("(12分)", word.Doc.Bookmarks.get_Item(ref name).Range.Paragraphs[1].Range.Text);
+                Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
+            }
+        }
+
+        [Fact]
+        public void ModeTwo_BackAtCardExport_ReopensTheScannedPaper()
+        {
+            using (var word = Walk(3, "下一步", "创建答题卡"))
+            using (var modals = new Modals())
+            {
+                word.ClickPane("返回设置");
+
+                Assert.Contains("信息提示", modals.Seen);
+                Assert.Equal(QrID + "_ori.docx", word.Doc.Name);
+                Assert.Equal("下一步", word.Pane.btn_nxt.Text);
+                Assert.False(word.Doc.Bookmarks.Exists("j_3_4"));
+            }
+        }
+
+        [Fact]
+        public void ModeTwo_ReEditAfterExport_GoesBackToTheCardEditor()
+        {
+            using (var word = Walk(3, "下一步", "创建答题卡", "导出答题卡"))
+            {
+                Assert.Equal("确认导出", word.Pane.btn_nxt.Text);
+                Assert.True(word.Pane.btn_axisconfirm.Visible);
+
+                word.ClickPane("重新编辑");
+
+                Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
+                Assert.False(word.Pane.btn_axisconfirm.Visible);
+                Assert.True(word.Doc.Bookmarks.Exists("j_3_4"));
+                Assert.Equal(Microsoft.Office.Interop.Word.WdProtectionType.wdNoProtection, word.Doc.ProtectionType);
+            }
+        }
+
+        [Fact]
+        public void CardExport_RefusesAHalfPointTotal()
+        {
+            using (var word = Walk(3, "下一步", "创建答题卡"))
+            {
+                EditScore(word, "3.4", 9.5m);
+                word.ClickPane("确认修改");
+
+                word.ClickPane("导出答题卡");
+
+                Assert.Equal("总分必须为整数，请调整。", Message(word));
+                Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
+                Assert.False(File.Exists(Path.Combine(word.SaveFolder, "JSON_History.txt")));
+            }
+        }
+
+        [Fact]
+        public void ModeThree_EditorCancelled_AddsNoSectionAndExportIsRefused()
+        {
+            using (var word = Walk(4, "下一步"))
+            {
+                var editor = WordSession.All(word.Pane).OfType<ucReplaceTitle>().Single();
+                WordSession.All(editor).OfType<Button>().Single(b => b.Text == "取消").PerformClick();
+                WordSession.Pump();
+                Assert.Empty(WordSession.All(word.Pane).OfType<ucReplaceTitle>());
+                Assert.Empty(StaticPara.TitInfoDict);
+
+                word.ClickPane("导出答题卡");
+
+                Assert.Equal("无大题，不可导出试卷！", Message(word));
+                Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
+            }
+        }
+
+        [Fact]
+        public void ModeThree_BackAsked_ClearsTheCard()
+        {
+            using (var word = Walk(4, "下一步"))
+            using (var modals = new Modals())
+            {
+                AddSection(word, null, 2, 2);
+                Assert.True(word.Doc.Bookmarks.Exists("tit1_1_"));
+
+                word.ClickPane("返回设置");
+
+                Assert.Contains("信息提示", modals.Seen);
+                Assert.Equal("下一步", word.Pane.btn_nxt.Text);
+                Assert.Empty(StaticPara.subTitLst);
+                Assert.Equal("\r", word.Doc.Content.Text);
             }
         }
     }

@@ -2,6 +2,7 @@
 // A Range follows edits made elsewhere (its span is registered with the story) and edits through the edit
 // primitive Story.ReplaceText.
 using System;
+using System.Linq;
 using System.Reflection;
 
 namespace Microsoft.Office.Interop.Word
@@ -92,7 +93,8 @@ namespace Microsoft.Office.Interop.Word
                 if (n < 0) { e = s; s = Math.Max(0, s + n); } else e = Math.Min(Story.Length - 1, s + n);
             }
             if (e == Story.Length) e--;
-            if (e - s >= 2 && Story.Text.Substring(e - 2, 2) == "\r\a") e -= 2;
+            // a cell's end mark stays, unless the range holds its whole table (then the table goes with the text)
+            if (e - s >= 2 && Story.Text.Substring(e - 2, 2) == "\r\a" && !Story.TableList.Any(t => t.RowList.Count > 0 && t.Start >= s && t.End == e)) e -= 2;
             if (e <= s) return 0;
             Story.ReplaceText(s, e, "");
             Span.Start = s; Span.End = s;
