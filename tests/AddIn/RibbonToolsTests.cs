@@ -12,24 +12,33 @@ namespace BuildPaper.Tests
     // Word stand-in loads it.
     public class RibbonToolsTests
     {
-        /// <summary>Presses the button with this text on the next modal box (MessageBox) that opens.</summary>
-        static void Answer(string button)
+        /// <summary>Presses the button with this text on the next modal box (MessageBox) that opens; the list gets the
+        /// box's message.</summary>
+        static System.Collections.Generic.List<string> Answer(string button)
         {
+            var shown = new System.Collections.Generic.List<string>();
             Timer timer = new Timer { Interval = 50 };
+            // only while this Word runs
+            Form word = Application.OpenForms.OfType<WordStandIn.HostWindow>().Last();
             timer.Tick += (s, e) =>
             {
+                if (word.IsDisposed) timer.Dispose();
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                 {
                     Button b = WordSession.All(f).OfType<Button>().FirstOrDefault(x => x.Text == button);
                     if (f.Modal && b != null)
                     {
                         timer.Dispose();
+                        // Mono's message box keeps its text in a field of its own
+                        var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                        shown.Add(text == null ? f.Text : (string)text.GetValue(f));
                         b.PerformClick();
                         return;
                     }
                 }
             };
             timer.Start();
+            return shown;
         }
 
         /// <summary>Lets Word's window run until the condition holds (answers of the companion come back later).</summary>
@@ -42,6 +51,15 @@ namespace BuildPaper.Tests
                 System.Threading.Thread.Sleep(20);
             }
             return condition();
+        }
+
+        /// <summary>How often the add-in's log of today holds this text (it notes each message of the companion).</summary>
+        static int Logged(string text)
+        {
+            string log = Path.Combine(StaticPara.tempFolderLog.Replace('\\', '/'), DateTime.Now.ToString("yyyyMMdd") + ".txt");
+            if (!File.Exists(log)) return 0;
+            using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
+                return reader.ReadToEnd().Split(new[] { text }, StringSplitOptions.None).Length - 1;
         }
 
         static string Message(WordSession word)
@@ -58,14 +76,15 @@ namespace BuildPaper.Tests
                 word.Click("创建");
                 word.ClickPane("下一步");
 
+                int answers = Logged("收到暂存成功消息");
                 Answer("No");
                 word.Click("暂存");
 
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", uuid);
-                Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON_History.txt"))));
+                Assert.True(PumpUntil(() => Logged("收到暂存成功消息") > answers));
+                foreach (string file in new[] { "JSON_History.txt", "JSON.txt", "paper.zip" })
+                    Assert.True(File.Exists(Path.Combine(uploaded, file)));
                 Assert.Contains("\"qrID\":\"" + uuid + "\"", File.ReadAllText(Path.Combine(uploaded, "JSON_History.txt")));
-                Assert.True(File.Exists(Path.Combine(uploaded, "JSON.txt")));
-                Assert.True(File.Exists(Path.Combine(uploaded, "paper.zip")));
                 Assert.True(File.Exists(Path.Combine(word.SaveFolder, "Word", uuid + ".docx")));
                 Assert.StartsWith("暂存成功", Message(word));
             }
@@ -87,10 +106,11 @@ namespace BuildPaper.Tests
         }
 
         /// <summary>Mode 1 up to the step where the paper is built (button 导出试卷).</summary>
-        static WordSession BuiltPaper()
+        static WordSession BuiltPaper(Action<WordSession> editPaper = null)
         {
             var word = WordSession.Start(2);
             word.Click("创建");
+            if (editPaper != null) editPaper(word);
             word.ClickPane("下一步");
             word.ClickPane("生成试卷");
             Assert.True(word.Pane.btn_nxt.Text == "导出试卷", Message(word));
@@ -237,6 +257,7 @@ namespace BuildPaper.Tests
                 blank.InsertAfter("，密度是______");
                 Assert.False(word.Doc.Bookmarks.Exists("blk_2_3_3"));
 
+                word.Click("空格检查");
 
                 Assert.True(word.Doc.Bookmarks.Exists("blk_2_3_3"));
                 Assert.Equal("______", word.Doc.Bookmarks["blk_2_3_3"].Range.Text);
@@ -334,9 +355,10 @@ namespace BuildPaper.Tests
         {
             word.Click("创建");
             word.ClickPane("下一步");
+            int answers = Logged("收到暂存成功消息");
             Answer("No");
             word.Click("暂存");
-            Assert.True(File.Exists(Path.Combine(word.SaveFolder, "JSON_History.txt")));
+            Assert.True(PumpUntil(() => Logged("收到暂存成功消息") > answers));
         }
 
         [Fact]
@@ -359,6 +381,96 @@ namespace BuildPaper.Tests
                 word.ClickPane("下一步");
 
                 Assert.Equal("qr", StaticPara.StuNumMode);
+            }
+        }
+
+        [Fact]
+        public void ReCreate_EditsTheSavedPaperAgainFromItsHistory()
+        {
+            using (var word = WordSession.Start(2))
+            {
+                SaveTemporarily(word);
+                // The saved Word copy is opened from the save folder's Word folder, then M T.
+                word.App.Documents.Open(Path.Combine(word.SaveFolder, "Word", MsgForm.qrID + ".docx"));
+                StaticPara.SubTitInfoDict.Clear();
+
+                word.Click("M T");
+
+                Assert.IsType<ModeOne>(word.Pane);
+                Assert.Equal(2, MsgForm.re_edit);
+                Assert.Contains("在原试卷基础上进行编辑", Message(word));
+                word.ClickPane("下一步");
+                Assert.Contains("2.3", StaticPara.SubTitInfoDict.Keys);
+            }
+        }
+
+        [Fact]
+        public void AddNoAnswerZone_InsideAMark_IsRefused()
+        {
+            using (var word = WordSession.Start(2))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                Word.Range question = word.Doc.Content;
+                Assert.True(question.Find.Execute("下列物理量"));
+                question.Select();
+                int tables = word.Doc.Tables.Count;
+
+                var shown = Answer("OK");
+                word.Click("添加禁答区");
+
+                Assert.Equal(new[] { "请在空白区添加！" }, shown);
+                Assert.Equal(tables, word.Doc.Tables.Count);
+            }
+        }
+
+        [Fact]
+        public void MarkCheck_AllMarksInPlace_SaysSo()
+        {
+            // The teacher keeps the choice and fill-in sections only.
+            using (var word = BuiltPaper(w =>
+            {
+                Word.Range last = w.Doc.Content;
+                Assert.True(last.Find.Execute("三、解答题"));
+                w.Doc.Range(last.Start, w.Doc.Content.End - 1).Delete();
+            }))
+            {
+                var shown = Answer("OK");
+                word.Click("标记检查");
+
+                Assert.True(shown.SequenceEqual(new[] { "标记正确！" }), Message(word));
+            }
+        }
+
+        [Fact]
+        public void ShowQuestionRanges_Again_ReplacesTheComments()
+        {
+            using (var word = BuiltPaper())
+            {
+                word.Click("显示小题范围");
+                int comments = word.Doc.Comments.Count;
+
+                word.Click("显示小题范围");
+
+                Assert.Equal(comments, word.Doc.Comments.Count);
+            }
+        }
+
+        [Fact]
+        public void Create_WithThePaneOpen_ShowsItAgainAndUploadsTheLog()
+        {
+            string uuid = "215017295875349003";
+            using (var word = WordSession.Start(2, editPaper: p => p["uuid"] = uuid))
+            {
+                word.Click("创建");
+                MainInterface pane = word.Pane;
+                RibbonX.ctp1.Visible = false;
+
+                word.Click("创建");
+
+                Assert.Same(pane, word.Pane);
+                Assert.True(RibbonX.ctp1.Visible);
+                Assert.True(File.Exists(Path.Combine(WordSession.ServerFolder, "log", uuid + "_Log.zip")));
             }
         }
     }
