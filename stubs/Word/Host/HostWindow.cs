@@ -16,6 +16,8 @@ namespace WordStandIn
         readonly TabControl ribbon = new TabControl { Dock = DockStyle.Top, Height = 130 };
         readonly TextBox documentView = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = true };
         readonly Timer refresh = new Timer { Interval = 500 };
+        /// <summary>The document's comments (Word shows them in the margin): author, comment, the text commented on.</summary>
+        readonly ListBox commentView = new ListBox { Dock = DockStyle.Bottom, Height = 120, Visible = false };
 
         /// <summary>The part of the window below the ribbon, where task panes dock beside the document.</summary>
         internal readonly Panel TaskPaneArea = new Panel { Dock = DockStyle.Fill };
@@ -38,6 +40,8 @@ namespace WordStandIn
             documentView.MouseUp += (s, e) => SelectFromView();
             documentView.KeyUp += (s, e) => SelectFromView();
             TaskPaneArea.Controls.Add(documentView);
+            TaskPaneArea.Controls.Add(commentView);
+            documentView.BringToFront();
             Controls.Add(TaskPaneArea);
             Controls.Add(ribbon);
             // Word repaints when the add-in asks for it, and now and then while the screen is being updated.
@@ -80,6 +84,14 @@ namespace WordStandIn
             // Word ends paragraphs with '\r' and table cells with "\r\a".
             string text = document == null ? "" : document.Content.Text.Replace("\r\a", "\t").Replace("\r", "\r\n");
             if (documentView.Text != text) documentView.Text = text;
+            string[] comments = document == null ? new string[0] : document.CommentList.Where(c => !c.Scope.Removed)
+                .Select(c => c.Author + "：" + c.Range.Text + " — " + new Word.Range(c.Scope.Story, c.Scope.Start, c.Scope.End).Text.Replace("\r", " ")).ToArray();
+            if (!comments.SequenceEqual(commentView.Items.Cast<string>()))
+            {
+                commentView.Items.Clear();
+                commentView.Items.AddRange(comments);
+                commentView.Visible = comments.Length > 0;
+            }
         }
 
         /// <summary>Adds the tabs of the add-in's ribbons and raises each ribbon's Load.</summary>
