@@ -60,15 +60,16 @@ namespace BuildPaper_PA1
             {
                 BaseModule.RefreshWord();
                 BaseModule.wdapp.ScreenUpdating = false;
-                StaticPara.SelFontSize = StaticPara.SelFontSize == 0 ? 1 : 0;
                 InsertScoreCell insCells = new InsertScoreCell();
-                foreach (string tit in StaticPara.SubTitInfoDict.Keys.ToList())
+                var sels = StaticPara.SubTitInfoDict.Keys.Where(tit => !tit.StartsWith("0.") && BaseModule.s_Between(StaticPara.SubTitInfoDict[tit].type, 3000, 4000)).ToList();
+                // 先按原样式还原选项标签，再换样式重新排版
+                foreach (string tit in sels)
                 {
-                    if (tit.StartsWith("0.") || !BaseModule.s_Between(StaticPara.SubTitInfoDict[tit].type, 3000, 4000))
-                    {
-                        continue;
-                    }
                     insCells.RemoveFormatted(tit, true);
+                }
+                StaticPara.SelFontSize = StaticPara.SelFontSize == 0 ? 1 : 0;
+                foreach (string tit in sels)
+                {
                     insCells.InsertCellsAction(tit);
                 }
                 uc_Main.uc_MsgTit.writeMsg(MessageType.Pass, "选择题选项已改为" + (StaticPara.SelFontSize == 0 ? "[ A ]" : "[A]") + "样式。", System.Drawing.Color.Black);

@@ -227,7 +227,8 @@ namespace BuildPaper.Tests
                 word.Click("选择题括号");
 
                 Assert.DoesNotContain("[ A ]", word.Doc.Content.Text);
-                Assert.Contains("[A]", word.Doc.Content.Text);
+                Assert.Contains("\t[A] 米", word.Doc.Content.Text);
+                Assert.DoesNotContain("[ [A]", word.Doc.Content.Text.Replace("\t", " "));
                 Assert.Contains("[A]", Message(word));
             }
         }
