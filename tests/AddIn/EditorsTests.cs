@@ -18,7 +18,8 @@ namespace BuildPaper.Tests
         /// </summary>
         static WordSession Special(int specialTest, params string[] paragraphs)
         {
-            WordSession word = WordSession.Start(mode: 2, editPaper: p => p["special_test"] = specialTest);
+            // each special paper has its own number, so that its upload is told from another's
+            WordSession word = WordSession.Start(mode: 2, editPaper: p => { p["special_test"] = specialTest; p["uuid"] = "21501729587534600" + specialTest; });
             word.Doc.Content.Text = string.Join("\r", paragraphs);
             word.Click("创建");
             return word;
@@ -351,6 +352,12 @@ namespace BuildPaper.Tests
                 word.ClickPane("生成试卷");
                 Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
                 Assert.DoesNotContain("学而时习之", word.Doc.Content.Text);
+
+                word.ClickPane("导出试卷");
+                Assert.True("确认导出" == word.Pane.btn_nxt.Text, Message(word));
+                word.ClickPane("确认导出");
+                string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
+                Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), Message(word));
             }
         }
     }
