@@ -28,6 +28,7 @@ namespace BuildPaper_PA1
             try
             {
                 wdapp.ScreenUpdating = false;
+                wdapp.Selection.HomeKey(WdUnits.wdStory);   // 卷头在试卷开头
                 Insert4StuNum(StaticPara.docName, StaticPara.saveFolder + "qr0.png", StaticPara.stuNums, 0, wddoc);  // 新增学生学号 
                 BaseModule.Delay(100);  // 等100毫秒
                 StaticPara.UpdateProBar();

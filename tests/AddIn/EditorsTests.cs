@@ -352,9 +352,12 @@ namespace BuildPaper.Tests
                 word.ClickPane("生成试卷");
                 Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
                 Assert.DoesNotContain("学而时习之", word.Doc.Content.Text);
+                Assert.Equal(0, word.Doc.Tables[1].Range.Start);
+                Assert.True(word.Doc.Bookmarks.Exists("qr1"));
 
                 word.ClickPane("导出试卷");
                 Assert.True("确认导出" == word.Pane.btn_nxt.Text, Message(word));
+                Answer("Cancel");   // the PDF's save dialog once the companion has uploaded
                 word.ClickPane("确认导出");
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
                 Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), Message(word));
