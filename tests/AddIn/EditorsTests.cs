@@ -131,6 +131,7 @@ namespace BuildPaper.Tests
                 Assert.Contains("b_001_0004_m1_习", points);
                 Assert.True(File.Exists(Path.Combine(word.SaveFolder, "Sub_Pic", "1.2.png")));
 
+                Answer("Cancel");   // the PDF's save dialog once the companion has uploaded
                 word.ClickPane("导出试卷");
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
                 Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), Message(word));
@@ -335,6 +336,61 @@ namespace BuildPaper.Tests
                 Assert.Equal("试卷重新创建完成。", Message(word));
                 Assert.DoesNotContain("缺考", word.Doc.Content.Text);
                 Assert.True(word.Doc.Bookmarks.Exists("qr1"));
+            }
+        }
+
+        /// <summary>The text of the section's heading in the card (its tit1_ bookmark's paragraph).</summary>
+        static string Heading(WordSession word, int section)
+        {
+            object name = "tit1_" + section + "_";
+            return word.Doc.Bookmarks.get_Item(ref name).Range.Paragraphs[1].Range.Text.Trim('\r', '\a');
+        }
+
+        [Fact]
+        public void SectionScores_HiddenAndShownAgainInTheCardsHeadings()
+        {
+            using (var word = WordSession.Start(mode: 3))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                word.ClickPane("创建答题卡");
+                CheckBox grades = word.Pane.cbox_TitGrade;
+                Assert.True(grades.Visible && grades.Checked);
+                string shown = Heading(word, 1);
+
+                grades.Checked = false;
+                WordSession.Pump();
+                Assert.False(StaticPara.IsTitGradeVisible);
+                Assert.Equal("一、单项选择题（共6分）", shown);
+                Assert.Equal("一、单项选择题", Heading(word, 1));
+
+                grades.Checked = true;
+                WordSession.Pump();
+                Assert.Equal(shown, Heading(word, 1));
+            }
+        }
+
+        [Fact]
+        public void SectionRename_WritesTheNewNameInTheGridAndTheCard()
+        {
+            using (var word = WordSession.Start(mode: 3))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                word.ClickPane("创建答题卡");
+                Button rename = Hover(word, "0.3", 0);
+                Assert.Equal("改名", rename.Text);
+                rename.PerformClick();
+                WordSession.Pump();
+
+                ucChangeName editor = word.Pane.panel_data.Controls.OfType<ucChangeName>().Single();
+                WordSession.All(editor).OfType<TextBox>().Single().Text = "三、计算与推导";
+                PaneButton(editor, "确定").PerformClick();
+                WordSession.Pump();
+
+                Assert.Equal("三、计算与推导", StaticPara.SubTitInfoDict["0.3"].tit1name);
+                Assert.StartsWith("三、计算与推导", Heading(word, 3));
+                Assert.Equal("三、计算与推导", Grid(word).Rows[RowOf(word, "0.3")].Cells[0].Value);
             }
         }
 
