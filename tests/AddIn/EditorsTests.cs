@@ -395,6 +395,35 @@ namespace BuildPaper.Tests
         }
 
         [Fact]
+        public void PaperSettingsForm_ListsTheSectionsAndRebuildsWithTheSettingsChanged()
+        {
+            using (var word = Generated())
+            {
+                int sections = -1;
+                Timer timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    fmManage form = Application.OpenForms.OfType<fmManage>().FirstOrDefault();
+                    if (form == null || !form.Visible) return;
+                    timer.Dispose();
+                    sections = WordSession.All(form).OfType<ucTitInfo>().Count();
+                    ((RadioButton)Field(form, "rbtn_absence")).PerformClick();
+                    ((Button)Field(form, "button4")).PerformClick();
+                };
+                timer.Start();
+                // the pane's hidden button 大题识别情况 opens the form
+                typeof(MainInterface).GetMethod("button1_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(word.Pane, new object[] { null, EventArgs.Empty });
+                WordSession.Pump();
+
+                Assert.Equal(3, sections);
+                Assert.False(StaticPara.is_absence);
+                Assert.DoesNotContain("缺考", word.Doc.Content.Text);
+                Assert.True(word.Doc.Bookmarks.Exists("qr1"));
+            }
+        }
+
+        [Fact]
         public void Dictation_ScansTheAnswersIntoWritingQuestionsAndCreatesTheBoxes()
         {
             using (var word = Special(3, "古诗文默写练习", "一、古诗文默写", "1．【学而时习之】，不亦说乎。", "2．温故而知新，【可以为师矣】。"))
