@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using Word = Microsoft.Office.Interop.Word;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.IO;
 using System.Reflection;
 using Microsoft.Office.Interop.Word;
 using Microsoft.Office.Core;
