@@ -502,6 +502,10 @@ namespace BuildPaper_PA1
                         this.uc_MsgTit.writeMsg(MessageType.Remind, "开始扫描 . . .", Color.Black);
                         BaseModule.wdapp.ScreenUpdating = false;
 
+                        // The "_ori" copy is saved before InitializeDocCfg alters the document, so
+                        // the teacher's untouched file survives whatever later steps do.
+                        BaseModule.wddoc.SaveAs2(StaticPara.tempFolder + StaticPara.qrID + "_ori", Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatXMLDocument, false, "", false, "", false, false, false, false, false, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Word.WdCompatibilityMode.wdWord2010);
+
                         StaticPara.PgBoundry = "small";
                         StaticPara.PaperWidth = 17.4f;
                         StaticPara.is_absence = false;
@@ -511,10 +515,6 @@ namespace BuildPaper_PA1
                         {
                             break;
                         }
-
-                        // The "_ori" copy is saved right after InitializeDocCfg, which empties the
-                        // temp folder, so the teacher's file survives whatever later steps do.
-                        BaseModule.wddoc.SaveAs2(StaticPara.tempFolder + StaticPara.qrID + "_ori", Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatXMLDocument, false, "", false, "", false, false, false, false, false, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Word.WdCompatibilityMode.wdWord2010);
 
                         // wdFormatDocumentDefault writes a .docx, which is why the restore path
                         // further down reopens "_source.docx". This copy is taken after
