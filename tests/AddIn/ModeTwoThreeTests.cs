@@ -72,7 +72,7 @@ namespace BuildPaper.Tests
 
         /// <summary>
         /// Answers the modal windows that open while it runs, as the user would: a message box with its first button
-        /// (是 / OK), the save dialog for the paper's PDF with the file name given.
+        /// (是 / OK), the save dialog for the paper's PDF with the file name given, the coordinate check viewer closed.
         /// </summary>
         sealed class Modals : IDisposable
         {
@@ -87,7 +87,11 @@ namespace BuildPaper.Tests
                     if (modal == null) return;
                     List<Control> all = WordSession.All(modal).ToList();
                     Seen.Add(modal.Text);
-                    if (modal.Text == "Save As" && saveAs != null)
+                    if (modal is AxisConfirm)
+                    {
+                        modal.Close();
+                    }
+                    else if (modal.Text == "Save As" && saveAs != null)
                     {
                         all.Last(c => c.GetType() == typeof(ComboBox)).Text = saveAs;
                         all.OfType<Button>().First(b => b.Text == "Save").PerformClick();
@@ -290,6 +294,42 @@ namespace BuildPaper.Tests
                 Assert.Equal("下一步", word.Pane.btn_nxt.Text);
                 Assert.Empty(StaticPara.subTitLst);
                 Assert.Equal("\r", word.Doc.Content.Text);
+            }
+        }
+
+        [Fact]
+        public void ModeThree_ScoreEdited_ConfirmChangeRewritesTheSection()
+        {
+            using (var word = Walk(4, "下一步"))
+            {
+                AddSection(word, "计算题", 1, 10);
+                EditScore(word, "1.1", 12);
+                Assert.Equal("确认修改", word.Pane.btn_nxt.Text);
+
+                word.ClickPane("确认修改");
+
+                object name = "tit1_1_";
+                Assert.Contains("共12分", word.Doc.Bookmarks.get_Item(ref name).Range.Paragraphs[1].Range.Text);
+                Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
+                Assert.Equal("总分：12 分", word.Pane.lb_totsco.Text);
+            }
+        }
+
+        [Fact]
+        public void ModeThree_AxisCheck_WritesTheCardModelAndProtectsTheCardAgain()
+        {
+            using (var word = Walk(4, "下一步"))
+            using (var modals = new Modals())
+            {
+                AddSection(word, null, 2, 1);
+                Next(word, "导出答题卡");
+
+                word.ClickPane("坐标检查");
+
+                Assert.Contains("坐标检查", modals.Seen);
+                Assert.Equal(new[] { "1.1", "1.2" }, Questions(word.SaveFolder).Select(q => (string)q["number"]).ToArray());
+                Assert.Equal(Microsoft.Office.Interop.Word.WdProtectionType.wdAllowOnlyReading, word.Doc.ProtectionType);
+                Assert.Equal("确认导出", word.Pane.btn_nxt.Text);
             }
         }
     }
