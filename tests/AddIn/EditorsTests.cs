@@ -68,8 +68,8 @@ namespace BuildPaper.Tests
             WordSession.Pump();
         }
 
-        /// <summary>Presses the button of the next modal dialog (a MessageBox or a form) that has it.</summary>
-        static void Answer(string button)
+        /// <summary>Presses the button of the next modal dialogs (MessageBoxes or forms) that have it.</summary>
+        static void Answer(string button, int times = 1)
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -79,7 +79,7 @@ namespace BuildPaper.Tests
                     Button b = WordSession.All(f).OfType<Button>().FirstOrDefault(x => x.Text == button);
                     if (f.Modal && b != null)
                     {
-                        timer.Dispose();
+                        if (--times == 0) timer.Dispose();
                         b.PerformClick();
                         return;
                     }
@@ -420,6 +420,81 @@ namespace BuildPaper.Tests
                 Assert.False(StaticPara.is_absence);
                 Assert.DoesNotContain("缺考", word.Doc.Content.Text);
                 Assert.True(word.Doc.Bookmarks.Exists("qr1"));
+            }
+        }
+
+        [Fact]
+        public void NumericAnswers_ListedOrAsAnInterval()
+        {
+            using (var word = Generated())
+            {
+                // a numeric question (7001), as a paper re-edited from its history brings it
+                StaticPara.SubTitInfoDict["3.4"].type = 7001;
+                Grid(word).Refresh();
+
+                Button answer = Hover(word, "3.4", 5);
+                Assert.Equal("答案", answer.Text);
+                answer.PerformClick();
+                WordSession.Pump();
+                ucSAT_ans editor = word.Pane.panel_data.Controls.OfType<ucSAT_ans>().Single();
+                TextBox number = (TextBox)Field(editor, "txtSty1");
+                number.Text = "12";
+                PaneButton(editor, "添加").PerformClick();
+                PaneButton(editor, "确定").PerformClick();
+                WordSession.Pump();
+                Assert.Equal("12", StaticPara.SubTitInfoDict["3.4"].rightans);
+                Assert.Equal(new[] { "0", "12" }, StaticPara.SubTitInfoDict["3.4"].AIanswer[0]);
+
+                Hover(word, "3.4", 5).PerformClick();
+                WordSession.Pump();
+                editor = word.Pane.panel_data.Controls.OfType<ucSAT_ans>().Single();
+                ((RadioButton)Field(editor, "rbtnInterval")).PerformClick();
+                number = (TextBox)Field(editor, "txtSty1");
+                number.Text = "1";
+                ((TabControl)Field(editor, "tabInterval")).SelectedIndex = 1;
+                number.Text = "5";
+                PaneButton(editor, "确定").PerformClick();
+                WordSession.Pump();
+                Assert.Equal("(1,5)", StaticPara.SubTitInfoDict["3.4"].rightans);
+            }
+        }
+
+        [Fact]
+        public void Rescan_CountsAFillInQuestionsBlanksAgain_OneQuestionABlank()
+        {
+            using (var word = WordSession.Start(mode: 2))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                word.Pane.dGrid_CellMouseDown(Grid(word), new DataGridViewCellMouseEventArgs(2, RowOf(word, "2.3"), 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)));
+                ContextMenuStrip menu = (ContextMenuStrip)Field(word.Pane, "contextMS_List");
+                menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "重新识别").PerformClick();
+                WordSession.Pump();
+
+                Assert.Equal("第2.3小题重新识别完成，共2空。", Message(word));
+                // each blank becomes a question of its own
+                Assert.Equal(new[] { "0.2", "2.3.1", "2.3.2", "0.3" }, StaticPara.subTitLst.Skip(3).Take(4).Select(t => t.tit1tit2seri).ToArray());
+                Assert.Equal(8, Grid(word).Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void Delete_RefusesTheLastQuestionOfASection()
+        {
+            using (var word = WordSession.Start(mode: 2))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                word.Pane.dGrid_CellMouseDown(Grid(word), new DataGridViewCellMouseEventArgs(2, RowOf(word, "3.4"), 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)));
+                ContextMenuStrip menu = (ContextMenuStrip)Field(word.Pane, "contextMS_List");
+
+                Answer("OK", 2);   // 确定删除3.4小题？ then 3.4为大题中最后一小题不可删除!
+                menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "删除").PerformClick();
+                WordSession.Pump();
+
+                Assert.Contains("3.4", StaticPara.SubTitInfoDict.Keys);
+                Assert.Equal(7, Grid(word).Rows.Count);
+                Assert.True(word.Doc.Bookmarks.Exists("tit2_3_4"));
             }
         }
 
