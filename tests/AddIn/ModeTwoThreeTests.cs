@@ -332,5 +332,44 @@ namespace BuildPaper.Tests
                 Assert.Equal("确认导出", word.Pane.btn_nxt.Text);
             }
         }
+
+        [Fact]
+        public void ModeThree_CardOverItsPages_CreatesTheNextPaper()
+        {
+            using (var word = Walk(4, "下一步"))
+            using (var modals = new Modals())
+            {
+                AddSection(word, "计算题", 12, 10);
+                Assert.True(word.Doc.ComputeStatistics(Microsoft.Office.Interop.Word.WdStatistic.wdStatisticPages) > StaticPara.PgCircle);
+
+                Next(word, "导出答题卡");
+
+                Assert.Contains("提示", modals.Seen);
+                Assert.Equal(2, StaticPara.PaperNum);
+                Next(word, "创建");
+                Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
+                Assert.True(word.Doc.Bookmarks.Exists("nxtpp_1"));
+                Assert.True(word.Doc.Bookmarks.Exists("qr2"), Message(word));
+                Assert.True(File.Exists(Path.Combine(word.SaveFolder, "qr1.png")));
+            }
+        }
+
+        [Fact]
+        public void ModeTwo_ScoreEditedBeforeTheCard_ConfirmChangeCreatesTheCard()
+        {
+            using (var word = Walk(3, "下一步"))
+            {
+                EditScore(word, "3.4", 12);
+                Assert.Equal("确认修改", word.Pane.btn_nxt.Text);
+
+                word.ClickPane("确认修改");
+
+                Assert.Equal(QrID + "_card.docx", word.Doc.Name);
+                Assert.Equal("返回试卷", word.Pane.btn_card.Text);
+                object name = "tit1_3_4";
+                Assert.Contains("(12分)", word.Doc.Bookmarks.get_Item(ref name).Range.Paragraphs[1].Range.Text);
+                Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
+            }
+        }
     }
 }
