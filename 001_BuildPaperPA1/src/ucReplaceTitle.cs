@@ -38,8 +38,7 @@ namespace BuildPaper_PA1
                 titInfo.tit2score = 1;
                 // 判分标记与扫描所得的答题卡大题相同（ScanDoc.CreateDataTree，ppmode 非 0）
                 titInfo.tit2scotag = StaticPara.IsExistScoTag ? 2 : 0;
-                txt_TitName.Text = BaseModule.titChineseSeq(titInfo.tit1seri) + "、" +
-                    StaticPara.TypeDict.FirstOrDefault(q => q.Value == titInfo.tit1type).Key;
+                txt_TitName.Text = TypeName(titInfo.tit1type);
                 label1.Text = "添加第" + titInfo.tit1seri + "大题";
             }
             else
@@ -72,6 +71,11 @@ namespace BuildPaper_PA1
             if (in_style != titInfo.tit1type)
             {
                 is_Stored = false;
+                // 名称仍是“序号、题型”时随题型改变
+                if (txt_TitName.Text == TypeName(titInfo.tit1type))
+                {
+                    txt_TitName.Text = TypeName(in_style);
+                }
             }
             titInfo.tit1type = in_style;
             bool is_Sel = BaseModule.s_Between(in_style, 3000, 4000);
@@ -79,6 +83,11 @@ namespace BuildPaper_PA1
             num_SelCount.Visible = is_Sel;
             tit2Tab.InitTit2DataTab(titInfo.tit1seri, in_style, (int)num_Tit2Num.Value);
             RefreshTab();
+        }
+
+        private string TypeName(int style)
+        {
+            return BaseModule.titChineseSeq(titInfo.tit1seri) + "、" + StaticPara.TypeDict.FirstOrDefault(q => q.Value == style).Key;
         }
 
         private void RefreshTab()

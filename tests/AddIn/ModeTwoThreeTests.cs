@@ -161,6 +161,7 @@ namespace BuildPaper.Tests
                 word.ClickPane("＋添加新大题");
                 AddSection(word, "计算题", 1, 10);
                 Assert.Equal("总分：13 分", word.Pane.lb_totsco.Text);
+                Assert.Equal("二、计算题", StaticPara.SubTitInfoDict["0.2"].tit1name);
                 Assert.True(word.Doc.Bookmarks.Exists("tit1_2_"));
 
                 Next(word, "导出答题卡", "确认导出");
