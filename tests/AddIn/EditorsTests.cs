@@ -10,8 +10,16 @@ namespace BuildPaper.Tests
 {
     // Mode 1's special papers (punctuation, dictation), the grid's per-question editors, knowledge points and the
     // paper-information editors, through the add-in as the Word stand-in loads it.
-    public class EditorsTests
+    public class EditorsTests : IDisposable
     {
+        /// <summary>The answers armed for dialogs that may not have come: none may press a later test's buttons.</summary>
+        readonly System.Collections.Generic.List<IDisposable> answered = new System.Collections.Generic.List<IDisposable>();
+
+        public void Dispose()
+        {
+            foreach (IDisposable answer in answered) answer.Dispose();
+        }
+
         /// <summary>
         /// Starts Word in mode 1 with the companion's special_test given, the teacher's paper typed in as these
         /// paragraphs, and presses 创建.
@@ -69,7 +77,7 @@ namespace BuildPaper.Tests
         }
 
         /// <summary>Presses the button of the next modal dialogs (MessageBoxes or forms) that have it.</summary>
-        static void Answer(string button, int times = 1)
+        static IDisposable Answer(string button, int times = 1)
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -86,6 +94,7 @@ namespace BuildPaper.Tests
                 }
             };
             timer.Start();
+            return timer;
         }
 
         /// <summary>Lets Word's window run until the condition holds (the companion answers later).</summary>
@@ -131,7 +140,7 @@ namespace BuildPaper.Tests
                 Assert.Contains("b_001_0004_m1_习", points);
                 Assert.True(File.Exists(Path.Combine(word.SaveFolder, "Sub_Pic", "1.2.png")));
 
-                Answer("Cancel");   // the PDF's save dialog once the companion has uploaded
+                answered.Add(Answer("Cancel"));   // the PDF's save dialog once the companion has uploaded
                 word.ClickPane("导出试卷");
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
                 Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), Message(word));
@@ -176,7 +185,7 @@ namespace BuildPaper.Tests
                 ContextMenuStrip menu = (ContextMenuStrip)Field(word.Pane, "contextMS_List");
                 Assert.Equal("1.2", menu.Tag);
 
-                Answer("OK");
+                answered.Add(Answer("OK"));
                 menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "删除").PerformClick();
                 WordSession.Pump();
 
@@ -488,7 +497,7 @@ namespace BuildPaper.Tests
                 word.Pane.dGrid_CellMouseDown(Grid(word), new DataGridViewCellMouseEventArgs(2, RowOf(word, "3.4"), 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)));
                 ContextMenuStrip menu = (ContextMenuStrip)Field(word.Pane, "contextMS_List");
 
-                Answer("OK", 2);   // 确定删除3.4小题？ then 3.4为大题中最后一小题不可删除!
+                answered.Add(Answer("OK", 2));   // 确定删除3.4小题？ then 3.4为大题中最后一小题不可删除!
                 menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "删除").PerformClick();
                 WordSession.Pump();
 
@@ -517,7 +526,7 @@ namespace BuildPaper.Tests
 
                 word.ClickPane("导出试卷");
                 Assert.True("确认导出" == word.Pane.btn_nxt.Text, Message(word));
-                Answer("Cancel");   // the PDF's save dialog once the companion has uploaded
+                answered.Add(Answer("Cancel"));   // the PDF's save dialog once the companion has uploaded
                 word.ClickPane("确认导出");
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
                 Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), Message(word));
