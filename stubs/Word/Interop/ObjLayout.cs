@@ -168,6 +168,17 @@ namespace Microsoft.Office.Interop.Word
         internal static bool Wide(char c) { return c >= 0x2E80 && !(c >= 0xFF61 && c <= 0xFFDC) || c == '—' || c == '…' || c == '“' || c == '”' || c == '‘' || c == '’'; }
         internal static float CharWidth(char c) { return Wide(c) ? FontSize : FontSize / 2; }
 
+        /// <summary>Range.FitTextWidth: the characters around k that share it (within the paragraph s..e) take that width together.</summary>
+        static float FitWidth(Story story, int k, int s, int e)
+        {
+            float w = story.Formats[k].FitTextWidth;
+            Func<int, bool> same = i => i >= s && i < e && i < story.Formats.Count && story.Formats[i].FitTextWidth == w && story.Text[i] != '\r' && story.Text[i] != '\a';
+            int a = k, b = k;
+            while (same(a - 1)) a--;
+            while (same(b + 1)) b++;
+            return w / (b - a + 1);
+        }
+
         Where WhereOf(Story story)
         {
             Where w;
@@ -304,6 +315,7 @@ namespace Microsoft.Office.Interop.Word
                         height = Math.Max(height, ins.Box != null ? ins.Box.Height : ins.Height);
                     }
                     else if (c == '\t') cw = 21f - (x % 21f);
+                    else if (k < story.Formats.Count && story.Formats[k].FitTextWidth > 0) cw = FitWidth(story, k, s, e);
                     else cw = CharWidth(c);
                     if (x + cw > width && k > lineStart) break;
                     xs.Add(x); x += cw; k++;
