@@ -2870,6 +2870,7 @@ namespace BuildPaper_PA1
                 BaseModule.wdapp.ActiveDocument.Close(false);
                 BaseModule.wddoc = BaseModule.wdapp.Documents.OpenNoRepairDialog(StaticPara.tempFolder + StaticPara.qrID + "_card.docx", BaseModule.Nothing, BaseModule.Nothing, BaseModule.Nothing, BaseModule.Nothing, BaseModule.Nothing, BaseModule.Revert, BaseModule.Nothing, BaseModule.Nothing, BaseModule.Nothing, BaseModule.Nothing, BaseModule.Nothing, true, BaseModule.Nothing, BaseModule.Nothing, BaseModule.Nothing);
                 BaseModule.wddoc.SaveAs2(StaticPara.tempFolder + StaticPara.qrID + "_card.docx", Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatXMLDocument, false, "", false, "", false, false, false, false, false, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, WdCompatibilityMode.wdWord2010); //用保存试卷到缓存folder，准备传给知识点模块用
+                btn_card.Text = "返回试卷";
             }
 
             if (StaticPara.PgCircle == 4)

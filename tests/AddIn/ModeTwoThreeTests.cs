@@ -372,5 +372,25 @@ namespace BuildPaper.Tests
                 Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
             }
         }
+
+        [Fact]
+        public void ModeTwo_AxisCheckWithThePaperShown_BuildsTheModelFromTheCard()
+        {
+            using (var word = Walk(3, "下一步", "创建答题卡", "导出答题卡"))
+            using (var modals = new Modals())
+            {
+                word.ClickPane("返回试卷");
+                Assert.Equal(QrID + "_source.docx", word.Doc.Name);
+
+                word.ClickPane("坐标检查");
+
+                Assert.Contains("坐标检查", modals.Seen);
+                Assert.True(word.Doc.Bookmarks.Exists("j_3_4"));
+                Assert.Equal(new[] { "1.1", "1.2", "2.3.1", "2.3.2", "3.4" }, Questions(word.SaveFolder).Select(q => (string)q["number"]).ToArray());
+                // the card button still leads back to the paper (the paper file is not overwritten by the card)
+                word.ClickPane("返回试卷");
+                Assert.Contains("一辆汽车以20 m/s的速度", word.Doc.Content.Text);
+            }
+        }
     }
 }
