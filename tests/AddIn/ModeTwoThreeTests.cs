@@ -38,11 +38,6 @@ namespace BuildPaper.Tests
             return word.Pane.uc_MsgTit.warni.Text;
         }
 
-        static string Temp(string name)
-        {
-            return Path.Combine(WordSession.Root, "temp", "synomex", name);
-        }
-
         /// <summary>The section editor (ucReplaceTitle) the pane shows, filled in and confirmed as the user does.</summary>
         static void AddSection(WordSession word, string type, int questions, decimal score)
         {
