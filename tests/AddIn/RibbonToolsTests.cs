@@ -207,8 +207,6 @@ namespace BuildPaper.Tests
         {
             using (var word = BuiltPaper())
             {
-                string user = word.App.UserName;
-
                 word.Click("显示小题范围");
 
                 var ids = word.Doc.Comments.Cast<Word.Comment>().Select(c => c.Range.Text).ToArray();
