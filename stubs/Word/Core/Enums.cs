@@ -21,8 +21,7 @@ namespace Microsoft.Office.Core
 
     public enum MsoLineDashStyle
     {
-        msoLineSolid = 1,
-        msoLineDash = 4
+        msoLineSolid = 1
     }
 
     public enum MsoShapeStyleIndex

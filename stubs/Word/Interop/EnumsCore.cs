@@ -5,7 +5,7 @@ namespace Microsoft.Office.Interop.Word
     public enum WdUnits { wdCharacter = 1, wdWord = 2, wdSentence = 3, wdParagraph = 4, wdLine = 5, wdStory = 6 }
     public enum WdMovementType { wdMove = 0, wdExtend = 1 }
     public enum WdGoToItem { wdGoToBookmark = -1, wdGoToPage = 1 }
-    public enum WdGoToDirection { wdGoToFirst = 1, wdGoToAbsolute = 1 }
+    public enum WdGoToDirection { wdGoToFirst = 1 }
     public enum WdBreakType { wdColumnBreak = 8 }
     public enum WdFindWrap { wdFindStop = 0 }
     public enum WdReplace { wdReplaceNone = 0, wdReplaceOne = 1, wdReplaceAll = 2 }
@@ -31,10 +31,9 @@ namespace Microsoft.Office.Interop.Word
     }
     public enum WdTabAlignment { wdAlignTabLeft = 0 }
     public enum WdTabLeader { wdTabLeaderSpaces = 0 }
-    public enum WdViewType { wdOutlineView = 2, wdPrintView = 3 }
+    public enum WdViewType { wdPrintView = 3 }
     public enum WdSeekView { wdSeekMainDocument = 0, wdSeekPrimaryHeader = 1, wdSeekCurrentPageFooter = 10 }
     public enum WdSpecialPane { wdPaneNone = 0 }
-    public enum WdPageFit { wdPageFitNone = 0, wdPageFitBestFit = 2 }
-    public enum WdSaveOptions { wdDoNotSaveChanges = 0, wdSaveChanges = -1 }
+    public enum WdPageFit { wdPageFitBestFit = 2 }
     public enum WdEditorType { wdEditorEveryone = -1 }
 }

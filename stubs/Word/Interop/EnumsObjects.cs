@@ -14,33 +14,32 @@ namespace Microsoft.Office.Interop.Word
 
     public enum WdStatistic
     {
-        wdStatisticWords = 0, wdStatisticLines = 1, wdStatisticPages = 2, wdStatisticCharacters = 3,
+        wdStatisticLines = 1, wdStatisticPages = 2, wdStatisticCharacters = 3,
         wdStatisticParagraphs = 4, wdStatisticCharactersWithSpaces = 5
     }
 
-    public enum WdExportFormat { wdExportFormatPDF = 17, wdExportFormatXPS = 18 }
-    public enum WdExportOptimizeFor { wdExportOptimizeForPrint = 0, wdExportOptimizeForOnScreen = 1 }
-    public enum WdExportRange { wdExportAllDocument = 0, wdExportSelection = 1, wdExportCurrentPage = 2, wdExportFromTo = 3 }
-    public enum WdExportItem { wdExportDocumentContent = 0, wdExportDocumentWithMarkup = 7 }
+    public enum WdExportFormat { wdExportFormatPDF = 17 }
+    public enum WdExportOptimizeFor { wdExportOptimizeForPrint = 0 }
+    public enum WdExportRange { wdExportAllDocument = 0, wdExportCurrentPage = 2, wdExportFromTo = 3 }
+    public enum WdExportItem { wdExportDocumentContent = 0 }
     public enum WdExportCreateBookmarks
     {
-        wdExportCreateNoBookmarks = 0, wdExportCreateHeadingBookmarks = 1, wdExportCreateWordBookmarks = 2
+        wdExportCreateNoBookmarks = 0, wdExportCreateWordBookmarks = 2
     }
 
     public enum WdSaveFormat { wdFormatDocument = 0, wdFormatXMLDocument = 12, wdFormatDocumentDefault = 16, wdFormatPDF = 17 }
-    public enum WdCompatibilityMode { wdWord2003 = 11, wdWord2007 = 12, wdWord2010 = 14, wdWord2013 = 15, wdCurrent = 65535 }
+    public enum WdCompatibilityMode { wdWord2003 = 11, wdWord2010 = 14 }
 
     public enum WdProtectionType
     {
-        wdNoProtection = -1, wdAllowOnlyRevisions = 0, wdAllowOnlyComments = 1, wdAllowOnlyFormFields = 2,
+        wdNoProtection = -1, wdAllowOnlyComments = 1, wdAllowOnlyFormFields = 2,
         wdAllowOnlyReading = 3
     }
 
     public enum WdContentControlType
     {
         wdContentControlRichText = 0, wdContentControlText = 1, wdContentControlPicture = 2,
-        wdContentControlComboBox = 3, wdContentControlDropdownList = 4, wdContentControlBuildingBlockGallery = 5,
-        wdContentControlDate = 6, wdContentControlGroup = 7, wdContentControlCheckBox = 8
+        wdContentControlGroup = 7
     }
 
     public enum WdFieldType
@@ -49,7 +48,7 @@ namespace Microsoft.Office.Interop.Word
         wdFieldIncludePicture = 67
     }
 
-    public enum WdWrapType { wdWrapSquare = 0, wdWrapTight = 1, wdWrapThrough = 2, wdWrapNone = 3, wdWrapTopBottom = 4, wdWrapBehind = 5, wdWrapInline = 7 }
+    public enum WdWrapType { wdWrapSquare = 0, wdWrapNone = 3, wdWrapInline = 7 }
 
     public enum WdRelativeHorizontalPosition
     {
@@ -74,24 +73,20 @@ namespace Microsoft.Office.Interop.Word
     public enum WdLineStyle
     {
         wdLineStyleNone = 0, wdLineStyleSingle = 1, wdLineStyleDot = 2, wdLineStyleDashSmallGap = 3,
-        wdLineStyleDashLargeGap = 4, wdLineStyleDashDot = 5, wdLineStyleDashDotDot = 6, wdLineStyleDouble = 7,
-        wdLineStyleTriple = 8, wdLineStyleThinThickSmallGap = 9, wdLineStyleThickThinSmallGap = 10,
-        wdLineStyleThinThickThinSmallGap = 11, wdLineStyleThinThickMedGap = 12, wdLineStyleThickThinMedGap = 13,
+        wdLineStyleDashLargeGap = 4, wdLineStyleDashDotDot = 6, wdLineStyleDouble = 7,
         wdLineStyleThinThickThinMedGap = 14
     }
 
     public enum WdLineWidth
     {
-        wdLineWidth025pt = 2, wdLineWidth050pt = 4, wdLineWidth075pt = 6, wdLineWidth100pt = 8,
-        wdLineWidth150pt = 12, wdLineWidth225pt = 18, wdLineWidth300pt = 24, wdLineWidth450pt = 36,
-        wdLineWidth600pt = 48
+        wdLineWidth050pt = 4, wdLineWidth075pt = 6, wdLineWidth100pt = 8,
+        wdLineWidth150pt = 12
     }
 
     public enum WdCellVerticalAlignment { wdCellAlignVerticalTop = 0, wdCellAlignVerticalCenter = 1, wdCellAlignVerticalBottom = 3 }
     public enum WdRowHeightRule { wdRowHeightAuto = 0, wdRowHeightAtLeast = 1, wdRowHeightExactly = 2 }
-    public enum WdRowAlignment { wdAlignRowLeft = 0, wdAlignRowCenter = 1, wdAlignRowRight = 2 }
+    public enum WdRowAlignment { wdAlignRowCenter = 1, wdAlignRowRight = 2 }
     public enum WdTrueFalse { wdFalse = 0, wdTrue = -1 }
-    public enum WdHeaderFooterIndex { wdHeaderFooterPrimary = 1, wdHeaderFooterFirstPage = 2, wdHeaderFooterEvenPages = 3 }
 }
 
 namespace Microsoft.Office.Core
