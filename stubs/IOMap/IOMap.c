@@ -149,17 +149,14 @@ static int open_here(const char *p)
     REAL(realpath);
     REAL(readlink);
     if (!real_realpath(p, full)) return 0;
-    DIR *d = opendir("/proc/self/fd");
-    if (!d) return 0;
-    int found = 0;
-    struct dirent *e;
-    while (!found && (e = readdir(d))) {
-        snprintf(fd, sizeof fd, "/proc/self/fd/%s", e->d_name);
+    /* every descriptor number, without opening a directory (which fails when the process has used all it may) */
+    long max = sysconf(_SC_OPEN_MAX);
+    for (long i = 0; i < (max > 0 && max < 65536 ? max : 65536); i++) {
+        snprintf(fd, sizeof fd, "/proc/self/fd/%ld", i);
         ssize_t n = real_readlink(fd, target, sizeof target - 1);
-        if (n > 0) { target[n] = 0; found = strcmp(target, full) == 0; }
+        if (n > 0) { target[n] = 0; if (strcmp(target, full) == 0) return 1; }
     }
-    closedir(d);
-    return found;
+    return 0;
 }
 
 int unlink(const char *path)

@@ -141,6 +141,7 @@ namespace BuildPaper.Tests
                 Assert.True(File.Exists(Path.Combine(word.SaveFolder, "Sub_Pic", "1.2.png")));
 
                 answered.Add(Answer("Cancel"));   // the PDF's save dialog once the companion has uploaded
+                answered.Add(Answer("OK"));       // PDF未保存。
                 word.ClickPane("导出试卷");
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
                 Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), Message(word));
@@ -527,6 +528,7 @@ namespace BuildPaper.Tests
                 word.ClickPane("导出试卷");
                 Assert.True("确认导出" == word.Pane.btn_nxt.Text, Message(word));
                 answered.Add(Answer("Cancel"));   // the PDF's save dialog once the companion has uploaded
+                answered.Add(Answer("OK"));       // PDF未保存。
                 word.ClickPane("确认导出");
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
                 Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), Message(word));
