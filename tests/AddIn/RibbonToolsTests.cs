@@ -334,17 +334,15 @@ namespace BuildPaper.Tests
         }
 
         // The group 内部测试 shows only to the Windows user devtester; the tests press its buttons as that user does.
-        [Theory]
-        [InlineData("M1", typeof(ModeOne))]
-        [InlineData("M2", typeof(ModeTwo))]
-        [InlineData("M3", typeof(ModeThree))]
-        public void ModeButtons_OpenThatModesPane(string button, Type pane)
+        // Each mode's pane is RibbonTests' (创建 ends in the same MBtn_Click); here the button's own mode counts.
+        [Fact]
+        public void ModeButton_OpensThatModesPane()
         {
             using (var word = WordSession.Start(2))
             {
-                word.Click(button);
+                word.Click("M3");
 
-                Assert.IsType(pane, word.Pane);
+                Assert.IsType<ModeThree>(word.Pane);
                 Assert.StartsWith("智慧出卷", RibbonX.ctp1.Title);
             }
         }
