@@ -15,7 +15,7 @@ namespace BuildPaper_PA1
         /// 导出试卷图片：文档导出为 {tempFolder}{qrID}{name}.pdf，记下各书签在图片上的位置（PDFbookmarks）
         /// 与 PDF 中的文字行（ScanCardDoc.ReadPdfTextLines），再由 pdf2jpg 逐页转为图片，
         /// 按 zoom（像素/磅）缩放后按版式拼成每份试卷的卷面图 {folder}{qrID}{name}_{份}_{面}.png。
-        /// A3 两栏/三栏（PgCircle 4 不切分、PgCircle 6）每面由 PgCircle/2 页按 PageX 位置并排；其余每面一页。
+        /// A3 两栏/三栏（PgCircle 4 不切分、PgCircle 6）每面由 PgCircle/2 页按 PageX 位置并排；已拼成多栏版面时及其余每面一页。
         /// </summary>
         public bool SaveOnePDF(string qrID, string name, string folder, int paperNum, Word.Document doc, bool split)
         {
@@ -31,7 +31,11 @@ namespace BuildPaper_PA1
                 StaticPara.totalpgs = doc.ComputeStatistics(Word.WdStatistic.wdStatisticPages);
 
                 ScanCardDoc scanCard = new ScanCardDoc();
-                // 书签位置：[页码(从1起), x, y]，单位磅，x 含该页在卷面图上的横向偏移
+                int per = ScanCardDoc.ImagesPerPaper(split);
+                int ppi = StaticPara.PgCircle / per;
+                // 已拼成 A3 多栏版面（ExchangeLayout）时每页即一面卷面图（含 ppi 个单栏页，x 已含栏位）
+                bool sides = doc.PageSetup.TextColumns.Count > 1;
+                // 书签位置：[页码(从1起，按单栏页计), x, y]，单位磅，x 含该页在卷面图上的横向偏移
                 StaticPara.PDFbookmarks.Clear();
                 foreach (Word.Bookmark bk in doc.Bookmarks)
                 {
@@ -39,9 +43,9 @@ namespace BuildPaper_PA1
                     int page = Convert.ToInt32(r.Information[Word.WdInformation.wdActiveEndPageNumber]);
                     float x = Convert.ToSingle(r.Information[Word.WdInformation.wdHorizontalPositionRelativeToPage]);
                     float y = Convert.ToSingle(r.Information[Word.WdInformation.wdVerticalPositionRelativeToPage]);
-                    StaticPara.PDFbookmarks[bk.Name] = new List<float> { page, x + scanCard.PageX(page - 1), y };
+                    StaticPara.PDFbookmarks[bk.Name] = sides ? new List<float> { (page - 1) * ppi + 1, x, y } : new List<float> { page, x + scanCard.PageX(page - 1), y };
                 }
-                ScanCardDoc.ReadPdfTextLines(pdf, split);
+                ScanCardDoc.ReadPdfTextLines(pdf, split, sides);
                 StaticPara.UpdateProBar();
 
                 // 图片由 GDI+ 直接按路径写出，路径中的分隔符按本机写法
@@ -52,8 +56,9 @@ namespace BuildPaper_PA1
                 }
                 pdf2jpg.ConvertPDF2Image(pdf, pageDir, qrID + name, 0, 0, 200);
 
-                int per = ScanCardDoc.ImagesPerPaper(split);
-                int ppi = StaticPara.PgCircle / per;
+                // 每份试卷的 PDF 页数、每面卷面图的 PDF 页数
+                int pc = sides ? per : StaticPara.PgCircle;
+                int pp = sides ? 1 : ppi;
                 // pdf2jpg 按 200 dpi 出图，卷面图按 zoom（像素/磅）缩放
                 float scale = zoom * 72f / 200f;
                 for (int i = 0; i < paperNum; i++)
@@ -61,9 +66,9 @@ namespace BuildPaper_PA1
                     for (int j = 0; j < per; j++)
                     {
                         List<KeyValuePair<int, Bitmap>> pages = new List<KeyValuePair<int, Bitmap>>();
-                        for (int s = 0; s < ppi; s++)
+                        for (int s = 0; s < pp; s++)
                         {
-                            int p = i * StaticPara.PgCircle + j * ppi + s;
+                            int p = i * pc + j * pp + s;
                             string png = pageDir + qrID + name + "_" + p + ".Png";
                             if (File.Exists(png))
                             {
@@ -78,7 +83,7 @@ namespace BuildPaper_PA1
                         int height = (int)(basePage.Height * zoom);
                         foreach (var pg in pages)
                         {
-                            int px = ppi > 1 ? (int)(scanCard.PageX(pg.Key) * zoom) : 0;
+                            int px = pp > 1 ? (int)(scanCard.PageX(pg.Key) * zoom) : 0;
                             width = Math.Max(width, px + (int)(pg.Value.Width * scale));
                             height = Math.Max(height, (int)(pg.Value.Height * scale));
                         }
@@ -90,7 +95,7 @@ namespace BuildPaper_PA1
                                 g.Clear(Color.White);
                                 foreach (var pg in pages)
                                 {
-                                    int px = ppi > 1 ? (int)(scanCard.PageX(pg.Key) * zoom) : 0;
+                                    int px = pp > 1 ? (int)(scanCard.PageX(pg.Key) * zoom) : 0;
                                     g.DrawImage(pg.Value, new Rectangle(px, 0, (int)(pg.Value.Width * scale), (int)(pg.Value.Height * scale)));
                                 }
                             }
@@ -111,7 +116,7 @@ namespace BuildPaper_PA1
                 for (int i = 0; i < paperNum; i++)
                 {
                     doc.ExportAsFixedFormat(folder + qrID + name + "_" + i + ".pdf", Word.WdExportFormat.wdExportFormatPDF, false, Word.WdExportOptimizeFor.wdExportOptimizeForPrint,
-                        Word.WdExportRange.wdExportFromTo, i * StaticPara.PgCircle + 1, (i + 1) * StaticPara.PgCircle);
+                        Word.WdExportRange.wdExportFromTo, i * pc + 1, (i + 1) * pc);
                 }
                 return true;
             }

@@ -35,19 +35,21 @@ namespace BuildPaper_PA1
         /// 读出 PDF 每个字的位置，按卷面图归行：坐标换算为卷面图像素（该页在卷面上的偏移 PageX 加页内位置，乘 zoom），
         /// 每字一个 TextPoint [面, x起, y止, x止, y起]；选项字母另记入 SelDic[字母]。
         /// </summary>
-        internal static void ReadPdfTextLines(string pdf, bool split)
+        internal static void ReadPdfTextLines(string pdf, bool split, bool sides)
         {
             ScanCardDoc sc = new ScanCardDoc();
             Dictionary<int, Dictionary<int, PDFLineMsg>> lines = new Dictionary<int, Dictionary<int, PDFLineMsg>>();
             int per = ImagesPerPaper(split);
-            int ppi = StaticPara.PgCircle / per;
+            // sides：已拼成 A3 多栏版面，PDF 每页即一面卷面图
+            int ppi = sides ? 1 : StaticPara.PgCircle / per;
+            int pc = sides ? per : StaticPara.PgCircle;
             using (PdfDocument document = PdfDocument.Open(pdf))
             {
                 foreach (Page page in document.GetPages())
                 {
                     int p = page.Number - 1;
-                    int img = (p % StaticPara.PgCircle) / ppi;
-                    int key = (p / StaticPara.PgCircle) * per + img;
+                    int img = (p % pc) / ppi;
+                    int key = (p / pc) * per + img;
                     float offX = ppi > 1 ? sc.PageX(p) : 0;
                     if (!lines.ContainsKey(key))
                     {
