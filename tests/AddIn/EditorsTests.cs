@@ -216,6 +216,7 @@ namespace BuildPaper.Tests
                 typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                     .Invoke(third, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
                 Assert.Equal("概括段落大意;", StaticPara.SubTitInfoDict["1.1"].knowledge);
+                Assert.Equal("概括段落大意;", Grid(word)[6, RowOf(word, "1.1")].Value);
 
                 ((Button)Field(form, "btn_AI")).PerformClick();
                 WordSession.Pump();
