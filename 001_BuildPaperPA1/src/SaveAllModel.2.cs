@@ -33,7 +33,7 @@ namespace BuildPaper_PA1
                 ScanCardDoc scanCard = new ScanCardDoc();
                 int per = ScanCardDoc.ImagesPerPaper(split);
                 int ppi = StaticPara.PgCircle / per;
-                // 已拼成 A3 多栏版面（ExchangeLayout）时每页即一面卷面图（含 ppi 个单栏页，x 已含栏位）
+                // 已拼成 A3 多栏版面（ExchangeLayout）时每页即一面卷面图（含 ppi 个单栏页）
                 bool sides = doc.PageSetup.TextColumns.Count > 1;
                 // 书签位置：[页码(从1起，按单栏页计), x, y]，单位磅，x 含该页在卷面图上的横向偏移
                 StaticPara.PDFbookmarks.Clear();
@@ -43,7 +43,8 @@ namespace BuildPaper_PA1
                     int page = Convert.ToInt32(r.Information[Word.WdInformation.wdActiveEndPageNumber]);
                     float x = Convert.ToSingle(r.Information[Word.WdInformation.wdHorizontalPositionRelativeToPage]);
                     float y = Convert.ToSingle(r.Information[Word.WdInformation.wdVerticalPositionRelativeToPage]);
-                    StaticPara.PDFbookmarks[bk.Name] = sides ? new List<float> { (page - 1) * ppi + 1, x, y } : new List<float> { page, x + scanCard.PageX(page - 1), y };
+                    page = scanCard.ColumnPage(page - 1, x, out x) + 1;
+                    StaticPara.PDFbookmarks[bk.Name] = new List<float> { page, x, y };
                 }
                 ScanCardDoc.ReadPdfTextLines(pdf, split, sides);
                 StaticPara.UpdateProBar();
@@ -154,8 +155,9 @@ namespace BuildPaper_PA1
         private int[] RangeImageXY(Word.Range r)
         {
             ScanCardDoc scanCard = new ScanCardDoc();
-            int page = Convert.ToInt32(r.Information[Word.WdInformation.wdActiveEndPageNumber]) - 1;
-            float x = Convert.ToSingle(r.Information[Word.WdInformation.wdHorizontalPositionRelativeToPage]) + scanCard.PageX(page);
+            float x;
+            int page = scanCard.ColumnPage(Convert.ToInt32(r.Information[Word.WdInformation.wdActiveEndPageNumber]) - 1,
+                Convert.ToSingle(r.Information[Word.WdInformation.wdHorizontalPositionRelativeToPage]), out x);
             float y = Convert.ToSingle(r.Information[Word.WdInformation.wdVerticalPositionRelativeToPage]);
             return new int[] { ImageIndex(page), (int)(x * zoom), (int)(y * zoom) };
         }

@@ -97,13 +97,32 @@ namespace BuildPaper_PA1
 
         #region 位置
         /// <summary>
+        /// Word 的页（从0起）与页内 x 换算为单栏页序与卷面图上的 x（磅）：单栏版面时 x 加该页的偏移 PageX；
+        /// 已拼成 A3 多栏版面（ExchangeLayout）时 Word 的一页为一面，单栏页序为 面 × 栏数 + 所在栏，x 已含栏位。
+        /// </summary>
+        internal int ColumnPage(int page, float x, out float xImg)
+        {
+            PageSetup ps = BaseModule.wddoc.PageSetup;
+            int cols = ps.TextColumns.Count;
+            if (cols < 2)
+            {
+                xImg = x + PageX(page);
+                return page;
+            }
+            xImg = x;
+            float colW = (ps.PageWidth - ps.LeftMargin - ps.RightMargin) / cols;
+            return page * cols + Math.Min(cols - 1, Math.Max(0, (int)((x - ps.LeftMargin) / colW)));
+        }
+
+        /// <summary>
         /// 文档位置在卷面图上的坐标 {页(从0起), x, y}（像素）；x 含该页在卷面上的偏移
         /// </summary>
         private int[] PosXY(int pos)
         {
             Range r = BaseModule.wddoc.Range(pos, pos);
-            int page = Convert.ToInt32(r.Information[WdInformation.wdActiveEndPageNumber]) - 1;
-            float x = Convert.ToSingle(r.Information[WdInformation.wdHorizontalPositionRelativeToPage]) + PageX(page);
+            float x;
+            int page = ColumnPage(Convert.ToInt32(r.Information[WdInformation.wdActiveEndPageNumber]) - 1,
+                Convert.ToSingle(r.Information[WdInformation.wdHorizontalPositionRelativeToPage]), out x);
             float y = Convert.ToSingle(r.Information[WdInformation.wdVerticalPositionRelativeToPage]);
             return new int[] { page, (int)(x * zoom), (int)(y * zoom) };
         }

@@ -68,6 +68,14 @@ namespace BuildPaper.Tests
                 Assert.True(File.Exists(Path.Combine(word.SaveFolder, QrID + "_1_0.png")));
                 JObject json = JObject.Parse(File.ReadAllText(Path.Combine(word.SaveFolder, "JSON.txt")));
                 Assert.Equal(2, json["sections"].Count());
+                Assert.Equal(new[] { "1.12" }, json["sections"][1]["questions"].Select(q => (string)q["number"]).ToArray());
+                // 1.9 stands in the right column of the first paper's second side: its boxes lie on that side's image, right half
+                JToken axis = json["sections"][0]["questions"].Single(q => (string)q["number"] == "1.9")["check_cells_axis"];
+                using (var side = System.Drawing.Image.FromFile(Path.Combine(word.SaveFolder, QrID + "_0_1.png")))
+                {
+                    Assert.Equal(1, (int)axis[0]);
+                    Assert.InRange((int)axis[1], side.Width / 2, side.Width);
+                }
             }
         }
     }
