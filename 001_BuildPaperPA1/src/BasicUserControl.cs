@@ -112,6 +112,7 @@ namespace BuildPaper_PA1
 
         private void CloseUC(bool is_Save)
         {
+            if (mCtl == MainControl.AddSubTit) ScanChange.theSubInfo = theSub;
             if (onDisposedUC != null)
             {
                 onDisposedUC(this, is_Save, theSub.tit1tit2seri, mCtl == MainControl.AddSubTit ? 0 : 5, theSub.type);

@@ -44,6 +44,8 @@ namespace BuildPaper_PA1
                 InitWordManage();
                 BaseModule.wdapp.WindowActivate -= Application_WindowActivate;
                 BaseModule.wdapp.WindowActivate += Application_WindowActivate;
+                BaseModule.wdapp.WindowSelectionChange -= ScanChange.Application_WindowSelectionChange;
+                BaseModule.wdapp.WindowSelectionChange += ScanChange.Application_WindowSelectionChange;
             }
             catch (Exception ex)
             {

@@ -99,6 +99,8 @@ namespace BuildPaper_PA1
                 object name = bk;
                 Range para = wddoc.Bookmarks.get_Item(ref name).Range.Paragraphs[1].Range;
                 int bkEnd = wddoc.Bookmarks.get_Item(ref name).Range.End;
+                // OpenXml 扫描的书签在段首，题号紧随其后
+                if (bkEnd == para.Start) bkEnd = para.Start + oldNum.Length + 1;
                 string text = para.Text;
                 int idx = text.IndexOf(oldNum);
                 // 题号在书签之前，后随分隔符

@@ -73,6 +73,7 @@ namespace WordStandIn
                 return Math.Min(d, Math.Max(text.Length - 1, 0));
             };
             application.ActiveDocument.Range(place(documentView.SelectionStart), place(documentView.SelectionStart + documentView.SelectionLength)).Select();
+            application.SelectionChanged(application.Selection);
         }
 
         /// <summary>Shows the title and text of the active document.</summary>

@@ -84,6 +84,11 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>Raised when a document's window becomes the active one.</summary>
         public event Action<Document, Window> WindowActivate;
 
+        /// <summary>Raised when the user moves the selection in a document window (a click or selection in the text).</summary>
+        public event Action<Selection> WindowSelectionChange;
+
+        internal void SelectionChanged(Selection Sel) { var h = WindowSelectionChange; if (h != null) h(Sel); }
+
         /// <summary>Raised when Word quits (the host closes its window).</summary>
         internal event Action Quitting;
 
