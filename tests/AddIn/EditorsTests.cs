@@ -98,16 +98,6 @@ namespace BuildPaper.Tests
         }
 
         /// <summary>Lets Word's window run until the condition holds (the companion answers later).</summary>
-        static bool PumpUntil(Func<bool> condition, int seconds = 20)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-            return condition();
-        }
 
         static object Field(object o, string name)
         {
@@ -116,11 +106,6 @@ namespace BuildPaper.Tests
                 var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
                 if (f != null) return f.GetValue(o);
             }
-        }
-
-        static string Message(WordSession word)
-        {
-            return word.Pane.uc_MsgTit.warni.Text;
         }
 
         [Fact]
@@ -144,7 +129,7 @@ namespace BuildPaper.Tests
                 answered.Add(Answer("OK"));       // PDF未保存。
                 word.ClickPane("导出试卷");
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
-                Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), Message(word));
+                Assert.True(WordSession.PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), word.Message);
                 Assert.True(File.Exists(Path.Combine(uploaded, "paper.zip")));
             }
         }
@@ -258,7 +243,7 @@ namespace BuildPaper.Tests
                 Assert.Equal("示例学校物理期中考试", StaticPara.docName);
                 object p1 = "p1";
                 Assert.Equal("示例学校物理期中考试", word.Doc.Bookmarks.get_Item(ref p1).Range.Text);
-                Assert.Equal("试卷名称修改完成。", Message(word));
+                Assert.Equal("试卷名称修改完成。", word.Message);
             }
         }
 
@@ -328,7 +313,7 @@ namespace BuildPaper.Tests
                 WordSession.Pump();
 
                 Assert.True(ScanChange.is_Add);
-                Assert.Equal("请点击第1.3题题目开始位置", Message(word));
+                Assert.Equal("请点击第1.3题题目开始位置", word.Message);
             }
         }
 
@@ -344,7 +329,7 @@ namespace BuildPaper.Tests
                 WordSession.Pump();
 
                 Assert.False(StaticPara.is_absence);
-                Assert.Equal("试卷重新创建完成。", Message(word));
+                Assert.Equal("试卷重新创建完成。", word.Message);
                 Assert.DoesNotContain("缺考", word.Doc.Content.Text);
                 Assert.True(word.Doc.Bookmarks.Exists("qr1"));
             }
@@ -482,7 +467,7 @@ namespace BuildPaper.Tests
                 menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "重新识别").PerformClick();
                 WordSession.Pump();
 
-                Assert.Equal("第2.3小题重新识别完成，共2空。", Message(word));
+                Assert.Equal("第2.3小题重新识别完成，共2空。", word.Message);
                 // each blank becomes a question of its own
                 Assert.Equal(new[] { "0.2", "2.3.1", "2.3.2", "0.3" }, StaticPara.subTitLst.Skip(3).Take(4).Select(t => t.tit1tit2seri).ToArray());
                 Assert.Equal(8, Grid(word).Rows.Count);
@@ -527,12 +512,12 @@ namespace BuildPaper.Tests
                 Assert.True(word.Doc.Bookmarks.Exists("qr1"));
 
                 word.ClickPane("导出试卷");
-                Assert.True("确认导出" == word.Pane.btn_nxt.Text, Message(word));
+                Assert.True("确认导出" == word.Pane.btn_nxt.Text, word.Message);
                 answered.Add(Answer("Cancel"));   // the PDF's save dialog once the companion has uploaded
                 answered.Add(Answer("OK"));       // PDF未保存。
                 word.ClickPane("确认导出");
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
-                Assert.True(PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), Message(word));
+                Assert.True(WordSession.PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), word.Message);
             }
         }
     }

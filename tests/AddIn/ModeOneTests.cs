@@ -24,7 +24,7 @@ namespace BuildPaper.Tests
             word.Click("创建");
             foreach (string step in steps)
             {
-                Assert.True(step == word.Pane.btn_nxt.Text, "the pane offers " + word.Pane.btn_nxt.Text + ": " + Message(word));
+                Assert.True(step == word.Pane.btn_nxt.Text, "the pane offers " + word.Pane.btn_nxt.Text + ": " + word.Message);
                 word.ClickPane(step);
             }
             return word;
@@ -33,17 +33,6 @@ namespace BuildPaper.Tests
         static DataGridViewRow Row(WordSession word, string question)
         {
             return word.Pane.ucDataGrid.dGridView.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[1].Value.ToString() == question);
-        }
-
-        /// <summary>Types a new score into the question's score cell of the grid, as the user does.</summary>
-        static void EditScore(WordSession word, string question, decimal score)
-        {
-            DataGridView grid = word.Pane.ucDataGrid.dGridView;
-            grid.CurrentCell = Row(word, question).Cells[3];
-            Assert.True(grid.BeginEdit(true));
-            ((NumericUpDown)grid.EditingControl).Value = score;
-            grid.EndEdit();
-            WordSession.Pump();
         }
 
         static string BookmarkText(WordSession word, string name)
@@ -103,22 +92,6 @@ namespace BuildPaper.Tests
             }
         }
 
-        /// <summary>Lets the window messages run until the condition holds (the companion answers from another thread).</summary>
-        static void PumpUntil(Func<bool> done, int seconds = 20)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done() && watch.Elapsed.TotalSeconds < seconds)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-        }
-
-        static string Message(WordSession word)
-        {
-            return word.Pane.uc_MsgTit.warni.Text;
-        }
-
         [Fact]
         public void Next_ScansTheQuestionsAndTheirScoresIntoTheGrid()
         {
@@ -129,7 +102,7 @@ namespace BuildPaper.Tests
                     .Select(r => r.Cells[1].Value + "=" + r.Cells[3].Value).ToArray();
                 Assert.Equal(new[] { "0.1=共:6分", "1.1=3", "1.2=3", "0.2=共:4分", "2.3=4", "0.3=共:10分", "3.4=10" }, grid);
                 Assert.True(word.Doc.Bookmarks.Exists("tit2_2_3"));
-                Assert.StartsWith("扫描完成", Message(word));
+                Assert.StartsWith("扫描完成", word.Message);
             }
         }
 
@@ -152,7 +125,7 @@ namespace BuildPaper.Tests
         {
             using (var word = Walk("下一步", "生成试卷"))
             {
-                EditScore(word, "2.3", 6);
+                word.EditScore("2.3", 6);
 
                 Assert.Equal("确认修改", word.Pane.btn_nxt.Text);
                 Assert.Equal("6", StaticPara.SubTitInfoDict["2.3"].score);
@@ -207,7 +180,7 @@ namespace BuildPaper.Tests
             using (var modals = new Modals { SaveAs = Path.Combine(WordSession.Root, "期末.pdf") })
             {
                 word.ClickPane("确认导出");
-                PumpUntil(() => modals.Seen.Any(m => m.Contains("试卷PDF导出完成")));
+                WordSession.PumpUntil(() => modals.Seen.Any(m => m.Contains("试卷PDF导出完成")));
 
                 string[] saved = Directory.GetFiles(word.SaveFolder).Select(Path.GetFileName).ToArray();
                 Assert.Contains(QrID + "_0.pdf", saved);
@@ -219,7 +192,7 @@ namespace BuildPaper.Tests
                 Assert.True(File.Exists(Path.Combine(uploaded, "paper.zip")));
                 Assert.Contains("Save As", modals.Seen);
                 Assert.Equal(File.ReadAllBytes(Path.Combine(word.SaveFolder, QrID + "_0.pdf")), File.ReadAllBytes(Path.Combine(WordSession.Root, "期末", "期末.pdf")));
-                PumpUntil(() => word.Window.IsDisposed || !word.Window.Visible, 5);
+                WordSession.PumpUntil(() => word.Window.IsDisposed || !word.Window.Visible, 5);
                 Assert.True(word.Window.IsDisposed || !word.Window.Visible);
             }
         }
@@ -229,13 +202,13 @@ namespace BuildPaper.Tests
         {
             using (var word = Walk("下一步", "生成试卷"))
             {
-                EditScore(word, "2.3", 4.5m);
+                word.EditScore("2.3", 4.5m);
                 word.ClickPane("确认修改");
                 Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
 
                 word.ClickPane("导出试卷");
 
-                Assert.Equal("总分必须为整数，请调整。", Message(word).Trim());
+                Assert.Equal("总分必须为整数，请调整。", word.Message.Trim());
                 Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
                 Assert.Equal(Word.WdProtectionType.wdNoProtection, word.Doc.ProtectionType);
             }
@@ -254,15 +227,15 @@ namespace BuildPaper.Tests
                 File.WriteAllText(upload, "");
                 word.Click("创建");
                 foreach (string step in new[] { "下一步", "生成试卷", "导出试卷", "确认导出" }) word.ClickPane(step);
-                PumpUntil(() => word.Pane.btn_nxt.Text == "重新导出");
+                WordSession.PumpUntil(() => word.Pane.btn_nxt.Text == "重新导出");
 
                 Assert.Equal("重新导出", word.Pane.btn_nxt.Text);
-                Assert.Contains("点击“重新导出”尝试再次导出试卷", Message(word));
+                Assert.Contains("点击“重新导出”尝试再次导出试卷", word.Message);
                 Assert.True(word.Pane.btn_nxt.Enabled);
 
                 File.Delete(upload);
                 word.ClickPane("重新导出");
-                PumpUntil(() => modals.Seen.Any(m => m.Contains("试卷PDF导出完成")));
+                WordSession.PumpUntil(() => modals.Seen.Any(m => m.Contains("试卷PDF导出完成")));
 
                 Assert.True(File.Exists(Path.Combine(upload, "JSON.txt")));
                 Assert.True(File.Exists(Path.Combine(word.Folder, "重传", "重传.pdf")));
@@ -288,7 +261,7 @@ namespace BuildPaper.Tests
                 Assert.Equal("创建", word.Pane.btn_nxt.Text);
                 word.ClickPane("创建");
 
-                Assert.Contains("创建第 2 份试卷完成", Message(word));
+                Assert.Contains("创建第 2 份试卷完成", word.Message);
                 Assert.Equal(2, StaticPara.PaperNum);
                 Assert.True(word.Doc.Bookmarks.Exists("p2") && word.Doc.Bookmarks.Exists("qr2"));
                 // both papers are exported and uploaded: each has its page images and its PDF
@@ -296,7 +269,7 @@ namespace BuildPaper.Tests
                 word.ClickPane("导出试卷");
                 word.ClickPane("确认导出");
                 string[] pdfs = { Path.Combine(word.Folder, "两份", "两份_0.pdf"), Path.Combine(word.Folder, "两份", "两份_1.pdf") };
-                PumpUntil(() => pdfs.All(File.Exists));
+                WordSession.PumpUntil(() => pdfs.All(File.Exists));
 
                 Assert.True(pdfs.All(File.Exists));
                 Assert.True(File.Exists(Path.Combine(word.SaveFolder, QrID + "_1_0.png")));

@@ -28,14 +28,9 @@ namespace BuildPaper.Tests
         {
             foreach (string step in steps)
             {
-                Assert.True(step == word.Pane.btn_nxt.Text, word.Pane.btn_nxt.Text + ": " + Message(word));
+                Assert.True(step == word.Pane.btn_nxt.Text, word.Pane.btn_nxt.Text + ": " + word.Message);
                 word.ClickPane(step);
             }
-        }
-
-        static string Message(WordSession word)
-        {
-            return word.Pane.uc_MsgTit.warni.Text;
         }
 
         /// <summary>The section editor (ucReplaceTitle) the pane shows, filled in and confirmed as the user does.</summary>
@@ -51,17 +46,6 @@ namespace BuildPaper.Tests
             all.OfType<NumericUpDown>().Single(n => n.Name == "num_Tit2Num").Value = questions;
             all.OfType<NumericUpDown>().Single(n => n.Name == "num_Score").Value = score;
             all.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
-            WordSession.Pump();
-        }
-
-        /// <summary>Types a new score into the question's score cell of the grid, as the user does.</summary>
-        static void EditScore(WordSession word, string question, decimal score)
-        {
-            DataGridView grid = word.Pane.ucDataGrid.dGridView;
-            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[1].Value.ToString() == question).Cells[3];
-            Assert.True(grid.BeginEdit(true));
-            ((NumericUpDown)grid.EditingControl).Value = score;
-            grid.EndEdit();
             WordSession.Pump();
         }
 
@@ -106,17 +90,6 @@ namespace BuildPaper.Tests
             }
         }
 
-        /// <summary>Lets the window messages run until the condition holds (the companion answers from another thread).</summary>
-        static void PumpUntil(Func<bool> done, int seconds = 20)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done() && watch.Elapsed.TotalSeconds < seconds)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-        }
-
         static JToken[] Questions(string folder)
         {
             JObject json = JObject.Parse(File.ReadAllText(Path.Combine(folder, "JSON.txt")));
@@ -134,7 +107,7 @@ namespace BuildPaper.Tests
                 Assert.StartsWith(QrID + "_card", word.Doc.Name);
                 Next(word, "导出答题卡", "确认导出");
                 string upload = Path.Combine(WordSession.ServerFolder, "upload", QrID);
-                PumpUntil(() => File.Exists(Path.Combine(WordSession.Root, "card.pdf")));
+                WordSession.PumpUntil(() => File.Exists(Path.Combine(WordSession.Root, "card.pdf")));
 
                 JToken[] questions = Questions(word.SaveFolder);
                 Assert.Equal(File.ReadAllText(Path.Combine(word.SaveFolder, "JSON.txt")), File.ReadAllText(Path.Combine(upload, "JSON.txt")));
@@ -146,7 +119,7 @@ namespace BuildPaper.Tests
                 for (int k = 5; k < options.Length; k += 5)
                     Assert.True(options[k + 1] >= options[k - 4] + options[k - 2], string.Join(",", options));
                 Assert.True(File.Exists(Path.Combine(upload, "paper.zip")));
-                Assert.StartsWith("上传成功", Message(word));
+                Assert.StartsWith("上传成功", word.Message);
             }
         }
 
@@ -165,13 +138,13 @@ namespace BuildPaper.Tests
 
                 Next(word, "导出答题卡", "确认导出");
                 string upload = Path.Combine(WordSession.ServerFolder, "upload", QrID);
-                PumpUntil(() => File.Exists(Path.Combine(WordSession.Root, "card3.pdf")));
+                WordSession.PumpUntil(() => File.Exists(Path.Combine(WordSession.Root, "card3.pdf")));
 
                 JToken[] questions = Questions(word.SaveFolder);
                 Assert.Equal(File.ReadAllText(Path.Combine(word.SaveFolder, "JSON.txt")), File.ReadAllText(Path.Combine(upload, "JSON.txt")));
                 Assert.Equal(new[] { "1.1", "1.2", "1.3", "2.1" }, questions.Select(q => (string)q["number"]).ToArray());
                 Assert.Equal(new[] { 3001, 3001, 3001, 4001 }, questions.Select(q => (int)q["question_type"]).ToArray());
-                Assert.StartsWith("上传成功", Message(word));
+                Assert.StartsWith("上传成功", word.Message);
             }
         }
 
@@ -200,7 +173,7 @@ namespace BuildPaper.Tests
             using (var word = Walk(3, "下一步", "创建答题卡"))
             {
                 word.ClickPane("返回试卷");
-                EditScore(word, "3.4", 12);
+                word.EditScore("3.4", 12);
                 Assert.Equal("确认修改", word.Pane.btn_nxt.Text);
 
                 word.ClickPane("确认修改");
@@ -250,12 +223,12 @@ namespace BuildPaper.Tests
         {
             using (var word = Walk(3, "下一步", "创建答题卡"))
             {
-                EditScore(word, "3.4", 9.5m);
+                word.EditScore("3.4", 9.5m);
                 word.ClickPane("确认修改");
 
                 word.ClickPane("导出答题卡");
 
-                Assert.Equal("总分必须为整数，请调整。", Message(word));
+                Assert.Equal("总分必须为整数，请调整。", word.Message);
                 Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
                 Assert.False(File.Exists(Path.Combine(word.SaveFolder, "JSON_History.txt")));
             }
@@ -274,7 +247,7 @@ namespace BuildPaper.Tests
 
                 word.ClickPane("导出答题卡");
 
-                Assert.Equal("无大题，不可导出试卷！", Message(word));
+                Assert.Equal("无大题，不可导出试卷！", word.Message);
                 Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
             }
         }
@@ -303,7 +276,7 @@ namespace BuildPaper.Tests
             using (var word = Walk(4, "下一步"))
             {
                 AddSection(word, "计算题", 1, 10);
-                EditScore(word, "1.1", 12);
+                word.EditScore("1.1", 12);
                 Assert.Equal("确认修改", word.Pane.btn_nxt.Text);
 
                 word.ClickPane("确认修改");
@@ -349,7 +322,7 @@ namespace BuildPaper.Tests
                 Next(word, "创建");
                 Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
                 Assert.True(word.Doc.Bookmarks.Exists("nxtpp_1"));
-                Assert.True(word.Doc.Bookmarks.Exists("qr2"), Message(word));
+                Assert.True(word.Doc.Bookmarks.Exists("qr2"), word.Message);
                 Assert.True(File.Exists(Path.Combine(word.SaveFolder, "qr1.png")));
             }
         }
@@ -359,7 +332,7 @@ namespace BuildPaper.Tests
         {
             using (var word = Walk(3, "下一步"))
             {
-                EditScore(word, "3.4", 12);
+                word.EditScore("3.4", 12);
                 Assert.Equal("确认修改", word.Pane.btn_nxt.Text);
 
                 word.ClickPane("确认修改");

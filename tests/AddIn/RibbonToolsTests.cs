@@ -42,16 +42,6 @@ namespace BuildPaper.Tests
         }
 
         /// <summary>Lets Word's window run until the condition holds (answers of the companion come back later).</summary>
-        static bool PumpUntil(Func<bool> condition, int seconds = 20)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-            return condition();
-        }
 
         /// <summary>How often the add-in's log of today holds this text (it notes each message of the companion).</summary>
         static int Logged(string text)
@@ -60,11 +50,6 @@ namespace BuildPaper.Tests
             if (!File.Exists(log)) return 0;
             using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
                 return reader.ReadToEnd().Split(new[] { text }, StringSplitOptions.None).Length - 1;
-        }
-
-        static string Message(WordSession word)
-        {
-            return word.Pane.uc_MsgTit.warni.Text;
         }
 
         [Fact]
@@ -81,12 +66,12 @@ namespace BuildPaper.Tests
                 word.Click("暂存");
 
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", uuid);
-                Assert.True(PumpUntil(() => Logged("收到暂存成功消息") > answers));
+                Assert.True(WordSession.PumpUntil(() => Logged("收到暂存成功消息") > answers));
                 foreach (string file in new[] { "JSON_History.txt", "JSON.txt", "paper.zip" })
                     Assert.True(File.Exists(Path.Combine(uploaded, file)));
                 Assert.Contains("\"qrID\":\"" + uuid + "\"", File.ReadAllText(Path.Combine(uploaded, "JSON_History.txt")));
                 Assert.True(File.Exists(Path.Combine(word.SaveFolder, "Word", uuid + ".docx")));
-                Assert.StartsWith("暂存成功", Message(word));
+                Assert.StartsWith("暂存成功", word.Message);
             }
         }
 
@@ -113,7 +98,7 @@ namespace BuildPaper.Tests
             if (editPaper != null) editPaper(word);
             word.ClickPane("下一步");
             word.ClickPane("生成试卷");
-            Assert.True(word.Pane.btn_nxt.Text == "导出试卷", Message(word));
+            Assert.True(word.Pane.btn_nxt.Text == "导出试卷", word.Message);
             return word;
         }
 
@@ -227,7 +212,7 @@ namespace BuildPaper.Tests
                 Assert.DoesNotContain("[ A ]", word.Doc.Content.Text);
                 Assert.Contains("\t[A] 米", word.Doc.Content.Text);
                 Assert.DoesNotContain("[ [A]", word.Doc.Content.Text.Replace("\t", " "));
-                Assert.Contains("[A]", Message(word));
+                Assert.Contains("[A]", word.Message);
             }
         }
 
@@ -240,7 +225,7 @@ namespace BuildPaper.Tests
 
                 word.Click("标记检查");
 
-                Assert.Contains("第1份试卷二维码标记不存在", Message(word));
+                Assert.Contains("第1份试卷二维码标记不存在", word.Message);
             }
         }
 
@@ -275,7 +260,7 @@ namespace BuildPaper.Tests
 
                 word.Click("序号检查");
 
-                Assert.Contains("5小题序号", Message(word));
+                Assert.Contains("5小题序号", word.Message);
             }
         }
 
@@ -296,7 +281,7 @@ namespace BuildPaper.Tests
                 Answer("No");
                 word.Click("暂存");
 
-                Assert.True(PumpUntil(() => shown.Contains("网络连接失败，点击“暂存”尝试再次暂存试卷。")));
+                Assert.True(WordSession.PumpUntil(() => shown.Contains("网络连接失败，点击“暂存”尝试再次暂存试卷。")));
             }
         }
 
@@ -355,7 +340,7 @@ namespace BuildPaper.Tests
             int answers = Logged("收到暂存成功消息");
             Answer("No");
             word.Click("暂存");
-            Assert.True(PumpUntil(() => Logged("收到暂存成功消息") > answers));
+            Assert.True(WordSession.PumpUntil(() => Logged("收到暂存成功消息") > answers));
         }
 
         [Fact]
@@ -395,7 +380,7 @@ namespace BuildPaper.Tests
 
                 Assert.IsType<ModeOne>(word.Pane);
                 Assert.Equal(2, MsgForm.re_edit);
-                Assert.Contains("在原试卷基础上进行编辑", Message(word));
+                Assert.Contains("在原试卷基础上进行编辑", word.Message);
                 word.ClickPane("下一步");
                 Assert.Contains("2.3", StaticPara.SubTitInfoDict.Keys);
             }
@@ -435,7 +420,7 @@ namespace BuildPaper.Tests
                 var shown = Answer("OK");
                 word.Click("标记检查");
 
-                Assert.True(shown.SequenceEqual(new[] { "标记正确！" }), Message(word));
+                Assert.True(shown.SequenceEqual(new[] { "标记正确！" }), word.Message);
             }
         }
 

@@ -107,6 +107,33 @@ namespace BuildPaper.Tests
             Pump();
         }
 
+        /// <summary>The pane's message (信息提示).</summary>
+        public string Message { get { return Pane.uc_MsgTit.warni.Text; } }
+
+        /// <summary>Types a score into the question's row of the grid, as the user does.</summary>
+        public void EditScore(string question, decimal score)
+        {
+            DataGridView grid = Pane.ucDataGrid.dGridView;
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[1].Value.ToString() == question).Cells[3];
+            Assert.True(grid.BeginEdit(true));
+            ((NumericUpDown)grid.EditingControl).Value = score;
+            grid.EndEdit();
+            Pump();
+        }
+
+        /// <summary>Lets the window messages run until the condition holds (the companion answers from another
+        /// thread); whether it does.</summary>
+        public static bool PumpUntil(Func<bool> condition, int seconds = 20)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return condition();
+        }
+
         public static System.Collections.Generic.IEnumerable<Control> All(Control c)
         {
             foreach (Control child in c.Controls)
