@@ -7,6 +7,8 @@ cd "$(dirname "$0")/.."
 port=${PORT:-18765}
 dotnet build -nologo -v q BuildPaper.slnx >/dev/null
 export MONO_IOMAP=all BUILDPAPER_SERVER=http://127.0.0.1:$port/
+# Windows always sets TEMP, where the add-in keeps its work and log folders: here the temp folder.
+export TEMP=${TEMP:-${TMPDIR:-/tmp}}
 mono stubs/Server/bin/Debug/net48/Server.exe "$port" "${TMPDIR:-/tmp}/buildpaper-server" stubs/Server/catalogue.json &
 server=$!
 trap 'kill $server' EXIT
