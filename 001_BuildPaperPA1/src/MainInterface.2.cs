@@ -418,16 +418,11 @@ namespace BuildPaper_PA1
             SubTitInfo si = StaticPara.SubTitInfoDict[tit1tit2seri];
             if (is_Change && si.type != titSty)
             {
-                si.oritype = si.type;
-                si.type = titSty;
-                if (BaseModule.s_Between(titSty, 2000, 3000))
-                {
-                    si.rightans = StaticPara.JudAns[true];
-                }
-                else if (BaseModule.s_Between(titSty, 3000, 4000))
-                {
-                    si.rightans = "A";
-                }
+                // 新题型带上扫描所得的同型小题所带的信息（答案、步进、判分样式、打分条），不留原题型的
+                int oldSty = si.type;
+                si.rightans = null; si.step = null; si.blankstyle = null; si.mutilscostp = null; si.mutilscoreLst = null;
+                BaseModule.InitSubTitInfo(si, si.tit1seri, si.tit2seri, si.score, null, titSty, 0, StaticPara.TitInfoDict[si.tit1seri]);
+                si.oritype = oldSty;
             }
             string[] seri = tit1tit2seri.Split('.');
             string key = seri[0] + "." + seri[1];

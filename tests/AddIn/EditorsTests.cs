@@ -272,6 +272,28 @@ namespace BuildPaper.Tests
         }
 
         [Fact]
+        public void ChangeType_AChoiceQuestionBecomesAWorkedAnswerWithItsScoringBar()
+        {
+            using (var word = Generated())
+            {
+                Hover(word, "1.2", 2).PerformClick();
+                WordSession.Pump();
+                ucChangeTit2Sty editor = word.Pane.panel_data.Controls.OfType<ucChangeTit2Sty>().Single();
+                ComboBox types = WordSession.All(editor).OfType<ComboBox>().Single();
+                types.SelectedItem = types.Items.Cast<ListItem>().Single(i => i.Value == "4001");
+                PaneButton(editor, "确定").PerformClick();
+                WordSession.Pump();
+                Assert.Equal("第1.2小题题型修改完成。", word.Message);
+
+                Assert.Equal(new[] { "1.2", "3", "1", "" }, new[] { 1, 3, 4, 5 }.Select(c => (Grid(word)[c, RowOf(word, "1.2")].Value ?? "").ToString()));
+                Hover(word, "1.2", 3).PerformClick();
+                WordSession.Pump();
+                DataGridView bars = WordSession.All(word.Pane.panel_data.Controls.OfType<BasicUserControl>().Single()).OfType<DataGridView>().Single();
+                Assert.Equal("3", bars[2, 0].Value.ToString());
+            }
+        }
+
+        [Fact]
         public void MultiScores_SetTheScoringBarOfAWorkedAnswer()
         {
             using (var word = Generated())
