@@ -778,6 +778,8 @@ namespace BuildPaper_PA1
                                 this.uc_MsgTit.writeMsg(MessageType.Remind, "重新创建 . . .", Color.Black);
 
                                 bw = this.insCell.ReFormat(true);
+                                // 确认修改时 UpdateNumSco 不改文档中的大题分数，修改完成后补上
+                                this.ucDataGrid.UpdateNumSco();
                                 if (StaticPara.infotxt == "")
                                 {
                                     uc_MsgTit.writeMsg(MessageType.Pass, "重新创建完成。\r\n您可以调整试卷格式，如增减空行，调整插图，判分格位置等；\r\n或输入每题分数、步进、答案、知识点等信息。", Color.Black);

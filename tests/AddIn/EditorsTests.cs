@@ -315,6 +315,7 @@ namespace BuildPaper.Tests
 
                 word.ClickPane("确认修改");
                 Assert.Empty(StaticPara.ToBeRevised);
+                Assert.Contains("三、解答题（每小题10分，共10分）（共8分）", word.Doc.Content.Text);
             }
         }
 
