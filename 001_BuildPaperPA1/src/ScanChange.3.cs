@@ -69,6 +69,12 @@ namespace BuildPaper_PA1
                 new ScanDoc().InitGetTitScope(wddoc);
                 is_Add = false;
                 theSubInfo = null;
+                if (RibbonX.ppmode == 0 && RibbonX.uc_Main.btn_nxt.Text != "生成试卷")
+                {
+                    // 试卷已生成：新小题的判分格如改分数后一样，在“确认修改”时插入
+                    StaticPara.ToBeRevised.Add(addsub.tit1tit2seri);
+                    RibbonX.uc_Main.btn_nxt.Text = "确认修改";
+                }
                 //刷新datagridview表格
                 RibbonX.uc_Main.ucDataGrid.dGridView.ClearSelection();
                 RibbonX.uc_Main.ucDataGrid.dGridView.DataSource = null;

@@ -16,9 +16,10 @@ namespace BuildPaper.Tests
             {
                 word.Click("创建");
                 word.ClickPane("下一步");
+                word.ClickPane("生成试卷");
                 // the teacher has typed the new question after question 1
                 int second = word.Doc.Content.Text.IndexOf("2．光在真空中");
-                word.Doc.Range(second - 1, second - 1).Text = "\r2．声音在空气中传播（  ）";
+                word.Doc.Range(second - 1, second - 1).Text = "\r2．声音在空气中传播（  ）\rA．需要介质　　B．不需要介质";
                 int start = word.Doc.Content.Text.IndexOf("2．声音");
 
                 DataGridView grid = word.Pane.ucDataGrid.dGridView;
@@ -45,6 +46,11 @@ namespace BuildPaper.Tests
                 Assert.StartsWith("3．光在真空中", StaticPara.TitScopeRng["1.3"].Text);
                 Assert.DoesNotContain("声音", StaticPara.TitScopeRng["1.1"].Text);
                 Assert.Equal("1.2小题添加完成", word.Pane.uc_MsgTit.warni.Text);
+
+                // the paper was generated: the new question gets its option boxes once the change is confirmed
+                word.ClickPane("确认修改");
+                Assert.Contains("[ A ] 需要介质", word.Doc.Content.Text);
+                Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
             }
         }
     }
