@@ -120,6 +120,7 @@ namespace BuildPaper_PA1
                 RibbonX.uc_Main.ucDataGrid.dGridView.DataSource = null;
                 RibbonX.uc_Main.ucDataGrid.BindData();
                 RibbonX.uc_Main.ucDataGrid.UpdateFormat();
+                RibbonX.uc_Main.ucDataGrid.UpdateNumSco();
                 StaticPara.UpdateProBar();
                 RibbonX.uc_Main.DisposedUCEvent(null, false, titnum, 5);
                 RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Pass, titnum + "小题删除完成", Color.Black);

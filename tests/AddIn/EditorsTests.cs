@@ -178,6 +178,8 @@ namespace BuildPaper.Tests
                 Assert.DoesNotContain("1.2", StaticPara.SubTitInfoDict.Keys);
                 Assert.Equal(new[] { "0.1", "1.1", "0.2", "2.3", "0.3", "3.4" }, StaticPara.subTitLst.Select(t => t.tit1tit2seri).ToArray());
                 Assert.Equal(6, Grid(word).Rows.Count);
+                Assert.Equal("总分：17 分", word.Pane.lb_totsco.Text);
+                Assert.Equal(new object[] { "共:1小题", "共:3分" }, new[] { 2, 3 }.Select(c => Grid(word)[c, RowOf(word, "0.1")].Value));
             }
         }
 
