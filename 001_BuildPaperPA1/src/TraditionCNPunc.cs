@@ -45,7 +45,7 @@ namespace BuildPaper_PA1
 
         /// <summary>
         /// 扫描文档：大题"一、…"（没有时为"一、断句"），小题"1."…；每道小题记为 6001 题，分数为原文标点处的个数，
-        /// 格数（selcount）为字数。书签：tit1_N（大题行末）、Topic_NdM（小题段落）、tit2_N_M（小题段首，小题范围由此取得）、end（文末）。返回空串或出错信息
+        /// 格数（selcount）为字数。书签：tit1_N（大题行末）、Topic_NdM（小题段落）、tit2_N_M（小题段首，小题范围由此取得）、end（文末）。返回空串或出错信息（操作提示由 PuncHandling 接上）
         /// </summary>
         public string ScanPuncDoc()
         {
@@ -66,7 +66,7 @@ namespace BuildPaper_PA1
                 {
                     if (h != (tit == null ? 0 : tit.tit1seri))
                     {
-                        return "第" + ((tit == null ? 0 : tit.tit1seri) + 1) + "大题序号不连续，请修改后点击“下一步”重新制作。";
+                        return "第" + ((tit == null ? 0 : tit.tit1seri) + 1) + "大题序号不连续";
                     }
                     tit = AddSection(h + 1, text);
                     t2 = 0;
@@ -81,7 +81,7 @@ namespace BuildPaper_PA1
                 if (tit == null) tit = AddSection(1, titChineseSeq(1) + "、断句");
                 if (n != t2 + 1)
                 {
-                    return "第" + tit.tit1seri + "大题，第" + t2 + "小题之后小题序号不连续，请修改后点击“下一步”重新制作。";
+                    return "第" + tit.tit1seri + "大题，第" + t2 + "小题之后小题序号不连续";
                 }
                 t2 = n;
                 string body = text.Substring(len);
@@ -96,7 +96,7 @@ namespace BuildPaper_PA1
                 }
                 if (breaks == 0)
                 {
-                    return "第" + tit.tit1seri + "大题，第" + n + "小题中没有标点，无法确定断句位置。";
+                    return "第" + tit.tit1seri + "大题，第" + n + "小题中没有标点，无法确定断句位置";
                 }
                 SubTitInfo sub = new SubTitInfo();
                 InitSubTitInfo(sub, tit.tit1seri, n.ToString(), breaks.ToString(), "1", 6001);
@@ -143,7 +143,7 @@ namespace BuildPaper_PA1
                 string bm = "Topic_" + sub.tit1tit2seri.Replace('.', 'd');
                 if (!wddoc.Bookmarks.Exists(bm))
                 {
-                    return "第" + sub.tit1tit2seri + "小题范围书签不存在，请重新制作。";
+                    return "第" + sub.tit1tit2seri + "小题范围书签不存在";
                 }
                 object name = bm;
                 Word.Range pr = wddoc.Bookmarks.get_Item(ref name).Range;

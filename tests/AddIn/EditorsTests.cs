@@ -111,9 +111,12 @@ namespace BuildPaper.Tests
         [Fact]
         public void Punctuation_TakesOutThePunctuationAndPutsAPointAfterEveryCharacter()
         {
-            using (var word = Special(1, "文言文断句练习", "一、断句", "1．学而时习之，不亦说乎？", "2．温故而知新，可以为师矣。"))
+            using (var word = Special(1, "文言文断句练习", "一、断句", "1．学而时习之，不亦说乎？", "3．温故而知新，可以为师矣。"))
             {
-                word.ClickPane("下一步");
+                word.ClickPane("下一步");   // a skipped number: the scan stops and says so, with the instruction once
+                Assert.Equal("第1大题，第1小题之后小题序号不连续,点击“下一步”重新创建文言文断句试卷。", word.Message);
+                word.Doc.Content.Text = "文言文断句练习\r一、断句\r1．学而时习之，不亦说乎？\r2．温故而知新，可以为师矣。";
+                word.ClickPane("下一步");   // mended, scanned again
 
                 Assert.Equal("导出试卷", word.Pane.btn_nxt.Text);
                 Assert.Equal("2", StaticPara.SubTitInfoDict["1.1"].score);
