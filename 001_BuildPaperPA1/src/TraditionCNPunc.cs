@@ -45,7 +45,7 @@ namespace BuildPaper_PA1
 
         /// <summary>
         /// 扫描文档：大题"一、…"（没有时为"一、断句"），小题"1."…；每道小题记为 6001 题，分数为原文标点处的个数，
-        /// 格数（selcount）为字数。书签：tit1_N（大题行末）、Topic_NdM（小题段落）、tit2_N_M（小题段首，小题范围由此取得）、end（文末）。返回空串或出错信息（操作提示由 PuncHandling 接上）
+        /// 格数（selcount）为字数。书签：tit1_N（大题行末）、Topic_NdM（小题段落）、tit2_N_M（小题段首，小题范围由此取得）、end（文末）。总分记入 StaticPara.fullMark。返回空串或出错信息（操作提示由 PuncHandling 接上）
         /// </summary>
         public string ScanPuncDoc()
         {
@@ -115,6 +115,7 @@ namespace BuildPaper_PA1
             }
             wdapp.Selection.EndKey(Word.WdUnits.wdStory);
             InsertBkMk("end", wddoc);
+            StaticPara.fullMark = StaticPara.TitInfoDict.Values.Sum(t => t.totscores);   // 没有分数表格，总分在此得出
             return "";
         }
 

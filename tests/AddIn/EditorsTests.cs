@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using BuildPaper_PA1;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using Word = Microsoft.Office.Interop.Word;
 
@@ -134,6 +135,8 @@ namespace BuildPaper.Tests
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
                 Assert.True(WordSession.PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), word.Message);
                 Assert.True(File.Exists(Path.Combine(uploaded, "paper.zip")));
+                JObject json = JObject.Parse(File.ReadAllText(Path.Combine(uploaded, "JSON.txt")));
+                Assert.Equal(4, (float)json["full_marks"]);
             }
         }
 
@@ -546,6 +549,7 @@ namespace BuildPaper.Tests
                 word.ClickPane("确认导出");
                 string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
                 Assert.True(WordSession.PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), word.Message);
+                Assert.Equal(2, (float)JObject.Parse(File.ReadAllText(Path.Combine(uploaded, "JSON.txt")))["full_marks"]);
             }
         }
     }
