@@ -132,11 +132,13 @@ namespace BuildPaper_PA1
         }
 
         /// <summary>
-        /// 每道断句小题：去掉标点，每个字后插入填涂点并加书签 b_组_序号_分值_字。返回空串或出错信息
+        /// 在试卷开头插入卷头（二维码、学号），然后每道断句小题：去掉标点，每个字后插入填涂点并加书签 b_组_序号_分值_字。返回空串或出错信息
         /// </summary>
         public string InsertPt()
         {
             RefreshWord();
+            wdapp.Selection.HomeKey(Word.WdUnits.wdStory);   // 卷头在试卷开头
+            Insert4StuNum(StaticPara.docName, StaticPara.saveFolder + "qr0.png", StaticPara.stuNums, 0, wddoc);
             int group = 0;
             foreach (SubTitInfo sub in StaticPara.subTitLst.Where(s => s.type == 6001 && !s.tit1tit2seri.StartsWith("0.")).ToList())
             {

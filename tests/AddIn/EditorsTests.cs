@@ -137,6 +137,11 @@ namespace BuildPaper.Tests
                 Assert.True(File.Exists(Path.Combine(uploaded, "paper.zip")));
                 JObject json = JObject.Parse(File.ReadAllText(Path.Combine(uploaded, "JSON.txt")));
                 Assert.Equal(4, (float)json["full_marks"]);
+                // the paper head (QR code, student number) at the top, where the export reads its boxes
+                int[] stuNum = json["sections"][0]["student_number_axis"].ToObject<int[]>();
+                Assert.True(stuNum[1] > 0 && stuNum[2] > 0);
+                Assert.True(word.Doc.Bookmarks.Exists("qr1"));
+                Assert.Equal(0, word.Doc.Tables[1].Range.Start);
             }
         }
 
