@@ -2328,9 +2328,9 @@ namespace BuildPaper_PA1
                 }
 
 
-                // Unless SpecialTest is 2, every Sub_Pic file whose name is not a listed number is
-                // deleted. ToDictionary throws if two entries share a number.
-                if (StaticPara.SpecialTest != 2)
+                // Unless the paper is a dictation (SpecialTest 2 or 4), every Sub_Pic file whose name is
+                // not a listed number is deleted. ToDictionary throws if two entries share a number.
+                if (StaticPara.SpecialTest != 2 && StaticPara.SpecialTest != 4)
                 {
                     // 删除不必要的图片
                     List<string> pics = new List<string>(Directory.GetFiles(StaticPara.saveFolder + "\\Sub_Pic"));

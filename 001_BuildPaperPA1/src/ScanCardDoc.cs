@@ -747,7 +747,7 @@ namespace BuildPaper_PA1
             // For these blank types one slicing entry is shared per group. The key is tit1.a.b for
             // more than three segments with several AI blanks, or exactly three segments with one
             // AI blank. Otherwise it is tit1.a.
-            if (!s_Between(subtit.type, 4000, 6000) && subtit.type >= 1000 && StaticPara.SpecialTest != 2 && !(StaticPara.BlankLevel == 2 && subtit.subscotag != 0))
+            if (!s_Between(subtit.type, 4000, 6000) && subtit.type >= 1000 && StaticPara.SpecialTest != 2 && StaticPara.SpecialTest != 4 && !(StaticPara.BlankLevel == 2 && subtit.subscotag != 0))
             {
                 if ((subtit.AIblanks > 1 && subtit.tit1tit2seri.Split('.').Count() > 3) || (subtit.AIblanks == 1 && subtit.tit1tit2seri.Split('.').Count() == 3))
                 {
@@ -779,7 +779,7 @@ namespace BuildPaper_PA1
             }
             if (StaticPara.MarkingStyle != "Online")
             {
-                if (subtit.type == 1101 || StaticPara.SpecialTest == 2)     //添加大题下无小题的填空题型
+                if (subtit.type == 1101 || StaticPara.SpecialTest == 2 || StaticPara.SpecialTest == 4)     //添加大题下无小题的填空题型
                 {
                     //1.3.1型板式定位套打标签是tit1d1.3，需要加上
                     //1.3型板式定位套打标签是tit1d1.3，不需要加
@@ -801,7 +801,7 @@ namespace BuildPaper_PA1
                     butx = StaticPara.PDFbookmarks[("tblAI_" + titt).Replace('.', 'd')][1];
                     buty = StaticPara.PDFbookmarks[("tblAI_" + titt).Replace('.', 'd')][2];
 
-                    if (StaticPara.SpecialTest == 2)
+                    if (StaticPara.SpecialTest == 2 || StaticPara.SpecialTest == 4)
                     {
                         butx -= 2f;
                     }
@@ -1020,7 +1020,9 @@ namespace BuildPaper_PA1
                             T2PDFCalcAxis(tit, 3, StaticPara.split);
                         }
                     }
-                    else if (tit.type == 6001)
+                    // A punctuation question and an underlined dictation answer (6010, no tblAI_ grid) get
+                    // only their picture scope: GetJson reads the underline's box from its blk_ bookmark.
+                    else if (tit.type == 6001 || tit.type == 6010)
                     {
                         SlicingInfo slicInfo = new SlicingInfo(tit.tit1tit2seri);
                         slicInfo.titseri = tit.tit1tit2seri;

@@ -557,5 +557,28 @@ namespace BuildPaper.Tests
                 Assert.Equal(2, (float)JObject.Parse(File.ReadAllText(Path.Combine(uploaded, "JSON.txt")))["full_marks"]);
             }
         }
+
+        [Fact]
+        public void DictationOfSpecialTest4_WritesTheWordsOnLinesAndExportsTheirBoxes()
+        {
+            // special_test 4: a dictation without score cells; an English word is written on an underline (6010),
+            // a Chinese one in a grid of boxes (6005)
+            using (var word = Special(4, "单词默写练习", "一、单词默写", "1．苹果【apple】", "2．banana【香蕉】"))
+            {
+                word.ClickPane("下一步");
+                word.ClickPane("生成试卷");
+                word.ClickPane("导出试卷");
+                Assert.True("确认导出" == word.Pane.btn_nxt.Text, word.Message);
+                Assert.Equal(6010, StaticPara.SubTitInfoDict["1.1"].type);
+                answered.Add(Answer("Cancel"));   // the PDF's save dialog once the companion has uploaded
+                answered.Add(Answer("OK"));       // PDF未保存。
+                word.ClickPane("确认导出");
+                string uploaded = Path.Combine(WordSession.ServerFolder, "upload", MsgForm.qrID);
+                Assert.True(WordSession.PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), word.Message);
+                JToken questions = JObject.Parse(File.ReadAllText(Path.Combine(uploaded, "JSON.txt")))["sections"][0]["questions"];
+                Assert.Equal(10, questions[1]["ai_answer_axis"][0].Count());   // two boxes
+                Assert.Equal(5, questions[0]["ai_answer_axis"][0].Count());    // the underline
+            }
+        }
     }
 }
