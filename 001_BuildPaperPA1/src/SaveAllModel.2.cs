@@ -263,7 +263,7 @@ namespace BuildPaper_PA1
         }
 
         /// <summary>
-        /// 默写横线（书签 blk_…）的区域 {页, x, y, w, h}：页为该份试卷中的页序（模 PgCircle），坐标为磅 × zoom。
+        /// 默写横线（书签 blk_…）的区域 {页, x, y, w, h}：页为该份试卷中的页序（模 PgCircle），坐标为磅 × zoom，x 含该页在卷面图上的偏移（同 PosXY）。
         /// </summary>
         public List<int> blkRange(SubTitInfo subtit)
         {
@@ -288,7 +288,9 @@ namespace BuildPaper_PA1
                 // 横线折行时取到版心右侧
                 xe = basePage == null ? xs : basePage.LeftMargin + wdapp.CentimetersToPoints(StaticPara.PaperWidth);
             }
-            box.AddRange(new int[] { page, (int)(xs * zoom + 0.5), (int)(ys * zoom + 0.5), (int)((xe - xs) * zoom + 0.5), (int)(lineH * zoom + 0.5) });
+            float xImg;
+            new ScanCardDoc().ColumnPage(Convert.ToInt32(s.Information[Word.WdInformation.wdActiveEndPageNumber]) - 1, xs, out xImg);
+            box.AddRange(new int[] { page, (int)(xImg * zoom + 0.5), (int)(ys * zoom + 0.5), (int)((xe - xs) * zoom + 0.5), (int)(lineH * zoom + 0.5) });
             return box;
         }
         #endregion

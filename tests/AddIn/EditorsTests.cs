@@ -577,7 +577,10 @@ namespace BuildPaper.Tests
                 Assert.True(WordSession.PumpUntil(() => File.Exists(Path.Combine(uploaded, "JSON.txt"))), word.Message);
                 JToken questions = JObject.Parse(File.ReadAllText(Path.Combine(uploaded, "JSON.txt")))["sections"][0]["questions"];
                 Assert.Equal(10, questions[1]["ai_answer_axis"][0].Count());   // two boxes
-                Assert.Equal(5, questions[0]["ai_answer_axis"][0].Count());    // the underline
+                // the underline's box {page, x, y, w, h} lies on the underline of the page image (its dashes fill ~85% of a row)
+                int[] line = questions[0]["ai_answer_axis"][0].ToObject<int[]>();
+                using (var image = new System.Drawing.Bitmap(Path.Combine(word.SaveFolder, MsgForm.qrID + "_0_0.png")))
+                    Assert.Contains(Enumerable.Range(line[2], line[4]), y => Enumerable.Range(line[1], line[3]).Count(x => image.GetPixel(x, y).R < 128) > line[3] * 0.7);
             }
         }
     }
