@@ -122,7 +122,8 @@ namespace BuildPaper_PA1
 
         /// <summary>
         /// 去掉一个小题已插入的内容：判分格文本框（tb_…，连同其锁定的内容控件）与书签 j_…；
-        /// restoreSel 为真时，选择题的 "[ A ]" 选项标签还原为 " A."，以便重新插入。
+        /// 选择题的 "[ A ]" 选项标签还原为 " A."，以便重新插入：单题重排（restoreSel 为真）由 InsertCellsAction 插入，
+        /// 整卷重建（为假）由 ReObjectiveScan 重新识别选项、InsertCellsFlow 插入，两者都要原样的选项标签。
         /// </summary>
         public bool RemoveFormatted(string tit, bool restoreSel)
         {
@@ -170,7 +171,7 @@ namespace BuildPaper_PA1
                     }
                 }
 
-                if (restoreSel && s_Between(temptit.type, 2000, 4000) && StaticPara.TitScopeRng.ContainsKey(tit))
+                if (s_Between(temptit.type, 2000, 4000) && StaticPara.TitScopeRng.ContainsKey(tit))
                 {
                     wd.Range rng = StaticPara.TitScopeRng[tit];
                     string pattern = StaticPara.SelFontSize == 0 ? "^t\\[ ([A-Z]) \\] " : "^t\\[([A-Z])\\] ";

@@ -367,6 +367,7 @@ namespace BuildPaper.Tests
                 Assert.False(StaticPara.is_absence);
                 Assert.Equal("试卷重新创建完成。", word.Message);
                 Assert.DoesNotContain("缺考", word.Doc.Content.Text);
+                Assert.Contains("\t[ A ] 米", word.Doc.Content.Text);  // each option boxed once, as 生成试卷 did
                 Assert.True(word.Doc.Bookmarks.Exists("qr1"));
             }
         }
@@ -451,6 +452,7 @@ namespace BuildPaper.Tests
                 Assert.Equal(3, sections);
                 Assert.False(StaticPara.is_absence);
                 Assert.DoesNotContain("缺考", word.Doc.Content.Text);
+                Assert.Contains("\t[ A ] 米", word.Doc.Content.Text);  // each option boxed once, as 生成试卷 did
                 Assert.True(word.Doc.Bookmarks.Exists("qr1"));
             }
         }
