@@ -579,6 +579,12 @@ namespace BuildPaper_PA1
                         newBtn = AddCellButton("edit_num", e.ColumnIndex, e.RowIndex, null);
                         newBtn.Text = "小题";
                     }
+                    else if (e.ColumnIndex == 2 && StaticPara.SpecialTest != 1)
+                    {
+                        // 模式一：整个大题改题型（ucChangeTit2Sty → IfM1Refresh / M1Refresh），如小题行的题型按钮
+                        newBtn = AddCellButton("edit_changeSty", e.ColumnIndex, e.RowIndex, null);
+                        newBtn.Text = "题型";
+                    }
                 }
                 else
                 {

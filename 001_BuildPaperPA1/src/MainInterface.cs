@@ -1303,6 +1303,10 @@ namespace BuildPaper_PA1
                 this.M1ChangeType(silTItem.tit1tit2seri, titSty, false, true);
                 this.disHighlightSub(stiNum);
             }
+            // 大题行（"0.N"）随之改为新题型，名称为“序号、题型”
+            SubTitInfo head = StaticPara.SubTitInfoDict["0." + tit1num];
+            head.type = titSty;
+            head.tit1name = BaseModule.titChineseSeq(tit1num) + "、" + StaticPara.TypeDict.FirstOrDefault(q => q.Value == titSty).Key;
             StaticMedian.SubTitInfoDict.Clear();
             RibbonX.uc_Main.uc_MsgTit.writeMsg(MessageType.Pass, "第" + tit1num + "大题重建成功。", Color.Black);
         }

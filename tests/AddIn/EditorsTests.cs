@@ -458,6 +458,29 @@ namespace BuildPaper.Tests
         }
 
         [Fact]
+        public void SectionType_InModeOne_ChangesEveryQuestionOfTheSection()
+        {
+            using (var word = Generated())
+            {
+                Button type = Hover(word, "0.1", 2);
+                Assert.Equal("题型", type.Text);
+                type.PerformClick();
+                WordSession.Pump();
+                ucChangeTit2Sty editor = word.Pane.panel_data.Controls.OfType<ucChangeTit2Sty>().Single();
+                ComboBox types = WordSession.All(editor).OfType<ComboBox>().Single();
+                types.SelectedItem = types.Items.Cast<ListItem>().Single(i => i.Text == "计算题");
+                PaneButton(editor, "确定").PerformClick();
+                WordSession.Pump();
+                Assert.Equal("第1大题重建成功。", word.Message);
+                Assert.Equal(new[] { 4001, 4001, 4001 }, StaticPara.subTitLst.Take(3).Select(t => t.type).ToArray());
+                Assert.Equal("一、计算题", Grid(word)[0, RowOf(word, "0.1")].Value);
+                // the options are plain text again and each question has its score cells
+                Assert.DoesNotContain("[ A ]", word.Doc.Content.Text);
+                Assert.True(word.Doc.Bookmarks.Exists("j_1_1") && word.Doc.Bookmarks.Exists("j_1_2"));
+            }
+        }
+
+        [Fact]
         public void NumericAnswers_ListedOrAsAnInterval()
         {
             using (var word = Generated())
