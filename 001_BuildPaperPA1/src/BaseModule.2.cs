@@ -256,6 +256,7 @@ namespace BuildPaper_PA1
             StaticPara.TypeDict.Add("简答题", 4001);
             StaticPara.TypeDict.Add("作文", 5501);
             StaticPara.TypeDict.Add("书面表达", 5502);
+            StaticPara.TypeDict.Add("SAT", 7001);
         }
 
         #endregion

@@ -483,13 +483,16 @@ namespace BuildPaper.Tests
         [Fact]
         public void NumericAnswers_ListedOrAsAnInterval()
         {
-            using (var word = Generated())
+            // a section titled SAT scans as numeric questions (7001), which the answer card lays out as digit grids
+            using (var word = WordSession.Start(mode: 3))
             {
-                // a numeric question (7001), as a paper re-edited from its history brings it
-                StaticPara.SubTitInfoDict["3.4"].type = 7001;
-                Grid(word).Refresh();
+                word.Doc.Content.Text = string.Join("\r", "SAT练习", "一、SAT", "1．若x+1=13，则x=？", "2．若x在1与5之间，写出一个x。");
+                word.Click("创建");
+                word.ClickPane("下一步");
+                word.ClickPane("创建答题卡");
+                Assert.True(word.Doc.Bookmarks.Exists("SAT_MATH_1_2"));
 
-                Button answer = Hover(word, "3.4", 5);
+                Button answer = Hover(word, "1.1", 5);
                 Assert.Equal("答案", answer.Text);
                 answer.PerformClick();
                 WordSession.Pump();
@@ -499,10 +502,10 @@ namespace BuildPaper.Tests
                 PaneButton(editor, "添加").PerformClick();
                 PaneButton(editor, "确定").PerformClick();
                 WordSession.Pump();
-                Assert.Equal("12", StaticPara.SubTitInfoDict["3.4"].rightans);
-                Assert.Equal(new[] { "0", "12" }, StaticPara.SubTitInfoDict["3.4"].AIanswer[0]);
+                Assert.Equal("12", StaticPara.SubTitInfoDict["1.1"].rightans);
+                Assert.Equal(new[] { "0", "12" }, StaticPara.SubTitInfoDict["1.1"].AIanswer[0]);
 
-                Hover(word, "3.4", 5).PerformClick();
+                Hover(word, "1.2", 5).PerformClick();
                 WordSession.Pump();
                 editor = word.Pane.panel_data.Controls.OfType<ucSAT_ans>().Single();
                 ((RadioButton)Field(editor, "rbtnInterval")).PerformClick();
@@ -512,7 +515,16 @@ namespace BuildPaper.Tests
                 number.Text = "5";
                 PaneButton(editor, "确定").PerformClick();
                 WordSession.Pump();
-                Assert.Equal("(1,5)", StaticPara.SubTitInfoDict["3.4"].rightans);
+                Assert.Equal("(1,5)", StaticPara.SubTitInfoDict["1.2"].rightans);
+
+                word.ClickPane("导出答题卡");
+                answered.Add(Answer("Cancel"));   // the PDF's save dialog once the companion has uploaded
+                answered.Add(Answer("OK"));       // PDF未保存。
+                word.ClickPane("确认导出");
+                string json = Path.Combine(word.SaveFolder, "JSON.txt");
+                Assert.True(WordSession.PumpUntil(() => File.Exists(json)), word.Message);
+                var questions = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(json))["sections"].SelectMany(q => q["questions"]);
+                Assert.Equal(new[] { 0, 2 }, questions.Select(q => (int)q["sat_math_mode"]).ToArray());
             }
         }
 
