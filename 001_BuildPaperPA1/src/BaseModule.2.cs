@@ -152,6 +152,10 @@ namespace BuildPaper_PA1
             {
                 if (string.IsNullOrEmpty(sub.rightans)) sub.rightans = "A";
             }
+            else if (type == 7001)
+            {
+                if (string.IsNullOrEmpty(sub.rightans)) sub.rightans = "*";
+            }
             if (charnums > 0) RefreshCharnums(sub, charnums);
             if (s_Between(type, 1000, 2000))
             {

@@ -495,6 +495,10 @@ namespace BuildPaper_PA1
                         sub.AIchars = StaticPara.AI_chars["calc"];
                         tag = 4101;
                     }
+                    if (tag == 7001)
+                    {
+                        sub.rightans = "*";     //SAT 答案待设置（IsNullAnswer）
+                    }
 
                     sub.type = tag;
                     sub.oritype = tag;

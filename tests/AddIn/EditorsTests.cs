@@ -491,6 +491,7 @@ namespace BuildPaper.Tests
                 word.ClickPane("下一步");
                 word.ClickPane("创建答题卡");
                 Assert.True(word.Doc.Bookmarks.Exists("SAT_MATH_1_2"));
+                Assert.True(Grid(word).Columns[5].Visible);   // the answer to be set ("*") shows the 答案 column
 
                 Button answer = Hover(word, "1.1", 5);
                 Assert.Equal("答案", answer.Text);
