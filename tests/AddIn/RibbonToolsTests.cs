@@ -332,11 +332,12 @@ namespace BuildPaper.Tests
             }
         }
 
-        /// <summary>暂存 after the scan: the save folder then holds the paper's history (JSON_History.txt) and Word copy.</summary>
-        static void SaveTemporarily(WordSession word)
+        /// <summary>暂存 after the scan (and the step given): the save folder then holds the paper's history (JSON_History.txt) and Word copy.</summary>
+        static void SaveTemporarily(WordSession word, string step = null)
         {
             word.Click("创建");
             word.ClickPane("下一步");
+            if (step != null) word.ClickPane(step);
             int answers = Logged("收到暂存成功消息");
             Answer("No");
             word.Click("暂存");
@@ -371,9 +372,11 @@ namespace BuildPaper.Tests
         {
             using (var word = WordSession.Start(2))
             {
-                SaveTemporarily(word);
-                // The saved Word copy is opened from the save folder's Word folder, then M T.
+                SaveTemporarily(word, "生成试卷");
+                // The saved Word copy is opened from the save folder's Word folder (the paper made is closed), then M T.
+                Word.Document made = word.Doc;
                 word.App.Documents.Open(Path.Combine(word.SaveFolder, "Word", MsgForm.qrID + ".docx"));
+                made.Close(false);
                 StaticPara.SubTitInfoDict.Clear();
 
                 word.Click("M T");
@@ -383,6 +386,11 @@ namespace BuildPaper.Tests
                 Assert.Contains("在原试卷基础上进行编辑", word.Message);
                 word.ClickPane("下一步");
                 Assert.Contains("2.3", StaticPara.SubTitInfoDict.Keys);
+                // exported again: the score cells of 2.3 and 3.4 (marks in text boxes) are read from the saved copy
+                word.ClickPane("导出试卷");
+                word.ClickPane("确认导出");
+                var questions = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(word.SaveFolder, "JSON.txt")))["sections"][0]["questions"];
+                Assert.Equal(new[] { 3, 2 }, questions.Skip(2).Select(q => (int)q["check_cells_count"]).ToArray());
             }
         }
 

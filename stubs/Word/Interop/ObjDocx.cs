@@ -546,16 +546,14 @@ namespace Microsoft.Office.Interop.Word
             story.Prune();
             fieldAt = story.FieldList.Where(f => f.Span.End >= f.Span.Start).GroupBy(f => f.Span.Start).ToDictionary(g => g.Key, g => g.First());
             inlineAt = story.InlineList.Where(s => s.Span.End > s.Span.Start).GroupBy(s => s.Span.Start).ToDictionary(g => g.Key, g => g.First());
-            if (story == doc.Main)
+            // the bookmarks of this story (the text's, a text box's, the header's), numbered over the whole document
+            foreach (Bookmark b in doc.Bookmarks)
             {
-                foreach (Bookmark b in doc.Bookmarks)
-                {
-                    var r = b.Range;
-                    if (r.Story != story) continue;
-                    string id = (bookmarkId++).ToString();
-                    At(startsAt, r.Start).Add(new W.BookmarkStart { Id = id, Name = b.Name });
-                    At(endsAt, r.End).Add(new W.BookmarkEnd { Id = id });
-                }
+                var r = b.Range;
+                string id = (bookmarkId++).ToString();
+                if (r.Story != story) continue;
+                At(startsAt, r.Start).Add(new W.BookmarkStart { Id = id, Name = b.Name });
+                At(endsAt, r.End).Add(new W.BookmarkEnd { Id = id });
             }
         }
 
