@@ -541,9 +541,10 @@ namespace BuildPaper_PA1
                             if (StaticPara.MarkingStyle != "Online" ||( BaseModule.s_Between(subinfo.type, 2000, 4000) && StaticPara.SelectionMode == "auto") )
                             {
                                 var item = "j_" + tit2a1;
-                                if (BaseModule.s_Between(subinfo.type, 4000, 6000) && titinfo.tit2scotag == 1)
+                                if (BaseModule.s_Between(subinfo.type, 4000, 6000) && titinfo.tit2scotag == 1 && ppmode > 0)
                                 {
-                                    // Runs over every score cell of a multi-score item, from last
+                                    // On a card (modes other than 0), whose score table has a mark per row:
+                                    // runs over every score cell of a multi-score item, from last
                                     // to first. The names are j_<tit2a1>_<j> with j zero-based,
                                     // while the message counts from 1.
                                     for (var j = subinfo.mutilscoreLst.Count - 1; j >= 0; j--)

@@ -91,11 +91,10 @@ namespace BuildPaper.Tests
         }
 
         /// <summary>Mode 1 up to the step where the paper is built (button 导出试卷).</summary>
-        static WordSession BuiltPaper(Action<WordSession> editPaper = null)
+        static WordSession BuiltPaper()
         {
             var word = WordSession.Start(2);
             word.Click("创建");
-            if (editPaper != null) editPaper(word);
             word.ClickPane("下一步");
             word.ClickPane("生成试卷");
             Assert.True(word.Pane.btn_nxt.Text == "导出试卷", word.Message);
@@ -417,14 +416,10 @@ namespace BuildPaper.Tests
         [Fact]
         public void MarkCheck_AllMarksInPlace_SaysSo()
         {
-            // The teacher keeps the choice and fill-in sections only.
-            using (var word = BuiltPaper(w =>
+            // the sample paper as generated, its 解答题 (one score-cell mark j_3_4 in mode 1) included
+            using (var word = BuiltPaper())
             {
-                Word.Range last = w.Doc.Content;
-                Assert.True(last.Find.Execute("三、解答题"));
-                w.Doc.Range(last.Start, w.Doc.Content.End - 1).Delete();
-            }))
-            {
+                Assert.True(word.Doc.Bookmarks.Exists("j_3_4"));
                 var shown = Answer("OK");
                 word.Click("标记检查");
 
