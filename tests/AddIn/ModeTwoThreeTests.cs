@@ -120,6 +120,8 @@ namespace BuildPaper.Tests
                     Assert.True(options[k + 1] >= options[k - 4] + options[k - 2], string.Join(",", options));
                 Assert.True(File.Exists(Path.Combine(upload, "paper.zip")));
                 Assert.StartsWith("上传成功", word.Message);
+                // the .docx files Word saved passed the add-in's schema check (ValidateWordDocument logs each error)
+                Assert.DoesNotContain("unexpected child element", File.ReadAllText(Path.Combine(WordSession.Root, "temp", "synomexLog", QrID + ".txt")));
             }
         }
 

@@ -776,8 +776,8 @@ namespace Microsoft.Office.Interop.Word
                 var rp = new W.RunProperties();
                 rp.Append(new W.RunFonts { Ascii = f.Name, HighAnsi = f.Name, EastAsia = f.NameFarEast });
                 if (f.Bold != 0) rp.Append(new W.Bold());
-                if (f.Underline != WdUnderline.wdUnderlineNone) rp.Append(new W.Underline { Val = W.UnderlineValues.Single });
                 rp.Append(new W.FontSize { Val = ((int)Math.Round(f.Size * 2)).ToString() });
+                if (f.Underline != WdUnderline.wdUnderlineNone) rp.Append(new W.Underline { Val = W.UnderlineValues.Single });
                 r.Append(rp);
             }
             var part0 = new StringBuilder();
