@@ -111,7 +111,8 @@ namespace BuildPaper_PA1
             }
             xImg = x;
             float colW = (ps.PageWidth - ps.LeftMargin - ps.RightMargin) / cols;
-            return page * cols + Math.Min(cols - 1, Math.Max(0, (int)((x - ps.LeftMargin) / colW)));
+            // 栏从其左边距左侧 20 像素起（同 ScanCardAxis 的区域起点）：答题卡的表格左缩进 0.19 cm，栏顶的表格在栏左边距之左
+            return page * cols + Math.Min(cols - 1, Math.Max(0, (int)((x - ps.LeftMargin + 20 / zoom) / colW)));
         }
 
         /// <summary>
@@ -180,12 +181,16 @@ namespace BuildPaper_PA1
             int[] s = PosXY(rng.Start);
             Range endRng = BaseModule.wddoc.Range(rng.End, rng.End);
             int[] e = PosXY(rng.End);
-            int yEnd = e[2] + (int)(endRng.ParagraphFormat.LineSpacing * zoom);
+            // 范围止于段落或表格之后（答题卡上为下一小题的起点）时，终点所在行的顶边即范围的底边，否则到终点所在行的底边
+            string last = rng.End > rng.Start ? BaseModule.wddoc.Range(rng.End - 1, rng.End).Text : "";
+            int yEnd = e[2] + (last.EndsWith("\r") || last.EndsWith("\a") ? 0 : (int)(endRng.ParagraphFormat.LineSpacing * zoom));
             Point pg = SetScoPage(subtit, s[0], e[0]);
             slicInfo.paperIndex = s[0] / StaticPara.PgCircle;
             int xStart = (int)((s[0] % 2 == 0 ? BaseModule.basePage.LeftMargin : BaseModule.basePage.RightMargin) * zoom) - (StaticPara.PgCircle == 6 ? 0 : 20);
             int xEnd = xStart + (int)(BaseModule.wdapp.CentimetersToPoints(StaticPara.PaperWidth) * zoom) + 10;
-            ScanCardAxis(slicInfo, StaticPara.split, s[0], xStart, s[2], pg.Y, xEnd, yEnd, s_Between(subtit.type, 4000, 6000));
+            // 分栏版式（三栏、两栏不切分）中起点的栏位由 ScanCardAxis 按页算出（isCal），xStart 只是切分版式的半页位置
+            bool columns = StaticPara.PgCircle == 6 || (StaticPara.PgCircle == 4 && !StaticPara.split);
+            ScanCardAxis(slicInfo, StaticPara.split, s[0], xStart, s[2], pg.Y, xEnd, yEnd, s_Between(subtit.type, 4000, 6000) || columns);
         }
 
         /// <summary>

@@ -80,10 +80,10 @@ namespace BuildPaper_PA1
                 int paperPage = (int)StaticPara.PDFbookmarks[String.Concat("j_", tit1seri, "_", tit2seri.Replace('.', 'd'))][0] - 1;
                 int pgdiv = StaticPara.split && StaticPara.PgCircle != 6 ? StaticPara.PgCircle : 2;
                 slicInfo.paperIndex = paperPage / StaticPara.PgCircle;
-                // top is the page slot of the bookmark. Example with PgCircle 4 and paperPage 5:
-                // split gives (5/2)%4 = 2, unsplit gives 5%2 = 1. paperIndex is 5/4 = 1 in both
-                // cases.
-                top = (paperPage / (StaticPara.split && StaticPara.PgCircle != 6 ? StaticPara.PgCircle / 2 : 1)) % pgdiv;
+                // top is the page image of the bookmark, folded as InsertAxisItem does. Example with
+                // PgCircle 4 and paperPage 5 (paper 1, right column of the front side): unsplit
+                // gives side (5/2)%2 = 0, split gives page 5%4 = 1. paperIndex is 5/4 = 1 in both cases.
+                top = (paperPage / (!StaticPara.split || StaticPara.PgCircle == 6 ? StaticPara.PgCircle / 2 : 1)) % pgdiv;
 
                 string judstr = (s_Between(tit.type, 3000, 4000) || StaticPara.JudAns[true] == "A") ? "A" : "T";
                 List<TextPoint> tpoints = new List<TextPoint>();
@@ -234,9 +234,9 @@ namespace BuildPaper_PA1
             int bottom = (int)((BaseModule.wddoc.PageSetup.PageHeight - BaseModule.wddoc.PageSetup.BottomMargin) * zoom);
             if (StaticPara.PgCircle == 6 || (StaticPara.PgCircle == 4 && !split))
             {
-                // Column stride in zoomed units is 485 for six-page cycles. Otherwise it is 775,
-                // or 725 when LineSeal is non-zero.
-                pgWidth = StaticPara.PgCircle == 6 ? 485 : (StaticPara.LineSeal == 0 ? 775 : 725);
+                // Column stride in image pixels: a card laid out in text columns steps by the
+                // column width (Mid), single-column pages by their offset on the side (PageX).
+                pgWidth = (int)((BaseModule.wddoc.PageSetup.TextColumns.Count > 1 ? BaseModule.basePage.Mid : PageX(1) - PageX(0)) * zoom);
                 // In column layouts the start and end pages come from scoPage, keyed by the full
                 // sub-question number. Failing that, they come from its first two segments.
                 if (StaticPara.scoPage.ContainsKey(slicInfo.titseri))

@@ -12,6 +12,23 @@ namespace BuildPaper.Tests
     {
         const string QrID = "215017295875345701";
 
+        /// <summary>
+        /// Each question of the card has one area (JSON_PIC_CARD.txt), and its boxes (JSON.txt: page, x, y, w, h each) lie
+        /// on the area's page image, within its width and across its height.
+        /// </summary>
+        internal static void AreasHoldTheirBoxes(string folder)
+        {
+            JToken[] areas = JObject.Parse(File.ReadAllText(Path.Combine(folder, "JSON_PIC_CARD.txt")))["sections"].SelectMany(s => s["questions"]).ToArray();
+            foreach (JToken q in JObject.Parse(File.ReadAllText(Path.Combine(folder, "JSON.txt")))["sections"].SelectMany(s => s["questions"]))
+            {
+                JToken a = Assert.Single(areas, r => (string)r["number"] == (string)q["number"]);
+                int[] b = q["check_cells_axis"].Select(v => (int)v).ToArray();
+                for (int k = 0; k < b.Length; k += 5)
+                    Assert.True(b[k] == (int)a["page"] && b[k + 1] >= (int)a["x"] && b[k + 1] + b[k + 3] <= (int)a["x"] + (int)a["w"]
+                        && b[k + 2] < (int)a["y"] + (int)a["h"] && b[k + 2] + b[k + 4] > (int)a["y"], q["number"] + " " + a.ToString(Newtonsoft.Json.Formatting.None));
+            }
+        }
+
         static void Next(WordSession word, string step)
         {
             Assert.True(step == word.Pane.btn_nxt.Text, word.Pane.btn_nxt.Text + ": " + word.Pane.uc_MsgTit.warni.Text);
@@ -76,6 +93,8 @@ namespace BuildPaper.Tests
                     Assert.Equal(1, (int)axis[0]);
                     Assert.InRange((int)axis[1], side.Width / 2, side.Width);
                 }
+                // questions at the top of a column (1.3, 1.6, 1.9) have their areas there, and no area runs into the next question
+                AreasHoldTheirBoxes(word.SaveFolder);
             }
         }
     }

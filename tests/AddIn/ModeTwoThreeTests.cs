@@ -131,22 +131,27 @@ namespace BuildPaper.Tests
             using (var word = Walk(4, "下一步"))
             using (var modals = new Modals(Path.Combine(WordSession.Root, "card3.pdf")))
             {
-                AddSection(word, null, 3, 1);
+                AddSection(word, "计算题", 3, 10);
                 word.ClickPane("＋添加新大题");
-                AddSection(word, "计算题", 1, 10);
-                Assert.Equal("总分：13 分", word.Pane.lb_totsco.Text);
-                Assert.Equal("二、计算题", StaticPara.SubTitInfoDict["0.2"].tit1name);
-                Assert.True(word.Doc.Bookmarks.Exists("tit1_2_"));
+                AddSection(word, "单项选择题", 3, 1);
+                word.ClickPane("＋添加新大题");
+                AddSection(word, "填空题", 3, 2);
+                Assert.Equal("总分：39 分", word.Pane.lb_totsco.Text);
+                Assert.Equal("三、填空题", StaticPara.SubTitInfoDict["0.3"].tit1name);
+                Assert.True(word.Doc.Bookmarks.Exists("tit1_3_"));
 
                 Next(word, "导出答题卡", "确认导出");
                 string upload = Path.Combine(WordSession.ServerFolder, "upload", QrID);
                 WordSession.PumpUntil(() => File.Exists(Path.Combine(WordSession.Root, "card3.pdf")));
+                Assert.StartsWith("上传成功", word.Message);
 
                 JToken[] questions = Questions(word.SaveFolder);
                 Assert.Equal(File.ReadAllText(Path.Combine(word.SaveFolder, "JSON.txt")), File.ReadAllText(Path.Combine(upload, "JSON.txt")));
-                Assert.Equal(new[] { "1.1", "1.2", "1.3", "2.1" }, questions.Select(q => (string)q["number"]).ToArray());
-                Assert.Equal(new[] { 3001, 3001, 3001, 4001 }, questions.Select(q => (int)q["question_type"]).ToArray());
-                Assert.StartsWith("上传成功", word.Message);
+                Assert.Equal(new[] { "1.1", "1.2", "1.3", "2.1", "2.2", "2.3", "3.1", "3.2", "3.3" }, questions.Select(q => (string)q["number"]).ToArray());
+                Assert.Equal(new[] { 4001, 4001, 4001, 3001, 3001, 3001, 1001, 1001, 1001 }, questions.Select(q => (int)q["question_type"]).ToArray());
+                // 1.3 and the sections after it stand in the right column (x past the middle of the 3071-pixel side)
+                Assert.True(questions.Skip(2).All(q => (int)q["check_cells_axis"][1] > 1500), string.Join(" ", questions.Select(q => q["check_cells_axis"][1])));
+                CardExportTests.AreasHoldTheirBoxes(word.SaveFolder);
             }
         }
 
