@@ -114,10 +114,10 @@ namespace BuildPaper.Tests
                 Assert.Equal(new[] { "1.1", "1.2", "2.3.1", "2.3.2", "3.4" }, questions.Select(q => (string)q["number"]).ToArray());
                 // every question of the card has its score cells or option boxes where the card's PDF shows them
                 Assert.All(questions, q => Assert.NotEmpty(q["check_cells_axis"]));
-                // the four option boxes of a choice question stand side by side (page, x, y, w, h each)
-                int[] options = questions[1]["check_cells_axis"].Select(v => (int)v).ToArray();
-                for (int k = 5; k < options.Length; k += 5)
-                    Assert.True(options[k + 1] >= options[k - 4] + options[k - 2], string.Join(",", options));
+                // the four option boxes of each choice question stand side by side on one line (page, x, y, w, h each)
+                foreach (int[] options in questions.Take(2).Select(q => q["check_cells_axis"].Select(v => (int)v).ToArray()))
+                    for (int k = 5; k < options.Length; k += 5)
+                        Assert.True(options[k + 1] >= options[k - 4] + options[k - 2] && Math.Abs(options[k + 2] - options[2]) <= 2, string.Join(",", options));
                 Assert.True(File.Exists(Path.Combine(upload, "paper.zip")));
                 Assert.StartsWith("上传成功", word.Message);
                 // the .docx files Word saved passed the add-in's schema check (ValidateWordDocument logs each error)
