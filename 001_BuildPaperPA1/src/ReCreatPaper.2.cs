@@ -27,6 +27,21 @@ namespace BuildPaper_PA1
                     StaticPara.TitInfoDict.Add(ti.tit1seri, ti);
                 }
                 StaticPara.SubTitInfoDict = StaticPara.subTitLst.ToDictionary(i => i.tit1tit2seri);
+                // 重新编辑时临时目录已清空，不再切图：导出用的源试卷（按本次试卷编号命名）和小题图片取自原试卷的保存目录
+                string ori = preSaveFolder.TrimEnd('\\') + "\\Word\\" + paperJson.qrID + "_ori.docx";
+                if (File.Exists(ori))
+                {
+                    File.Copy(ori, StaticPara.tempFolder + StaticPara.qrID + "_ori.docx", true);
+                }
+                if (Directory.Exists(preSaveFolder.TrimEnd('\\') + "\\Sub_Pic"))
+                {
+                    Directory.CreateDirectory(StaticPara.saveFolder + "Sub_Pic");
+                    foreach (string pic in Directory.GetFiles(preSaveFolder.TrimEnd('\\') + "\\Sub_Pic"))
+                    {
+                        string to = StaticPara.saveFolder + "Sub_Pic\\" + Path.GetFileName(pic);
+                        if (!File.Exists(to)) File.Copy(pic, to);
+                    }
+                }
                 if (paperJson.stuName != null)
                 {
                     StaticPara.stuName = paperJson.stuName;

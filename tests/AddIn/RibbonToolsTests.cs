@@ -387,9 +387,40 @@ namespace BuildPaper.Tests
                 Assert.Contains("2.3", StaticPara.SubTitInfoDict.Keys);
                 // exported again: the score cells of 2.3 and 3.4 (marks in text boxes) are read from the saved copy
                 word.ClickPane("导出试卷");
+                Answer("Cancel");
+                var shown = Answer("OK");
                 word.ClickPane("确认导出");
                 var questions = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(word.SaveFolder, "JSON.txt")))["sections"][0]["questions"];
                 Assert.Equal(new[] { 3, 2 }, questions.Skip(2).Select(q => (int)q["check_cells_count"]).ToArray());
+                // and uploaded: the companion's answer asks for the PDF (not saved here)
+                WordSession.PumpUntil(() => shown.Count > 0);
+                Assert.StartsWith("上传成功", word.Message);
+            }
+        }
+
+        [Fact]
+        public void ReEdit_ASavedPaperAsANewOne_ExportsIntoAnEmptyFolder()
+        {
+            string before, docx, uuid = "215017295875349005";
+            using (var word = WordSession.Start(2))
+            {
+                SaveTemporarily(word, "生成试卷");
+                before = word.SaveFolder;
+                docx = Path.Combine(before, "Word", MsgForm.qrID + ".docx");
+            }
+            // the companion's re-edit: a new paper number and save folder, Word started on the saved copy
+            using (var word = WordSession.Start(2, docx, editPaper: p => { p["re_edit"] = 1; p["pre_save_folder"] = before; p["uuid"] = uuid; }))
+            {
+                word.Click("创建");
+                word.ClickPane("下一步");
+                word.ClickPane("导出试卷");
+                Answer("Cancel");
+                var shown = Answer("OK");
+                word.ClickPane("确认导出");
+                WordSession.PumpUntil(() => shown.Count > 0);
+
+                Assert.StartsWith("上传成功", word.Message);
+                Assert.True(File.Exists(Path.Combine(WordSession.ServerFolder, "upload", uuid, "paper.zip")));
             }
         }
 
