@@ -33,10 +33,11 @@ namespace BuildPaper_PA1
                 {
                     File.Copy(ori, StaticPara.tempFolder + StaticPara.qrID + "_ori.docx", true);
                 }
-                if (Directory.Exists(preSaveFolder.TrimEnd('\\') + "\\Sub_Pic"))
+                string prePics = preSaveFolder.TrimEnd('\\') + "\\Sub_Pic";
+                if (Directory.Exists(prePics))
                 {
                     Directory.CreateDirectory(StaticPara.saveFolder + "Sub_Pic");
-                    foreach (string pic in Directory.GetFiles(preSaveFolder.TrimEnd('\\') + "\\Sub_Pic"))
+                    foreach (string pic in Directory.GetFiles(prePics))
                     {
                         string to = StaticPara.saveFolder + "Sub_Pic\\" + Path.GetFileName(pic);
                         if (!File.Exists(to)) File.Copy(pic, to);

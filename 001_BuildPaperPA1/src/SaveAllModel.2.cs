@@ -277,7 +277,8 @@ namespace BuildPaper_PA1
             Word.Range r = wddoc.Bookmarks.get_Item(ref n).Range;
             Word.Range s = wddoc.Range(r.Start, r.Start);
             Word.Range e = wddoc.Range(r.End, r.End);
-            int page = (Convert.ToInt32(s.Information[Word.WdInformation.wdActiveEndPageNumber]) - 1) % StaticPara.PgCircle;
+            int wordPage = Convert.ToInt32(s.Information[Word.WdInformation.wdActiveEndPageNumber]) - 1;
+            int page = wordPage % StaticPara.PgCircle;
             float xs = Convert.ToSingle(s.Information[Word.WdInformation.wdHorizontalPositionRelativeToPage]);
             float ys = Convert.ToSingle(s.Information[Word.WdInformation.wdVerticalPositionRelativeToPage]);
             float xe = Convert.ToSingle(e.Information[Word.WdInformation.wdHorizontalPositionRelativeToPage]);
@@ -289,7 +290,7 @@ namespace BuildPaper_PA1
                 xe = basePage == null ? xs : basePage.LeftMargin + wdapp.CentimetersToPoints(StaticPara.PaperWidth);
             }
             float xImg;
-            new ScanCardDoc().ColumnPage(Convert.ToInt32(s.Information[Word.WdInformation.wdActiveEndPageNumber]) - 1, xs, out xImg);
+            new ScanCardDoc().ColumnPage(wordPage, xs, out xImg);
             box.AddRange(new int[] { page, (int)(xImg * zoom + 0.5), (int)(ys * zoom + 0.5), (int)((xe - xs) * zoom + 0.5), (int)(lineH * zoom + 0.5) });
             return box;
         }
