@@ -441,7 +441,7 @@ namespace Microsoft.Office.Interop.Word
                     // the cell's last paragraph mark is followed by the end-of-cell mark
                     if (sb.Length == before || sb[sb.Length - 1] != '\r') sb.Append('\r');
                     sb.Append('\a');
-                    float width = 0;
+                    float width = -1;
                     var tcw = tc.TableCellProperties?.TableCellWidth;
                     if (tcw?.Width != null && (tcw.Type == null || tcw.Type.Value == W.TableWidthUnitValues.Dxa)) float.TryParse(tcw.Width.Value, out width);
                     var va = tc.TableCellProperties?.TableCellVerticalAlignment?.Val;
@@ -461,6 +461,7 @@ namespace Microsoft.Office.Interop.Word
             var tb = t.GetFirstChild<W.TableProperties>()?.TableBorders;
             var ind = t.GetFirstChild<W.TableProperties>()?.TableIndentation;
             float indent = ind?.Width != null ? ind.Width.Value / 20f : 0;
+            var mar = t.GetFirstChild<W.TableProperties>()?.TableCellMarginDefault;
             after.Add(() =>
             {
                 if (rows.Count == 0) return;
@@ -470,12 +471,19 @@ namespace Microsoft.Office.Interop.Word
                     table.Borders.OutsideLineStyle = Style(tb.TopBorder);
                     table.Borders.InsideLineStyle = Style(tb.InsideHorizontalBorder);
                 }
+                if (mar != null)
+                {
+                    float top, bottom;
+                    float.TryParse(mar.TopMargin?.Width?.Value, out top); float.TryParse(mar.BottomMargin?.Width?.Value, out bottom);
+                    table.TopPadding = top / 20f; table.BottomPadding = bottom / 20f;
+                    table.LeftPadding = (mar.TableCellLeftMargin?.Width?.Value ?? 108) / 20f; table.RightPadding = (mar.TableCellRightMargin?.Width?.Value ?? 108) / 20f;
+                }
                 foreach (var r in rows)
                 {
                     var row = new Row(table) { Height = r.Item3, HeightRule = r.Item4, LeftIndent = indent };
                     foreach (var c in r.Item1)
                     {
-                        var cell = new Cell(row) { Width = c.Item3 > 0 ? c.Item3 : doc.PageSetup.TextWidth / r.Item1.Count, VerticalAlignment = c.Item4 };
+                        var cell = new Cell(row) { Width = c.Item3 >= 0 ? c.Item3 : doc.PageSetup.TextWidth / r.Item1.Count, VerticalAlignment = c.Item4 };
                         cell.Span = story.AddSpan(origin + c.Item1, origin + c.Item2, cell);
                         row.CellList.Add(cell);
                     }
@@ -823,7 +831,12 @@ namespace Microsoft.Office.Interop.Word
                 new W.TableBorders(
                     new W.TopBorder { Val = Val(bs.OutsideLineStyle), Size = 4 }, new W.LeftBorder { Val = Val(bs.OutsideLineStyle), Size = 4 },
                     new W.BottomBorder { Val = Val(bs.OutsideLineStyle), Size = 4 }, new W.RightBorder { Val = Val(bs.OutsideLineStyle), Size = 4 },
-                    new W.InsideHorizontalBorder { Val = Val(bs.InsideLineStyle), Size = 4 }, new W.InsideVerticalBorder { Val = Val(bs.InsideLineStyle), Size = 4 })));
+                    new W.InsideHorizontalBorder { Val = Val(bs.InsideLineStyle), Size = 4 }, new W.InsideVerticalBorder { Val = Val(bs.InsideLineStyle), Size = 4 }),
+                new W.TableCellMarginDefault(
+                    new W.TopMargin { Width = ((int)Math.Round(t.TopPadding * 20)).ToString(), Type = W.TableWidthUnitValues.Dxa },
+                    new W.TableCellLeftMargin { Width = (short)Math.Round(t.LeftPadding * 20), Type = W.TableWidthValues.Dxa },
+                    new W.BottomMargin { Width = ((int)Math.Round(t.BottomPadding * 20)).ToString(), Type = W.TableWidthUnitValues.Dxa },
+                    new W.TableCellRightMargin { Width = (short)Math.Round(t.RightPadding * 20), Type = W.TableWidthValues.Dxa })));
             var grid = new W.TableGrid();
             foreach (var c in t.RowList.OrderByDescending(r => r.CellList.Count).First().CellList)
                 grid.Append(new W.GridColumn { Width = ((int)Math.Round(c.Width * 20)).ToString() });
