@@ -105,6 +105,14 @@ namespace BuildPaper.Tests
             {
                 Assert.Equal("返回试卷", word.Pane.btn_card.Text);
                 Assert.StartsWith(QrID + "_card", word.Doc.Name);
+                // the card saved by 返回试卷 and opened again by 查看答题卡 keeps its layout: every answer mark stays in place
+                Func<string> marks = () => string.Join(" ", word.Doc.Bookmarks.Cast<Microsoft.Office.Interop.Word.Bookmark>().Where(b => b.Name.StartsWith("j_"))
+                    .Select(b => b.Name + "@" + Math.Round(Convert.ToSingle(b.Range.Information[Microsoft.Office.Interop.Word.WdInformation.wdHorizontalPositionRelativeToPage]))
+                        + "," + Math.Round(Convert.ToSingle(b.Range.Information[Microsoft.Office.Interop.Word.WdInformation.wdVerticalPositionRelativeToPage]))));
+                string before = marks();
+                word.ClickPane("返回试卷");
+                word.ClickPane("查看答题卡");
+                Assert.Equal(before, marks());
                 Next(word, "导出答题卡", "确认导出");
                 string upload = Path.Combine(WordSession.ServerFolder, "upload", QrID);
                 WordSession.PumpUntil(() => File.Exists(Path.Combine(WordSession.Root, "card.pdf")));

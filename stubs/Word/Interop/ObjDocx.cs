@@ -299,6 +299,7 @@ namespace Microsoft.Office.Interop.Word
                 string size = rp.FontSize?.Val?.Value;
                 string font = rp.RunFonts?.EastAsia?.Value ?? rp.RunFonts?.Ascii?.Value;
                 bool under = rp.Underline?.Val != null && rp.Underline.Val.Value != W.UnderlineValues.None;
+                uint? fit = rp.FitText?.Val?.Value;
                 after.Add(() =>
                 {
                     var f = new Range(story, origin + s, origin + e).Font;
@@ -306,6 +307,7 @@ namespace Microsoft.Office.Interop.Word
                     float sz; if (size != null && float.TryParse(size, out sz)) f.Size = sz / 2;
                     if (font != null) { f.Name = font; f.NameFarEast = font; }
                     if (under) f.Underline = WdUnderline.wdUnderlineSingle;
+                    if (fit != null) new Range(story, origin + s, origin + e).FitTextWidth = fit.Value / 20f;
                 });
             }
         }
@@ -772,7 +774,7 @@ namespace Microsoft.Office.Interop.Word
 
         static bool SameFormat(Fmt a, Fmt b)
         {
-            return a.Bold == b.Bold && a.Size == b.Size && a.Name == b.Name && a.NameFarEast == b.NameFarEast && a.Underline == b.Underline;
+            return a.Bold == b.Bold && a.Size == b.Size && a.Name == b.Name && a.NameFarEast == b.NameFarEast && a.Underline == b.Underline && a.FitTextWidth == b.FitTextWidth;
         }
 
         W.Run Run(int at, string text)
@@ -786,6 +788,7 @@ namespace Microsoft.Office.Interop.Word
                 if (f.Bold != 0) rp.Append(new W.Bold());
                 rp.Append(new W.FontSize { Val = ((int)Math.Round(f.Size * 2)).ToString() });
                 if (f.Underline != WdUnderline.wdUnderlineNone) rp.Append(new W.Underline { Val = W.UnderlineValues.Single });
+                if (f.FitTextWidth > 0) rp.Append(new W.FitText { Val = (uint)Math.Round(f.FitTextWidth * 20) });
                 r.Append(rp);
             }
             var part0 = new StringBuilder();
