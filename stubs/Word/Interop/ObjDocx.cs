@@ -302,12 +302,13 @@ namespace Microsoft.Office.Interop.Word
                 uint? fit = rp.FitText?.Val?.Value;
                 after.Add(() =>
                 {
-                    var f = new Range(story, origin + s, origin + e).Font;
+                    var rg = new Range(story, origin + s, origin + e);
+                    var f = rg.Font;
                     if (bold) f.Bold = -1;
                     float sz; if (size != null && float.TryParse(size, out sz)) f.Size = sz / 2;
                     if (font != null) { f.Name = font; f.NameFarEast = font; }
                     if (under) f.Underline = WdUnderline.wdUnderlineSingle;
-                    if (fit != null) new Range(story, origin + s, origin + e).FitTextWidth = fit.Value / 20f;
+                    if (fit != null) rg.FitTextWidth = fit.Value / 20f;
                 });
             }
         }
@@ -460,10 +461,11 @@ namespace Microsoft.Office.Interop.Word
                     : trh.HeightType != null && trh.HeightType.Value == W.HeightRuleValues.Exact ? WdRowHeightRule.wdRowHeightExactly : WdRowHeightRule.wdRowHeightAtLeast;
                 rows.Add(Tuple.Create(cells, mark, height, rule));
             }
-            var tb = t.GetFirstChild<W.TableProperties>()?.TableBorders;
-            var ind = t.GetFirstChild<W.TableProperties>()?.TableIndentation;
+            var tp = t.GetFirstChild<W.TableProperties>();
+            var tb = tp?.TableBorders;
+            var ind = tp?.TableIndentation;
             float indent = ind?.Width != null ? ind.Width.Value / 20f : 0;
-            var mar = t.GetFirstChild<W.TableProperties>()?.TableCellMarginDefault;
+            var mar = tp?.TableCellMarginDefault;
             after.Add(() =>
             {
                 if (rows.Count == 0) return;
@@ -478,7 +480,8 @@ namespace Microsoft.Office.Interop.Word
                     float top, bottom;
                     float.TryParse(mar.TopMargin?.Width?.Value, out top); float.TryParse(mar.BottomMargin?.Width?.Value, out bottom);
                     table.TopPadding = top / 20f; table.BottomPadding = bottom / 20f;
-                    table.LeftPadding = (mar.TableCellLeftMargin?.Width?.Value ?? 108) / 20f; table.RightPadding = (mar.TableCellRightMargin?.Width?.Value ?? 108) / 20f;
+                    table.LeftPadding = mar.TableCellLeftMargin?.Width?.Value / 20f ?? table.LeftPadding;
+                    table.RightPadding = mar.TableCellRightMargin?.Width?.Value / 20f ?? table.RightPadding;
                 }
                 foreach (var r in rows)
                 {
