@@ -67,6 +67,18 @@ namespace BuildPaper.Tests
             return WordSession.All(within).OfType<Button>().First(b => b.Text == text && b.Visible);
         }
 
+        /// <summary>The 题型 button pressed: its editor (ucChangeTit2Sty) gets the type chosen and is confirmed.</summary>
+        static void ChangeType(WordSession word, Button button, Func<ListItem, bool> type)
+        {
+            button.PerformClick();
+            WordSession.Pump();
+            ucChangeTit2Sty editor = word.Pane.panel_data.Controls.OfType<ucChangeTit2Sty>().Single();
+            ComboBox types = WordSession.All(editor).OfType<ComboBox>().Single();
+            types.SelectedItem = types.Items.Cast<ListItem>().Single(type);
+            PaneButton(editor, "确定").PerformClick();
+            WordSession.Pump();
+        }
+
         /// <summary>Types a value into a cell of an editor's grid, as the user does.</summary>
         static void Type(DataGridView grid, int row, int column, string value)
         {
@@ -289,13 +301,7 @@ namespace BuildPaper.Tests
         {
             using (var word = Generated())
             {
-                Hover(word, "1.2", 2).PerformClick();
-                WordSession.Pump();
-                ucChangeTit2Sty editor = word.Pane.panel_data.Controls.OfType<ucChangeTit2Sty>().Single();
-                ComboBox types = WordSession.All(editor).OfType<ComboBox>().Single();
-                types.SelectedItem = types.Items.Cast<ListItem>().Single(i => i.Value == "4001");
-                PaneButton(editor, "确定").PerformClick();
-                WordSession.Pump();
+                ChangeType(word, Hover(word, "1.2", 2), i => i.Value == "4001");
                 Assert.Equal("第1.2小题题型修改完成。", word.Message);
 
                 Assert.Equal(new[] { "1.2", "3", "1", "" }, new[] { 1, 3, 4, 5 }.Select(c => (Grid(word)[c, RowOf(word, "1.2")].Value ?? "").ToString()));
@@ -464,13 +470,7 @@ namespace BuildPaper.Tests
             {
                 Button type = Hover(word, "0.1", 2);
                 Assert.Equal("题型", type.Text);
-                type.PerformClick();
-                WordSession.Pump();
-                ucChangeTit2Sty editor = word.Pane.panel_data.Controls.OfType<ucChangeTit2Sty>().Single();
-                ComboBox types = WordSession.All(editor).OfType<ComboBox>().Single();
-                types.SelectedItem = types.Items.Cast<ListItem>().Single(i => i.Text == "计算题");
-                PaneButton(editor, "确定").PerformClick();
-                WordSession.Pump();
+                ChangeType(word, type, i => i.Text == "计算题");
                 Assert.Equal("第1大题重建成功。", word.Message);
                 Assert.Equal(new[] { 4001, 4001, 4001 }, StaticPara.subTitLst.Take(3).Select(t => t.type).ToArray());
                 Assert.Equal("一、计算题", Grid(word)[0, RowOf(word, "0.1")].Value);
