@@ -87,8 +87,8 @@ namespace BuildPaper_PA1
                             IsNeedRefreshJud = IsExistJudTit;                         ///改变区域：推断题
                             IsNeedRefreshSel = IsExistSelTit;
                         }
-                        if (!IsExistCalcTit || (!(StaticMedian.IsExistCalcScoTag == StaticPara.IsExistCalcScoTag && StaticMedian.ScoresStyle == StaticPara.ScoresStyle)
-                            || StaticMedian.SaveCalMsg == StaticPara.SaveCalMsg))//激活计算题步骤分
+                        if (IsExistCalcTit && (!(StaticMedian.IsExistCalcScoTag == StaticPara.IsExistCalcScoTag && StaticMedian.ScoresStyle == StaticPara.ScoresStyle)
+                            || StaticMedian.SaveCalMsg != StaticPara.SaveCalMsg))//激活计算题步骤分
                         {
                             IsNeedRefreshCal = true;                        ///改变区域：计算题
                         }
