@@ -128,13 +128,18 @@ namespace BuildPaper_PA1
                         System.IO.Stream responseStreamFormUrl = webResponse.GetResponseStream();
                         StreamReader readerFormUrl = new StreamReader(responseStreamFormUrl);
                         string urlString = readerFormUrl.ReadToEnd();
+                        readerFormUrl.Close();
+                        webResponse.Close();
                         ThisAddIn.log.WirteLog(MessageType.Pass, "地址 : " + urlString, System.Reflection.MethodBase.GetCurrentMethod().Name);
                         webClient.DownloadFile(urlString, pdfpath);
+                        webClient.Dispose();
                         return "";
                     }
                     else
                     {
-                        return "Response code = " + webResponse.StatusCode + ". Failed to convert. @ peltavan";
+                        string failed = "Response code = " + webResponse.StatusCode + ". Failed to convert. @ peltavan";
+                        webResponse.Close();
+                        return failed;
                     }
                 }
                 System.IO.Stream responseStream = webResponse.GetResponseStream();
