@@ -36,13 +36,16 @@ namespace BuildPaper_PA1
                 string jpgFilePath = StaticPara.saveFolder + StaticPara.qrID + "_" + i + "_" + 0 + @".png";
                 // Output names match the inputs (qrID_i_j.png). So crops go to the new folder
                 // first and are moved back only after the originals are deleted.
+                bmp.Dispose();
                 bmp = file2img(jpgFilePath);
+                paper_left.Dispose();
                 paper_left = img_tailor(bmp, new Rectangle(page1, 0, page2w - 1, 1063));
                 img2file(paper_left, newPath + StaticPara.qrID + "_" + i + "_" + 0 + @".png");
                 paper_left.Dispose();
                 bmp.Dispose();
 
                 bmp = file2img(jpgFilePath);
+                paper_right.Dispose();
                 paper_right = img_tailor(bmp, new Rectangle(page2, 0, page2w - 1, 1063));
                 bmp.Dispose();
                 img2file(paper_right, newPath + StaticPara.qrID + "_" + i + "_" + 1 + @".png");
@@ -53,9 +56,11 @@ namespace BuildPaper_PA1
                 Bitmap sourceImg2 = new Bitmap(page2w * 2, 2128);   //源图
 
                 jpgFilePath = StaticPara.saveFolder + StaticPara.qrID + "_" + i + "_" + 0 + "_200dpi" + @".png";
+                bmp200.Dispose();
                 bmp200 = file2img(jpgFilePath);
                 // The 200 dpi image uses doubled coordinates: x 274 and width 1360, giving 1361 by
                 // 2127. Only sheet 0's left half gets a 200 dpi crop.
+                sourceImg1.Dispose();
                 sourceImg1 = img_tailor(bmp200, new Rectangle(page1 * 2, 0, (page2w - 1) * 2, 2126));
                 img2file(sourceImg1, newPath + StaticPara.qrID + "_" + i + "_" + 0 + "_200dpi" + @".png");
                 sourceImg1.Dispose();
@@ -70,11 +75,14 @@ namespace BuildPaper_PA1
                     Bitmap paper_right1 = new Bitmap(721, 1064);   //右边卷面
 
                     jpgFilePath = StaticPara.saveFolder + StaticPara.qrID + "_" + i + "_" + 1 + @".png";
+                    bmp1.Dispose();
                     bmp1 = file2img(jpgFilePath);
+                    paper_left1.Dispose();
                     paper_left1 = img_tailor(bmp1, new Rectangle(page3, 0, page2w - 1, 1063));
                     bmp1.Dispose();
 
                     bmp1 = file2img(jpgFilePath);
+                    paper_right1.Dispose();
                     paper_right1 = img_tailor(bmp1, new Rectangle(page4, 0, 720, 1063));
                     bmp1.Dispose();
 
@@ -156,8 +164,8 @@ namespace BuildPaper_PA1
         /// <param name="filepath">路径</param>
         public void img2file(Bitmap b, string filepath)
         {
-            // Save errors are logged and not rethrown, so a failed crop leaves no file and the
-            // caller goes on.
+            // Save errors are logged and rethrown, so a failed crop stops the caller before any
+            // original is deleted.
             try
             {
                 ThisAddIn.log.WirteLog(MessageType.Pass, "图片高度" + b.Height + "\r\n"+ "路径filepath:" + filepath + "\r\n", MethodInfo.GetCurrentMethod().Name);
@@ -166,6 +174,7 @@ namespace BuildPaper_PA1
             catch (Exception e)
             {
                 ThisAddIn.log.WirteLog(MessageType.Pass, "保存图片异常：" + e.ToString(), MethodInfo.GetCurrentMethod().Name);
+                throw;
 
 
             }
