@@ -36,7 +36,7 @@ namespace BuildPaper_PA1
                     {
                         // The file name without folder and ".txt" must parse as yyyyMMdd; any
                         // other file in the folder, including per-document logs, fails here and is
-                        // deleted by the catch.
+                        // deleted by the catch once its last write is older than the cutoff.
                         DateTime dt = DateTime.ParseExact(file.Split('\\').Last().Replace(".txt", ""), "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
                         // Parsed dates fall at midnight, so a file from seven days back is before
                         // the cutoff: only today and the six days before are kept.
@@ -48,7 +48,8 @@ namespace BuildPaper_PA1
                     catch
                     {
                         // A delete that fails here is not caught and leaves the constructor.
-                        File.Delete(file);
+                        if (File.GetLastWriteTime(file) < DateTime.Now.AddDays(-7))
+                            File.Delete(file);
                     }
                 }
             }
