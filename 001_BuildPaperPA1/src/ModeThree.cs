@@ -98,7 +98,7 @@ namespace BuildPaper_PA1
         {
             ques_subject = oldJson.ques_subject;
             number = oldJson.number;
-            ques_name = oldJson.number;
+            ques_name = oldJson.ques_name;
             with_question = oldJson.with_question;
             question_type = oldJson.question_type;
             judge_type = oldJson.judge_type;
