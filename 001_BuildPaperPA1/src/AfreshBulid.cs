@@ -715,7 +715,7 @@ namespace BuildPaper_PA1
                     SelectBM("p" + 1);
                     Microsoft.Office.Interop.Word.Table tb0 = wdapp.Selection.Tables[1];
 
-                    foreach (Microsoft.Office.Interop.Word.ContentControl cc in tb0.Range.ContentControls)
+                    foreach (Microsoft.Office.Interop.Word.ContentControl cc in tb0.Range.ContentControls.Cast<Microsoft.Office.Interop.Word.ContentControl>().ToList())
                     {
                         cc.LockContentControl = false;
                         if (cc.Type == WdContentControlType.wdContentControlPicture)

@@ -168,7 +168,7 @@ namespace BuildPaper_PA1
                 // Bookmark "p1" is expected to sit in a table. Picture controls in it are deleted
                 // and every other control is unlocked and ungrouped.
                 Table paperTb = BaseModule.wdapp.Selection.Tables[1];
-                foreach (ContentControl item in paperTb.Range.ContentControls)
+                foreach (ContentControl item in paperTb.Range.ContentControls.Cast<ContentControl>().ToList())
                 {
                     item.LockContentControl = false;
                     if (item.Type == WdContentControlType.wdContentControlPicture)
