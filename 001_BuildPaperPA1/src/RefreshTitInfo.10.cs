@@ -113,6 +113,8 @@ namespace BuildPaper_PA1
                 float extFitTxtWid = 0;
                 if (tmpTitInfo.tit2seri.Count() >= 4)
                     extFitTxtWid = (tmpTitInfo.tit2seri.Count() - 3) * 0.14f;//额外的配比宽度
+                if (tmpTitInfo.blankstyle == null)
+                    tmpTitInfo.blankstyle = new int[] { blkcol, 1 };//[0]关联列数,[1]关联行数
                 if (tmpTitInfo.blankstyle[0] == 3 && StaticPara.PgCircle == 6)
                     tmpTitInfo.blankstyle[0] = 2;
                 string[] gradeLabel_temp;
