@@ -37,12 +37,12 @@ namespace BuildPaper_PA1
                 {
                     blocksum = theSub.mutilscoreLst[i].Count();
                     // Each block owns the pair blankstyle[2i], blankstyle[2i+1]. Style 0 always
-                    // uses the plain grid. Style 1 uses it only while the whole score is at most
-                    // 50 (second entry 0) or 39.5 (second entry 1). A 45-point question with style
-                    // (1,1) therefore gets the fixed layout below.
+                    // uses the plain grid. Style 1 uses it only while the block's cap
+                    // mutilscostp[i][0] is at most 50 (second entry 0) or 39.5 (second entry 1).
+                    // A block capped at 45 with style (1,1) therefore gets the fixed layout below.
                     if ((theSub.blankstyle[2 * i] == 0) ||
-                            (theSub.blankstyle[2 * i] == 1 && theSub.blankstyle[2 * i + 1] == 0 && score <= 50f) ||
-                            (theSub.blankstyle[2 * i] == 1 && theSub.blankstyle[2 * i + 1] == 1 && score <= 39.5f))
+                            (theSub.blankstyle[2 * i] == 1 && theSub.blankstyle[2 * i + 1] == 0 && theSub.mutilscostp[i][0] <= 50f) ||
+                            (theSub.blankstyle[2 * i] == 1 && theSub.blankstyle[2 * i + 1] == 1 && theSub.mutilscostp[i][0] <= 39.5f))
                     {
                         // Rows for a block that fits the plain grid. Dividing by 10.01 or 16.01
                         // rather than 10 or 16 keeps an exact multiple from adding an empty row.
@@ -270,7 +270,7 @@ namespace BuildPaper_PA1
                 if (blkless)
                 {
                     newTable.Borders.InsideLineStyle = Microsoft.Office.Interop.Word.WdLineStyle.wdLineStyleSingle;
-                    wddoc.Bookmarks.Add("j_" + tit1 + "_" + tit2.Replace('.', 'd'), newTable.Cell(rownum, newTable.Columns.Count).Range);
+                    wddoc.Bookmarks.Add("j_" + tit1 + "_" + tit2.Replace('.', 'd'), newTable.Cell(Math.Max(rownum, 1), newTable.Columns.Count).Range);
 
                 }
                 else
