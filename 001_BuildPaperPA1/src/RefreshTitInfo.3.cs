@@ -112,7 +112,7 @@ namespace BuildPaper_PA1
             if (isAtc)
             {
                 // The cell is bookmarked only when isAtc is set, and bkmk is otherwise unused.
-                wddoc.Bookmarks.Add(bkmk, tab.Rows[row].Cells[1]);
+                wddoc.Bookmarks.Add(bkmk, tab.Rows[row].Cells[1].Range);
             }
 
         }
