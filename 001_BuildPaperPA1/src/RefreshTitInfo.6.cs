@@ -228,6 +228,7 @@ namespace BuildPaper_PA1
                 //插入一行
                 wdapp.Selection.InsertRowsBelow(1);
                 rowMax = m_table.Rows.Count;
+                nowrow = m_table.Rows.Count;
                 nowcol = 1;
             }
             rowMax = m_table.Rows.Count;
