@@ -556,10 +556,11 @@ namespace BuildPaper_PA1
                 if (s_Between(titsty, 2000, 3000))
                     tabCol = 3 * numZym;
                 else
-                    tabCol = (int)(0.8f * maxLen + 4);
+                    tabCol = maxLen + maxLen / 5 - 4;
 
-                // Three extra columns serve as gaps between blocks of five question columns. With
-                // maxLen 20 that gives 23 columns, with gaps at 6, 12 and 18.
+                // Three extra columns are added, so choice tables hold blocks of five question
+                // columns with one gap column between blocks. With maxLen 20 that gives 23
+                // columns, with gaps at 6, 12 and 18; with maxLen 15, 17 columns.
                 Table ts = wddoc.Tables.Add(wdapp.Selection.Range, rows, tabCol+3, Type.Missing, Type.Missing);
 
                 //将选区选在整个表格
