@@ -122,22 +122,38 @@ namespace BuildPaper_PA1
                         //把自动高度变成了精确高度
                         table.Rows[cellpl].Height = txtCellH;
                     }
-                    // The closing count goes only after the last box row, and only when the total
-                    // is not a multiple of 100. For 850 characters at 20 per row, it sits under
-                    // column 850 % 20 = 10.
-                    if (i == (rows / 2) && (charSum) % 100 != 0)
+                    // The closing count goes only after the box row that holds the last character,
+                    // and only when the total is not a multiple of 100. For 850 characters at 20
+                    // per row, it sits under row 43, column 10; for 820, under row 41, column 20.
+                    if (i == (charSum - 1) / lineSum + 1 && (charSum) % 100 != 0)
                     {
                         //换行
-                        table.Cell(i * 2, charSum % lineSum).Range.Select();
+                        int lastCol = (charSum - 1) % lineSum + 1;
+                        table.Cell(i * 2, lastCol).Range.Select();
                         wdapp.Selection.HomeKey();
-                        wdapp.Selection.MoveRight(Unit: 1, Count: 2, Extend: 1);//右移两个单元格并合并。
+                        if (lastCol == lineSum)
+                        {
+                            wdapp.Selection.MoveLeft(Unit: 1, Count: 2, Extend: 1);//左移两个单元格并合并。
+                        }
+                        else
+                        {
+                            wdapp.Selection.MoveRight(Unit: 1, Count: 2, Extend: 1);//右移两个单元格并合并。
+                        }
 
                         wdapp.Selection.Cells.Merge();
                         wdapp.Selection.Font.Superscript = wdToggle;
                         wdapp.Selection.Font.Name = "楷体";
                         wdapp.Selection.ParagraphFormat.LineSpacingRule = WdLineSpacing.wdLineSpaceSingle;
                         wdapp.Selection.Font.Size = 10;
-                        wdapp.Selection.TypeText("▲" + charSum + "字");
+                        if (lastCol == lineSum)
+                        {
+                            wdapp.Selection.ParagraphFormat.Alignment = WdParagraphAlignment.wdAlignParagraphRight;
+                            wdapp.Selection.TypeText(charSum + "字▲");
+                        }
+                        else
+                        {
+                            wdapp.Selection.TypeText("▲" + charSum + "字");
+                        }
                         table.Rows[i * 2].Height = wdapp.CentimetersToPoints(txtHegith);
                     }
                    
