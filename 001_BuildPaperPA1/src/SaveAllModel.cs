@@ -461,7 +461,7 @@ namespace BuildPaper_PA1
                     if (li.Count > 0 && li.Count == 1)
                     {
                         deltaX1 = new List<int>(li);
-                        re[0] = li[0];
+                        re[0] = li[0] - judwid / 2;
                     }
                     else
                     {
