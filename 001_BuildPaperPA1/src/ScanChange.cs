@@ -57,9 +57,9 @@ namespace BuildPaper_PA1
                             addsub = new SubTitInfo(); //修改后的小题的新对象，新增一个小题插入子小题前一格
                             InitSubTitInfo(addsub, sub, true);
                             InitSubTitInfo(addsub, tit1, tit2.ToString());//初始化为子小题的初始题号
-                            StaticPara.subTitLst.Add(addsub);
+                            StaticPara.subTitLst.Insert(i, addsub);
                             // Created at most once per call, from the first matching entry, and
-                            // only when ctl is 2. It is appended to the end of the list and takes
+                            // only when ctl is 2. It is inserted just before that entry and takes
                             // the number tit1.tit2.
                             i++;
                         }
@@ -187,7 +187,7 @@ namespace BuildPaper_PA1
             try
             {
                 BaseModule.RefreshWord();
-                foreach (Microsoft.Office.Interop.Word.Shape shape in wddoc.Shapes)
+                foreach (Microsoft.Office.Interop.Word.Shape shape in wddoc.Shapes.Cast<Microsoft.Office.Interop.Word.Shape>().ToList())
                 {
                     try
                     {
@@ -356,7 +356,7 @@ namespace BuildPaper_PA1
             try
             {
                 BaseModule.RefreshWord();
-                foreach (Microsoft.Office.Interop.Word.Shape shape in wddoc.Shapes)
+                foreach (Microsoft.Office.Interop.Word.Shape shape in wddoc.Shapes.Cast<Microsoft.Office.Interop.Word.Shape>().ToList())
                 {
                     try
                     {
