@@ -395,8 +395,8 @@ namespace BuildPaper_PA1
                                         zx = x;
                                         if (wpPara.ChildElements[x].LocalName == "r")
                                         {
-                                            fldEle = wpPara.ChildElements[x].ChildElements[1];
-                                            if (fldEle.LocalName == "fldChar" && ((FieldChar)fldEle).FieldCharType == FieldCharValues.End)
+                                            fldEle = wpPara.ChildElements[x].ChildElements.Count > 1 ? wpPara.ChildElements[x].ChildElements[1] : wpPara.ChildElements[x].FirstChild;
+                                            if (fldEle != null && fldEle.LocalName == "fldChar" && ((FieldChar)fldEle).FieldCharType == FieldCharValues.End)
                                             {
                                                 if (Regex.Replace(innerstr.Trim(), @"eq \\o.{0,3}\(○,\d+\)", "").Length < 1)
                                                 {
