@@ -475,7 +475,7 @@ namespace BuildPaper_PA1
                          tagui1 = StaticPara.subTitLst[k + 1].tit1seri + "." + StaticPara.subTitLst[k + 1].tit2seri.Split('.')[0];
 
                         if (StaticPara.subTitLst[k + 1].tit1tit2seri.Split('.').Count() > 3 
-                            || (s_Between(i.type, 1000, 2000) && StaticPara.subTitLst[k + 1].tit1tit2seri.Split('.').Count() == 3 && (StaticPara.subTitLst[k + 1].AIblanks == 1 || StaticPara.IsExistScoTag)))
+                            || (RibbonX.ppmode == 0 && StaticPara.subTitLst[k + 1].tit1tit2seri.Split('.').Count() == 3 && (StaticPara.subTitLst[k + 1].AIblanks == 1 || StaticPara.IsExistScoTag)))
                         {
                             tagui1 = StaticPara.subTitLst[k + 1].tit1seri + "." + StaticPara.subTitLst[k + 1].tit2seri.Split('.')[0] + "." + StaticPara.subTitLst[k + 1].tit2seri.Split('.')[1];
                         }
