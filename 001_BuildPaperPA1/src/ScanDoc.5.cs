@@ -24,9 +24,9 @@ namespace BuildPaper_PA1
 
             //先判断选项数量
             wdapp.ScreenUpdating = false;  //关闭屏幕刷新,以优化性能
-            // selStyle is kept on subTit, so a later scan of the same question starts with the
-            // format found last time.
-            if (String.IsNullOrEmpty(subTit.selStyle)) subTit.selStyle = "A[.．]";
+            // selStyle is kept on subTit, and every scan of the question starts again from the
+            // dot format.
+            subTit.selStyle = "A[.．]";
 
             try
             {
