@@ -287,7 +287,10 @@ namespace BuildPaper_PA1
 
                         }
                     }
-                    ScanScale.Add(bigTitleIndex, new List<int> { });
+                    if (!ScanScale.ContainsKey(bigTitleIndex))
+                    {
+                        ScanScale.Add(bigTitleIndex, new List<int> { });
+                    }
                 }
                 else//小题 小题需要在有大题之后 ，且列表最后一个小题列表的最后一项之后
                 {
@@ -316,7 +319,7 @@ namespace BuildPaper_PA1
                         {
                             if (ScanScale.Count >= 2)//不在第一个大题0
                             {
-                                if (ScanScale.ElementAt(ScanScale.Count - 2).Value.Last() + 1 != smTitleIndex)
+                                if (ScanScale.ElementAt(ScanScale.Count - 2).Value.Count != 0 && ScanScale.ElementAt(ScanScale.Count - 2).Value.Last() + 1 != smTitleIndex)
                                 {
                                     info = info + "第" + ScanScale.Last().Key + "大题" + smTitleIndex + "小题序号与上一大题最后一小题不连续\r\n";
                                     seriPos = tmpRg.Text.IndexOf(smTitleIndex.ToString());
