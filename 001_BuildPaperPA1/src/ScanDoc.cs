@@ -79,7 +79,7 @@ namespace BuildPaper_PA1
                 wddoc.ConvertNumbersToText();                        //更正  xi. 序号问题
                 wddoc.Range().ListFormat.ConvertNumbersToText();
                 wddoc.Fields.Locked = -1;
-                int count = wdapp.Selection.Fields.Count;
+                int count = wddoc.Fields.Count;
                 // Counting down matters because Unlink replaces a field with its result and drops
                 // it from the collection, which shifts every later index. Quote, IncludePicture
                 // and Embed fields stay live; every other field becomes plain text.
@@ -388,7 +388,7 @@ namespace BuildPaper_PA1
                 curTit = new TitInfo();
                 curTit.tit1seri = tagge + 1;
                 curTit.tit1type = TopExeTyp[tagge];
-                curTit.tit2nums = TopExeChilds.Count;
+                curTit.tit2nums = TopExeChilds[tagge].Count;
                 curTit.totscores = 0;
                 // 0 without a score tag. Otherwise 2, except 1 when ppmode is 0 and BlankMode is
                 // not "2step".
@@ -416,6 +416,7 @@ namespace BuildPaper_PA1
                     sub.tit2seri = (exeChildScp[subexecct] + 1).ToString();
                     sub.tit1tit2seri = (tagge + 1) + "." + (exeChildScp[subexecct] + 1);
                     tag = TopExeTyp[tagge];
+                    tag1Copy = TopExeTyp[tagge];
 
                     // A blank question scores blanks × per-blank mark: 3 blanks at 1.5 gives
                     // "4.5".
