@@ -552,11 +552,11 @@ namespace BuildPaper_PA1
 
                                 Bitmap qscrP1;
 
-                                if (flagG == 0)
+                                if (flagG == 0 && CardPicDic.ContainsKey(index + "_" + page1))
                                 {
-                                    qscrP1 = CardPicDic[index + "_" + page];
+                                    qscrP1 = CardPicDic[index + "_" + page1];
 
-                                    Bitmap qscrP12 = CardQuesPicDic[index + "_" + page];
+                                    Bitmap qscrP12 = CardQuesPicDic[index + "_" + page1];
                                     // 绘制试题区域方框
                                     DrawRectangleInPicture(qscrP12, new Point(x1, y1), new Size(w1, h1), LineColor, LineWidth, dashStyle);
                                     DrawNumber(qscrP12, picJson.number + "start", new PointF(x1, y1), LineColor);
@@ -564,7 +564,7 @@ namespace BuildPaper_PA1
                                 }
                                 else
                                 {
-                                    qscrP1 = PicDic[index + "_" + page];
+                                    qscrP1 = PicDic[index + "_" + page1];
                                 }
 
                                 // 绘制试题区域方框
