@@ -122,7 +122,7 @@ namespace BuildPaper_PA1
                             // page. Example: "…,3,10,20,110,70" gives source rectangle
                             // (20,40,202,102) on page 3. sumHeight grows by 52 and width becomes
                             // 101.
-                            for (int i = 0; i + 2 < strArrRan.Count(); i = i + 5)
+                            for (int i = 0; i + 2 < strArrPicRan.Count(); i = i + 5)
                             {
                                 // Pieces are keyed by page. If a range visits the same page twice,
                                 // Add throws and the inner catch skips the whole question.
