@@ -394,14 +394,15 @@ namespace BuildPaper_PA1
                         bool is_Sw = false;
                         for (int k = 0; k < 4; k++)
                         {
-                            // A pair stays in place as soon as any of the first four levels is
-                            // smaller in the earlier item. Missing levels count as 0; otherwise
-                            // the pair swaps.
+                            // The first of the four levels that differs decides: a pair stays in
+                            // place when that level is smaller in the earlier item. Missing levels
+                            // count as 0; otherwise the pair swaps.
                             if ((jsub.Count() > k ? jsub[k] : 0) < (j1sub.Count() > k ? j1sub[k] : 0))
                             {
                                 is_Sw = true;
                                 break;
                             }
+                            if ((jsub.Count() > k ? jsub[k] : 0) > (j1sub.Count() > k ? j1sub[k] : 0)) break;
                         }
                         if (is_Sw) continue;
                     }
@@ -861,7 +862,6 @@ namespace BuildPaper_PA1
                             if (subNum == 1 || (RibbonX.ppmode == 0 && mTitSty != 8001)) 
                             {
                                 SetSubTitInfo(subTitInfo1, mTit1Num, this[i, 0].Value.ToString(), sco, null, mTitSty, in_titInfo.charnums, in_titInfo);
-                                score += float.Parse(subTitInfo1.score);
                                 if (RibbonX.ppmode == 0)
                                 {
                                     // ppmode 0 keeps one entry per column with the blank count and
@@ -869,6 +869,7 @@ namespace BuildPaper_PA1
                                     subTitInfo1.AIblanks = subNum;
                                     subTitInfo1.score = (float.Parse(subTitInfo1.score) * subNum).ToString();
                                 }
+                                score += float.Parse(subTitInfo1.score);
                                 if (in_titInfo.tit2scotag == 2) subTitInfo1.step = null;
                                 subTitLst.Add(subTitInfo1);
                             }
