@@ -284,6 +284,7 @@ namespace BuildPaper_PA1
                 StaticPara.UpdateProBar();
 
                 bool bl1 = GetJson();   // 转换Json格式并保存
+                if (!bl1) return;
 
                 // If the axis JSON cannot be built, the export stops before the re-save and
                 // protection, so the document stays editable.
