@@ -10,6 +10,8 @@ namespace BuildPaper_PA1
 
         AfreshBulid afresh = new AfreshBulid();
 
+        private bool saveSucceeded;
+
         public fmManage()
         {
             InitializeComponent();
@@ -241,6 +243,9 @@ namespace BuildPaper_PA1
 
         private void SaveChange()
         {
+            saveSucceeded = false;
+            var titBackup = StaticMedian.TitInfoDict.ToList();
+            var subTitBackup = StaticMedian.SubTitInfoDict.ToList();
             try
             {
                 // Width is chosen in this order. Large margin or A3 gives 15.4, overridden by 16
@@ -273,7 +278,7 @@ namespace BuildPaper_PA1
                 }
 
                 // Both dictionaries are rebuilt only from the panel's controls. An exception, such
-                // as a duplicate key, is only logged, and entries added before it stay.
+                // as a duplicate key, is logged and shown, and the previous entries are restored.
                 StaticMedian.TitInfoDict.Clear();
                 StaticMedian.SubTitInfoDict.Clear();
                 foreach (var theTitSubControl in panel_titList.Controls)
@@ -301,13 +306,24 @@ namespace BuildPaper_PA1
 
 
                 }
-
+                saveSucceeded = true;
             }
             catch (Exception ex)
             {
                 ThisAddIn.log.WirteLog(MessageType.Error,
                     "信息转录错误"+ex.ToString(),
                     System.Reflection.MethodBase.GetCurrentMethod().Name);
+                StaticMedian.TitInfoDict.Clear();
+                foreach (var kv in titBackup)
+                {
+                    StaticMedian.TitInfoDict.Add(kv.Key, kv.Value);
+                }
+                StaticMedian.SubTitInfoDict.Clear();
+                foreach (var kv in subTitBackup)
+                {
+                    StaticMedian.SubTitInfoDict.Add(kv.Key, kv.Value);
+                }
+                MessageBox.Show(this, "信息转录错误：" + ex.Message);
             }
         }
 
@@ -317,6 +333,11 @@ namespace BuildPaper_PA1
             // it again.
             StaticMedian.is_Useing = false;
             SaveChange();
+            if (!saveSucceeded)
+            {
+                StaticMedian.is_Useing = true;
+                return;
+            }
             afresh.AfreshBulidMedian();
             this.Close();
         }
