@@ -167,6 +167,7 @@ namespace BuildPaper_PA1
             catch (Exception newex)
             {
                 ThisAddIn.log.WirteLog(MessageType.Pass, "填空题每格分数保存：" + newex, System.Reflection.MethodBase.GetCurrentMethod().Name);
+                MessageBox.Show("分数保存失败，请检查每格分数是否为有效数字！", "提示");
             }
         }
         public event DisposedUCEventHandler onDisposedBlankSco;
