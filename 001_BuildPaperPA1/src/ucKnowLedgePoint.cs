@@ -417,6 +417,10 @@ namespace BuildPaper_PA1
 
         private void listBox_2nd_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (listBox_2nd.SelectedItem == null)
+            {
+                return;
+            }
             ThisAddIn.log.WirteLog(MessageType.Pass, "选中二级知识点" + listBox_2nd.SelectedItem.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
             ClearChked();
             try
@@ -759,6 +763,7 @@ namespace BuildPaper_PA1
         private void btn_fwd_Click(object sender, EventArgs e)
         {
             string ttstr1 = FmDataGrid.Rows[currentRowIdx].Cells[ttColumnNum].Value.ToString().Replace('_', '.');
+            int startIdx = currentRowIdx;
             currentRowIdx--;
             // Index 1 counts as the first question, so stepping back never shows row 0. A row
             // whose number starts with "0." is skipped once.
@@ -800,7 +805,14 @@ namespace BuildPaper_PA1
                         }
                         // Jumps to the first row of the preceding section instead of the previous
                         // row.
-                        currentRowIdx = duans.ElementAt(new List<string>(duans.Keys).IndexOf(ttstr1) - 1).Value;
+                        int duanIdx = new List<string>(duans.Keys).IndexOf(ttstr1);
+                        if (duanIdx == 0)
+                        {
+                            currentRowIdx = startIdx;
+                            MessageBox.Show("已到达第1题");
+                            return;
+                        }
+                        currentRowIdx = duans.ElementAt(duanIdx - 1).Value;
 
                     }
                 }
@@ -812,6 +824,7 @@ namespace BuildPaper_PA1
         private void btn_nxt_Click(object sender, EventArgs e)
         {
             string ttstr1 = FmDataGrid.Rows[currentRowIdx].Cells[ttColumnNum].Value.ToString().Replace('_', '.');
+            int startIdx = currentRowIdx;
             currentRowIdx++;
             if (FmDataGrid.Rows.Count > currentRowIdx)
             {
@@ -845,7 +858,14 @@ namespace BuildPaper_PA1
 
                         }
                         // Jumps to the first row of the following section.
-                        currentRowIdx = duans.ElementAt(new List<string>(duans.Keys).IndexOf(ttstr1) + 1).Value;
+                        int duanIdx = new List<string>(duans.Keys).IndexOf(ttstr1);
+                        if (duanIdx == duans.Count - 1)
+                        {
+                            currentRowIdx = startIdx;
+                            MessageBox.Show("已到达最后一题");
+                            return;
+                        }
+                        currentRowIdx = duans.ElementAt(duanIdx + 1).Value;
 
                     }
                 }
