@@ -165,7 +165,7 @@ namespace BuildPaper_PA1
         private void DataScoList_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             // Row 0 is never removed here, and the rows after the removed one are renumbered.
-            if (e.ColumnIndex == 4 && e.RowIndex > 0)
+            if (e.ColumnIndex == 4 && e.RowIndex > 0 && StaticPara.MarkingStyle != "Online")
             {
                 dataScoList.Rows.Remove(dataScoList.Rows[e.RowIndex]);
                 for (int i = e.RowIndex; i < dataScoList.Rows.Count; i++)
@@ -183,7 +183,11 @@ namespace BuildPaper_PA1
             DataGridViewCell dgc = (dgv[e.ColumnIndex, e.RowIndex]);
             if (e.RowIndex != -1 && e.ColumnIndex == 2 || e.RowIndex != -1 && e.ColumnIndex == 3)
             {
-                var sco = float.Parse(dgc.Value.ToString());
+                float sco;
+                if (!float.TryParse(Convert.ToString(dgc.Value), out sco) || sco < 0)
+                {
+                    sco = 0;
+                }
                 // Same half-point rounding as the fill-in grid: 2.2 becomes 2.5, 2.0 stays 2.0, 0
                 // becomes 0.5.
                 dgc.Value = (int)(sco / 0.501 + 1) * 0.5;

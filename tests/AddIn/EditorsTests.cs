@@ -324,6 +324,8 @@ namespace BuildPaper.Tests
                 DataGridView bars = WordSession.All(WordSession.All(editor).OfType<ucMultiScoManage>().Single()).OfType<DataGridView>().Single();
                 Assert.Equal("10", bars[2, 0].Value.ToString());
                 Type(bars, 0, 2, "8");
+                Type(bars, 0, 3, "-1");
+                Assert.Equal("0.5", bars[3, 0].Value.ToString());   // a negative step counts as 0, raised to half a point
                 PaneButton(editor, "确定").PerformClick();
                 WordSession.Pump();
 
