@@ -674,8 +674,11 @@ namespace BuildPaper_PA1
                 return;
             }
 
-            float a1 = float.Parse(txt_A.Text.ToString());
-            float a2 = float.Parse(txt_space.Text.ToString());
+            float a1, a2;
+            if (!float.TryParse(txt_A.Text.ToString(), out a1) || !float.TryParse(txt_space.Text.ToString(), out a2))
+            {
+                return;
+            }
             if ((sender as TextBox) == txt_A)
             {
                 // The start position may not pass half the page width. Resetting Text re-enters
@@ -735,7 +738,7 @@ namespace BuildPaper_PA1
         /// </summary>
         private void dataGridView_ans_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if(e.ColumnIndex == 3)
+            if(e.ColumnIndex == 3 && e.RowIndex >= 0)
             {
                 dataGridView_ans.Rows.Remove(dataGridView_ans.Rows[e.RowIndex]);
                 // Rows after the removed one are renumbered so the index column stays 1-based
