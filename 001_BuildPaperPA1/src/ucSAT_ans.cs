@@ -281,6 +281,7 @@ namespace BuildPaper_PA1
                 else
                 {
                     t_txt.Text = t_txt.Text.Substring(0, t_txt.Text.Length - 1);
+                    return;
                 }
                 // The value is stored in float form, so "1." is stored as "1".
                 ret_Num = returnNum.ToString();
@@ -432,7 +433,7 @@ namespace BuildPaper_PA1
                 return;
             if (listAns.LastIndexOf(retNum) > 0)
             {
-                listAns.Remove(retNum);
+                listAns.RemoveAt(listAns.LastIndexOf(retNum));
                 ansListChange();
             }
         }

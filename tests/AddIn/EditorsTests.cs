@@ -503,6 +503,9 @@ namespace BuildPaper.Tests
                 TextBox number = (TextBox)Field(editor, "txtSty1");
                 number.Text = "12";
                 PaneButton(editor, "添加").PerformClick();
+                number.Text = "0";
+                PaneButton(editor, "添加").PerformClick();
+                PaneButton(editor, "删除").PerformClick();   // the 0 added, not the list's leading 0
                 PaneButton(editor, "确定").PerformClick();
                 WordSession.Pump();
                 Assert.Equal("12", StaticPara.SubTitInfoDict["1.1"].rightans);
