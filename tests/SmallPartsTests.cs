@@ -77,7 +77,7 @@ namespace BuildPaper.Tests
         }
 
         [Fact]
-        public void Updates_WithoutNewUpdater_WritesTheErrorToItsLog()
+        public void Updates_WithoutNewUpdater_KeepsTheOldOneAndWritesTheErrorToItsLog()
         {
             File.WriteAllText(Path.Combine(work, "resources", "update.exe"), "old");
             // c:\programdata\ maps to the working folder's "c:/programdata" under MONO_IOMAP.
@@ -85,6 +85,7 @@ namespace BuildPaper.Tests
 
             Run("updates.exe", "");
 
+            Assert.Equal("old", File.ReadAllText(Path.Combine(work, "resources", "update.exe")));
             Assert.NotEmpty(File.ReadAllText(Path.Combine(work, "c:", "programdata", "up_replace.txt")));
         }
 

@@ -11,10 +11,9 @@ namespace updates
             string appPath = Environment.CurrentDirectory;
             try
             {
-                // File.Move refuses an existing target, so the old updater goes first; an absent
-                // one throws nothing.
-                File.Delete(appPath + "\\resources\\update.exe");
-                File.Move(appPath + "\\resources\\update_new.exe", appPath + "\\resources\\update.exe");
+                // The staged updater is copied over the old one, which stays in place if the copy
+                // cannot read the staged file.
+                File.Copy(appPath + "\\resources\\update_new.exe", appPath + "\\resources\\update.exe", true);
                 File.Delete(appPath + "\\resources\\update_new.exe");
             }
             catch (Exception ex)
