@@ -193,10 +193,11 @@ namespace BuildPaper.Tests
 
                 word.ClickPane("确认修改");
 
-                // the card is shown again, with the new score
+                // the card is shown again, with the new score in place of the old one
                 Assert.Equal(QrID + "_card.docx", word.Doc.Name);
                 object name = "tit1_3_4";
                 Assert.Contains("(12分)", word.Doc.Bookmarks.get_Item(ref name).Range.Paragraphs[1].Range.Text);
+                Assert.DoesNotContain("(10分)", word.Doc.Bookmarks.get_Item(ref name).Range.Paragraphs[1].Range.Text);
                 Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
             }
         }
