@@ -14,4 +14,4 @@ server=$!
 trap 'kill $server' EXIT
 paper=stubs/sample/paper.docx
 if [ $# -gt 0 ] && [ "${1#--}" = "$1" ]; then paper=$1; shift; fi
-LD_PRELOAD=$PWD/001_BuildPaperPA1/bin/Debug/net48/libIOMap.so mono 001_BuildPaperPA1/bin/Debug/net48/Word.exe "$paper" --server "$BUILDPAPER_SERVER" "$@"
+LD_PRELOAD=$PWD/BuildPaper_PA1/bin/Debug/net48/libIOMap.so mono BuildPaper_PA1/bin/Debug/net48/Word.exe "$paper" --server "$BUILDPAPER_SERVER" "$@"
