@@ -28,61 +28,51 @@ namespace BuildPaper_PA1
             System.IO.Directory.CreateDirectory(newPath);
             for (int i = 0; i < StaticPara.PaperNum; i++)
             {
-                Bitmap bmp = new Bitmap(1537, 1064);   //原图
-                Bitmap paper_left = new Bitmap(page2w, 1064);   //左边卷面
-                Bitmap paper_right = new Bitmap(page2w, 1064);   //右边卷面
+                Bitmap bmp;   //原图
+                Bitmap paper_left;   //左边卷面
+                Bitmap paper_right;   //右边卷面
 
                 //生成常规卷面
                 string jpgFilePath = StaticPara.saveFolder + StaticPara.qrID + "_" + i + "_" + 0 + @".png";
                 // Output names match the inputs (qrID_i_j.png). So crops go to the new folder
                 // first and are moved back only after the originals are deleted.
-                bmp.Dispose();
                 bmp = file2img(jpgFilePath);
-                paper_left.Dispose();
                 paper_left = img_tailor(bmp, new Rectangle(page1, 0, page2w - 1, 1063));
                 img2file(paper_left, newPath + StaticPara.qrID + "_" + i + "_" + 0 + @".png");
                 paper_left.Dispose();
                 bmp.Dispose();
 
                 bmp = file2img(jpgFilePath);
-                paper_right.Dispose();
                 paper_right = img_tailor(bmp, new Rectangle(page2, 0, page2w - 1, 1063));
                 bmp.Dispose();
                 img2file(paper_right, newPath + StaticPara.qrID + "_" + i + "_" + 1 + @".png");
                 paper_right.Dispose();
 
-                Bitmap bmp200 = new Bitmap(3072, 2128);   //原图
-                Bitmap sourceImg1 = new Bitmap(page2w * 2, 2128);   //源图
-                Bitmap sourceImg2 = new Bitmap(page2w * 2, 2128);   //源图
+                Bitmap bmp200;   //原图
+                Bitmap sourceImg1;   //源图
 
                 jpgFilePath = StaticPara.saveFolder + StaticPara.qrID + "_" + i + "_" + 0 + "_200dpi" + @".png";
-                bmp200.Dispose();
                 bmp200 = file2img(jpgFilePath);
                 // The 200 dpi image uses doubled coordinates: x 274 and width 1360, giving 1361 by
                 // 2127. Only sheet 0's left half gets a 200 dpi crop.
-                sourceImg1.Dispose();
                 sourceImg1 = img_tailor(bmp200, new Rectangle(page1 * 2, 0, (page2w - 1) * 2, 2126));
                 img2file(sourceImg1, newPath + StaticPara.qrID + "_" + i + "_" + 0 + "_200dpi" + @".png");
                 sourceImg1.Dispose();
                 bmp200.Dispose();
-                sourceImg2.Dispose();
                 // The second sheet is optional. Its halves become files 2 and 3, the right one 720
                 // + 1 = 721 wide.
                 if (System.IO.File.Exists(StaticPara.saveFolder + StaticPara.qrID + "_" + i + "_" + 1 + @".png"))
                 {
-                    Bitmap bmp1 = new Bitmap(1537, 1064);   //原图
-                    Bitmap paper_left1 = new Bitmap(page2w, 1064);   //左边卷面
-                    Bitmap paper_right1 = new Bitmap(721, 1064);   //右边卷面
+                    Bitmap bmp1;   //原图
+                    Bitmap paper_left1;   //左边卷面
+                    Bitmap paper_right1;   //右边卷面
 
                     jpgFilePath = StaticPara.saveFolder + StaticPara.qrID + "_" + i + "_" + 1 + @".png";
-                    bmp1.Dispose();
                     bmp1 = file2img(jpgFilePath);
-                    paper_left1.Dispose();
                     paper_left1 = img_tailor(bmp1, new Rectangle(page3, 0, page2w - 1, 1063));
                     bmp1.Dispose();
 
                     bmp1 = file2img(jpgFilePath);
-                    paper_right1.Dispose();
                     paper_right1 = img_tailor(bmp1, new Rectangle(page4, 0, 720, 1063));
                     bmp1.Dispose();
 
@@ -90,7 +80,6 @@ namespace BuildPaper_PA1
                     img2file(paper_right1, newPath + StaticPara.qrID + "_" + i + "_" + 3 + @".png");
                     paper_left1.Dispose();
                     paper_right1.Dispose();
-                    sourceImg2.Dispose();
                 }
             }
             // Originals for j 0 to 3, plain and 200 dpi, are deleted before the move, since MoveTo
