@@ -99,9 +99,6 @@ namespace BuildPaper_PA1
             //插入答题格
             int blkRow = 1, cellcol = 1;
             float hidCol = 0.23f + 0.23f;
-            // Cells merged into one blank when it spans a single block. 21/2-3 = 7 for two blocks
-            // per row, 21/1-3 = 18 for one, and 16/2-3 = 5 in PgCircle 6.
-            int hidRow = tabColumnCount / blkcol - 3;//单题答题区不足时多余的单元格合并
             Dictionary<string, KeyValuePair<bool, List<Point>>> dic_cnposs = new Dictionary<string, KeyValuePair<bool, List<Point>>>();
             int celowner = 0;
             if (sel_direction == 1)//当自下到上的连线线段数等于blkcol时可形成一个单元格的宽度
@@ -160,11 +157,7 @@ namespace BuildPaper_PA1
                     // Judgement labels √/× have no score step.
                     tmpTitInfo.step = null;
                 }
-                int maxlin = hidRow;
-                if (tmpTitInfo.blankstyle == null)
-                    tmpTitInfo.blankstyle = new int[] { blkcol, 1 };//[0]关联列数,[1]关联行数
-                else
-                    maxlin = tabColumnCount / blkcol * (blkcol - tmpTitInfo.blankstyle[0] + 1) - 3;
+                int maxlin = tabColumnCount / blkcol * (blkcol - tmpTitInfo.blankstyle[0] + 1) - 3;
 
                 // Starts a new row when the sub-question cannot continue on the current one. That
                 // happens when the first group of conditions all fail, when the width left on a

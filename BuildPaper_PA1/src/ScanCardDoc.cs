@@ -545,7 +545,8 @@ namespace BuildPaper_PA1
             int minP = slicInfo.scope4pic[0].pgn;
 
             int maxH = slicInfo.scope4pic.Last().y + slicInfo.scope4pic.Last().height;
-            int maxP = StaticPara.scoPage[subtit.tit1tit2seri].Y % StaticPara.PgCircle;
+            int endP = StaticPara.scoPage[subtit.tit1tit2seri].Y % StaticPara.PgCircle;
+            int maxP = endP;
 
             string tar = StaticPara.SelFontSize == 0 ? "[ A ]" : "[A]";
             int currInd = StaticPara.SubTitInfoDict.Keys.ToList().IndexOf(subtit.tit1tit2seri);
@@ -598,7 +599,7 @@ namespace BuildPaper_PA1
                     // maxP is still this question's own end page. Once maxP has moved to the next
                     // question, every line of the last region qualifies. The lower limit applies
                     // only to the first region when it lies on minP.
-                    if ((dd.Key < maxH + 10 || StaticPara.scoPage[subtit.tit1tit2seri].Y % StaticPara.PgCircle != maxP || ii != (slicInfo.scope4pic.Count() - 1)) && (dd.Key > minY || sl.pgn != minP || ii != 0))
+                    if ((dd.Key < maxH + 10 || endP != maxP || ii != (slicInfo.scope4pic.Count() - 1)) && (dd.Key > minY || sl.pgn != minP || ii != 0))
                     {
                         // A line whose SelDic has a single entry and an empty "other" list carries
                         // no option letters and is skipped. SelDic is expected to always hold

@@ -397,12 +397,14 @@ namespace BuildPaper_PA1
                             // The first of the four levels that differs decides: a pair stays in
                             // place when that level is smaller in the earlier item. Missing levels
                             // count as 0; otherwise the pair swaps.
-                            if ((jsub.Count() > k ? jsub[k] : 0) < (j1sub.Count() > k ? j1sub[k] : 0))
+                            int jLevel = jsub.Count() > k ? jsub[k] : 0;
+                            int j1Level = j1sub.Count() > k ? j1sub[k] : 0;
+                            if (jLevel < j1Level)
                             {
                                 is_Sw = true;
                                 break;
                             }
-                            if ((jsub.Count() > k ? jsub[k] : 0) > (j1sub.Count() > k ? j1sub[k] : 0)) break;
+                            if (jLevel > j1Level) break;
                         }
                         if (is_Sw) continue;
                     }

@@ -10,8 +10,6 @@ namespace BuildPaper_PA1
 
         AfreshBulid afresh = new AfreshBulid();
 
-        private bool saveSucceeded;
-
         public fmManage()
         {
             InitializeComponent();
@@ -241,9 +239,8 @@ namespace BuildPaper_PA1
             SaveChange();
         }
 
-        private void SaveChange()
+        private bool SaveChange()
         {
-            saveSucceeded = false;
             var titBackup = StaticMedian.TitInfoDict.ToList();
             var subTitBackup = StaticMedian.SubTitInfoDict.ToList();
             try
@@ -306,7 +303,7 @@ namespace BuildPaper_PA1
 
 
                 }
-                saveSucceeded = true;
+                return true;
             }
             catch (Exception ex)
             {
@@ -324,6 +321,7 @@ namespace BuildPaper_PA1
                     StaticMedian.SubTitInfoDict.Add(kv.Key, kv.Value);
                 }
                 MessageBox.Show(this, "信息转录错误：" + ex.Message);
+                return false;
             }
         }
 
@@ -332,8 +330,7 @@ namespace BuildPaper_PA1
             // The in-use flag is cleared before saving and rebuilding, and closing the form clears
             // it again.
             StaticMedian.is_Useing = false;
-            SaveChange();
-            if (!saveSucceeded)
+            if (!SaveChange())
             {
                 StaticMedian.is_Useing = true;
                 return;

@@ -431,9 +431,10 @@ namespace BuildPaper_PA1
             string retNum = thisNum();
             if (retNum == "")
                 return;
-            if (listAns.LastIndexOf(retNum) > 0)
+            int at = listAns.LastIndexOf(retNum);
+            if (at > 0)
             {
-                listAns.RemoveAt(listAns.LastIndexOf(retNum));
+                listAns.RemoveAt(at);
                 ansListChange();
             }
         }
