@@ -106,8 +106,8 @@ namespace BuildPaper_PA1
                     }
                     else
                     {
-                        dGridView.Rows[j].Cells[4].ReadOnly = true;
                         dGridView.Rows[j].Cells[4] = new DataGridViewTextBoxCell();
+                        dGridView.Rows[j].Cells[4].ReadOnly = true;
                     }
                     if ((dGridView.Rows[j].Cells[5].Value != null) )     // 有答案
                     {

@@ -101,6 +101,9 @@ namespace BuildPaper.Tests
                 var grid = word.Pane.ucDataGrid.dGridView.Rows.Cast<DataGridViewRow>()
                     .Select(r => r.Cells[1].Value + "=" + r.Cells[3].Value).ToArray();
                 Assert.Equal(new[] { "0.1=共:6分", "1.1=3", "1.2=3", "0.2=共:4分", "2.3=4", "0.3=共:10分", "3.4=10" }, grid);
+                // a choice question has no step to edit; the worked answer's step can be edited
+                Assert.True(Row(word, "1.1").Cells[4].ReadOnly);
+                Assert.False(Row(word, "3.4").Cells[4].ReadOnly);
                 Assert.True(word.Doc.Bookmarks.Exists("tit2_2_3"));
                 Assert.StartsWith("扫描完成", word.Message);
             }
