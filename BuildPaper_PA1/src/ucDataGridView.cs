@@ -437,9 +437,8 @@ namespace BuildPaper_PA1
                     BaseModule.SplitTitseri(dGridView.Rows[irow].Cells[1].Value.ToString(), out currTit1Seri1, out currTit2Seri1);
                     int currTit1 = currTit2Seri1 == "" ? 0 : int.Parse(currTit2Seri1.Split('.')[0]);
                     int currTit2 = currTit2Seri1.Split('.').Count() == 1 ? 0 : int.Parse(currTit2Seri1.Split('.')[1]);
-                    // Locks score and step for every question in a section at or before the given
-                    // one, including the given section itself.
-                    if (lockTit1 >= currTit1Seri1)
+                    // Locks score and step for every question up to and including the given one.
+                    if (lockTit1 > currTit1Seri1 || lockTit1 == currTit1Seri1 && (lockTit2 > currTit1 || lockTit2 == currTit1 && lockTit3 >= currTit2))
                     {
                         dGridView.Rows[irow].Cells[3].ReadOnly = true;
                         dGridView.Rows[irow].Cells[4].ReadOnly = true;

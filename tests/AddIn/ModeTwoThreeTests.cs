@@ -337,6 +337,10 @@ namespace BuildPaper.Tests
                 Assert.Equal(2, StaticPara.PaperNum);
                 Next(word, "创建");
                 Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
+                // the first paper is protected: its last question 1.11 is locked in the grid, 1.12 on the new paper is not
+                var rows = word.Pane.ucDataGrid.dGridView.Rows.Cast<DataGridViewRow>().ToDictionary(r => r.Cells[1].Value.ToString());
+                Assert.True(rows["1.11"].Cells[3].ReadOnly);
+                Assert.False(rows["1.12"].Cells[3].ReadOnly);
                 Assert.True(word.Doc.Bookmarks.Exists("nxtpp_1"));
                 Assert.True(word.Doc.Bookmarks.Exists("qr2"), word.Message);
                 Assert.True(File.Exists(Path.Combine(word.SaveFolder, "qr1.png")));
