@@ -389,6 +389,7 @@ namespace BuildPaper_PA1
                 // reported.
                 if (btn_nxt.Text != "确认导出" && btn_nxt.Text != "重新导出")
                 {
+                    panel_flow.Enabled = true;
                     proBar.Value = 0;
                 }
                 else

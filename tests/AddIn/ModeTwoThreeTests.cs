@@ -269,13 +269,18 @@ namespace BuildPaper.Tests
         }
 
         [Fact]
-        public void ModeThree_BackAsked_ClearsTheCard()
+        public void ModeThree_ExportRefusedWithoutTheQrCode_BackAsked_ClearsTheCard()
         {
             using (var word = Walk(4, "下一步"))
             using (var modals = new Modals())
             {
                 AddSection(word, null, 2, 2);
                 Assert.True(word.Doc.Bookmarks.Exists("tit1_1_"));
+                // the QR code at the top is deleted: export is refused, and the pane's steps stay open for the back it asks for
+                word.Doc.Bookmarks["qr1"].Range.Delete();
+                word.ClickPane("导出答题卡");
+                Assert.Equal("导出答题卡", word.Pane.btn_nxt.Text);
+                Assert.True(word.Pane.panel_flow.Enabled);
 
                 word.ClickPane("返回设置");
 
