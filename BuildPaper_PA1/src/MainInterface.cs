@@ -1184,7 +1184,7 @@ namespace BuildPaper_PA1
             }
             finally
             {
-                if (ctl == 0 && RibbonX.ppmode == 1 || RibbonX.ppmode == 0)
+                if (ctl == 0 && (RibbonX.ppmode == 1 || RibbonX.ppmode == 0))
                 {
                 }
                 else
