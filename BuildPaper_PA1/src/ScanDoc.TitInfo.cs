@@ -91,7 +91,7 @@ namespace BuildPaper_PA1
                                 // them as plain text in front of the field. The field's own
                                 // characters are then made white and squeezed to 0.1 cm, so the
                                 // number reads as ordinary text while the field stays in place.
-                                wdapp.Selection.MoveLeft(); wdapp.Selection.MoveRight(Count: 2, Unit: WdUnits.wdCharacter, Extend: WdMovementType.wdMove);
+                                wdapp.Selection.MoveLeft(); wdapp.Selection.MoveRight(Count: 2, Unit: WdUnits.wdCharacter, Extend: WdMovementType.wdExtend);
                                 wdapp.Selection.Copy();
                                 rg.Fields[1].Select();
                                 wdapp.Selection.MoveLeft();
@@ -99,7 +99,7 @@ namespace BuildPaper_PA1
 
                                 rg.Fields[1].Select();
                                 wdapp.Selection.MoveLeft();
-                                wdapp.Selection.MoveRight(Count: 2, Unit: WdUnits.wdCharacter, Extend: WdMovementType.wdMove);
+                                wdapp.Selection.MoveRight(Count: 2, Unit: WdUnits.wdCharacter, Extend: WdMovementType.wdExtend);
                                 wdapp.Selection.Font.Color = WdColor.wdColorWhite;
                                 wdapp.Selection.FitTextWidth = wdapp.CentimetersToPoints(0.1f);
                                 // The paste changed the paragraph, so the text is read again from
@@ -526,7 +526,6 @@ namespace BuildPaper_PA1
 
                                     if (rgCont.get_Information(WdInformation.wdWithInTable))
                                     {
-                                        j += 1;
                                         continue;   //当段落是表格时,继续循环
                                     }
                                     if (textcont.StartsWith(index + 1 + "")) //第二空开始了
