@@ -1130,13 +1130,13 @@ namespace BuildPaper_PA1
                 return false;
             }
             string toSend1 = toSend;
-            byte[] sarr = System.Text.Encoding.UTF8.GetBytes(toSend1);
+            byte[] sarr = System.Text.Encoding.Default.GetBytes(toSend1);
             int len = sarr.Length;
 
             RibbonX.COPYDATASTRUCT cds;
             cds.dwData = (IntPtr)999;
-            // cbData is the UTF-8 byte count plus one for the terminating zero. For example, "abc"
-            // gives 4.
+            // cbData is the byte count in the ANSI code page that lpData is marshalled in, plus one
+            // for the terminating zero. For example, "abc" gives 4.
             cds.cbData = len + 1;
             cds.lpData = toSend1;
             //发送消息
