@@ -1355,11 +1355,10 @@ namespace BuildPaper_PA1
                 arrpictidx = 0;
                 for (var i = 1; i <= 132; i++)
                 {
-                    // Splits the 132 entries into rows of 12. i = 1..12 gives i / 12.5 below 1, so
-                    // grd = 1; i = 13 gives 1.04, so grd = 2; i = 25 gives exactly 2.0, so grd =
-                    // 3. The last entry, i = 132, gives 10.56, so grd = 11, the last index of
-                    // ystepArrA4.
-                    grd = (int)(i / 12.5f) + 1;
+                    // Splits the 132 entries into rows of 12: i = 1..12 gives grd = 1, i = 13..24
+                    // gives grd = 2, and so on. The last entry, i = 132, gives grd = 11, the last
+                    // index of ystepArrA4.
+                    grd = (i - 1) / 12 + 1;
                     colm++;
                     // colm is not reset between the two loops. Because 132 is a multiple of 12,
                     // colm ends at 12, and the second loop starts again at column 1.
@@ -1379,12 +1378,11 @@ namespace BuildPaper_PA1
                 }
 
                 // The second group holds 144 entries and uses the flag 1 and ystepArrB4. Here i =
-                // 144 gives 144 / 12.5 = 11.52, so grd = 12, which is exactly the length of
-                // ystepArrB4. Raising either loop count past these limits runs off the end of the
-                // y table.
+                // 144 gives grd = 12, which is exactly the length of ystepArrB4. Raising either
+                // loop count past these limits runs off the end of the y table.
                 for (var i = 1; i <= 144; i++)
                 {
-                    grd = (int)(i / 12.5f) + 1;
+                    grd = (i - 1) / 12 + 1;
                     colm++;
                     if (colm == 13)
                     {
