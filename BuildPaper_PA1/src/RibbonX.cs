@@ -1554,15 +1554,15 @@ namespace BuildPaper_PA1
             // string has an index 5.
             int[] tt = new int[3];
             string str = Convert.ToString(ori[0], 2);
-            tt[2] = str[5];
-            tt[1] = str[4];
-            tt[0] = str[3];
+            tt[2] = str[5] - '0';
+            tt[1] = str[4] - '0';
+            tt[0] = str[3] - '0';
             for (int j = 1; j < ori.Length; j++)
             {
                 str = Convert.ToString(ori[j], 2);
-                tt[2] = tt[2] ^ str[5];
-                tt[1] = tt[1] ^ str[4];
-                tt[0] = tt[0] ^ str[3];//采用异或算法
+                tt[2] = tt[2] ^ (str[5] - '0');
+                tt[1] = tt[1] ^ (str[4] - '0');
+                tt[0] = tt[0] ^ (str[3] - '0');//采用异或算法
             }
             return ori + Convert.ToInt32(string.Join("", tt), 2).ToString();
         }
